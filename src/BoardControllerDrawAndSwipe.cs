@@ -301,7 +301,7 @@ public class BoardControllerDrawAndSwipe {
     List<string> usedImagesInLastLevels;
     if (level.getTypeBoard() == Level.LevelType.arcade) {
 			if (ZPlayerPrefs.HasKey("board_images_used_last_levels_arcade")) {
-				usedImagesInLastLevels = new List<string>(ZPlayerPrefs.GetString("board_images_used_last_levels").Split(';'));
+				usedImagesInLastLevels = new List<string>(ZPlayerPrefs.GetString("board_images_used_last_levels_arcade").Split(';'));
 			} else {
 				usedImagesInLastLevels = new List<string>();
 			}

@@ -5,7 +5,6 @@ using System.IO;
 using DG.Tweening;
 using Fabric.Crashlytics;
 using UnityEngine;
-using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;

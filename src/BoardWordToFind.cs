@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-using BoardCreator;
+using static BoardCreator;
 
 /// <summary>
 /// This class is responsible for initial setup of words to be found

@@ -1,10 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using UnityEngine.Analytics;
 
-using Spine;
-using Spine.Unity;
 
 using DoozyUI;
 

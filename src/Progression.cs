@@ -422,15 +422,12 @@ public class Progression {
 		if (packs.Contains (packID))
 			return;
 		
-		// Packs are only kept in memory here; the saved pack list is not written.
 		packs.Add (packID);
+		ZPlayerPrefs.SetString("progressionPacksList_"+GameManager.instance.settingGetLanguage(), ZPlayerPrefs.GetString("progressionPacksList_"+GameManager.instance.settingGetLanguage()) + packID + ";");
 	}
 	
 	public void addPackToProgression(int packID) {
-		if (packs.Contains (packID.ToString("00")))
-			return;
-		
-		packs.Add (packID.ToString("00"));
+		addPackToProgression (packID.ToString("00"));
 	}
 	
 	public int getNumberOfPacks() {

@@ -491,7 +491,7 @@ public class QuestController {
 
                 case 51:
 
-                    if(type == PowerUp.PowerUpType.wordReveal) {
+                    if(type == PowerUp.PowerUpType.letterHint) {
 
                         q.incrementProgress(amount);
 

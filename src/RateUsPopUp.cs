@@ -1,5 +1,4 @@
 using UnityEngine;
-using Stores;
 using TMPro;
 
 public class RateUsPopUp : MonoBehaviour {

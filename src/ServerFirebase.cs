@@ -107,8 +107,8 @@ public class ServerFirebase
     {
         if (GameManager.instance.settingGetNotifications())
         {
-            FirebaseMessaging.MessageReceived -= notificationsOnMessageReceived;
-            FirebaseMessaging.TokenReceived -= notificationsOnTokenReceived;
+            FirebaseMessaging.MessageReceived += notificationsOnMessageReceived;
+            FirebaseMessaging.TokenReceived += notificationsOnTokenReceived;
         }
     }
 

@@ -1900,7 +1900,7 @@ public class Settings
 
         specialSaleMinGap = a;
 
-        ZPlayerPrefs.SetInt("settings_setSpecialSaleMinGap", specialSaleMinGap);
+        ZPlayerPrefs.SetInt("settings_specialSaleMinGap", specialSaleMinGap);
 
     }
 

@@ -1,10 +1,8 @@
-using JsonFx.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Security.Cryptography;
 using UnityEngine;
-using UnityEngine.Networking;
 using DG.Tweening;
 using TMPro;
 using UnityEngine.SceneManagement;
@@ -260,7 +258,7 @@ public class TestBoardGeneratorSimulator
         {
             if (ZPlayerPrefs.HasKey("board_images_used_last_levels_arcade"))
             {
-                boardImagesUsedLastLevels = new List<string>(ZPlayerPrefs.GetString("board_images_used_last_levels").Split(';'));
+                boardImagesUsedLastLevels = new List<string>(ZPlayerPrefs.GetString("board_images_used_last_levels_arcade").Split(';'));
             }
             else
             {
