@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine core): objects, components, hierarchy, behaviours.
+// Stand-in for the Unity engine (UnityEngine core): objects, components, the hierarchy, behaviours, coroutines.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,57 +18,85 @@ namespace UnityEngine
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public static implicit operator bool(Object o) { return !(o == null); }
-        public override bool Equals(object o) { return o is Object ob ? this == ob : (o == null && destroyed); }
+        public override bool Equals(object o) { return (o == null || o is Object) && this == (Object)o; }
         public override int GetHashCode() { return base.GetHashCode(); }
-        public override string ToString() { return name; }
-        public int GetInstanceID() { return base.GetHashCode(); }
-        public static void Destroy(Object obj) { }
-        public static void Destroy(Object obj, float t) { }
-        public static void DestroyImmediate(Object obj) { }
-        public static void DontDestroyOnLoad(Object obj) { }
-        public static T Instantiate<T>(T original) where T : Object { return original; }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return original; }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return original; }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return original; }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return original; }
-        public static Object FindObjectOfType(Type type) { return null; }
-        public static T FindObjectOfType<T>() where T : Object { return null; }
-        public static T[] FindObjectsOfType<T>() where T : Object { return new T[0]; }
+        public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+        public static void Destroy(Object obj) { Destroy(obj, 0f); }
+        public static void Destroy(Object obj, float t) { if (!ReferenceEquals(obj, null)) Engine.destroyQueue.Add(new KeyValuePair<Object, double>(obj, Time.now + t)); }
+        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
+        public static void DontDestroyOnLoad(Object obj)
+        {
+            var g = obj as GameObject ?? (obj as Component)?.gameObject;
+            if (g != null) Engine.ddol.Add(g.transform.root.gameObject);
+        }
+        public static Object Instantiate(Object original) { return Engine.Clone(original, null, null); }
+        public static Object Instantiate(Object original, Transform parent) { return Engine.Clone(original, parent, null); }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, null, position); }
+        public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, null); }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, parent, null); }
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Engine.Clone(original, parent, null); }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Engine.Clone(original, null, position); }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Engine.Clone(original, parent, position); }
+        public static Object FindObjectOfType(Type type) { var a = FindObjectsOfType(type); return a.Length > 0 ? a[0] : null; }
+        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            var l = new List<Object>();
+            foreach (var g in Engine.objects.ToArray())
+                if (g.activeInHierarchy)
+                {
+                    if (type.IsInstanceOfType(g)) l.Add(g);
+                    foreach (var c in g.components) if (type.IsInstanceOfType(c)) l.Add(c);
+                }
+            return l.ToArray();
+        }
+        public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
     }
 
     public class Component : Object
     {
         internal GameObject go;
         public GameObject gameObject { get { return go; } }
-        public Transform transform { get { return go == null ? null : go.transform; } }
+        public Transform transform { get { return go.transform; } }
         public override string name { get { return go.name; } set { go.name = value; } }
         public string tag { get { return go.tag; } set { go.tag = value; } }
         public bool CompareTag(string t) { return go.CompareTag(t); }
         public Component GetComponent(Type t) { return go.GetComponent(t); }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
+        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
+        public Component GetComponentInChildren(Type t) { return go.GetComponentInChildren(t); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
     }
 
     public class Behaviour : Component
     {
-        bool en = true;
-        public bool enabled { get { return en; } set { en = value; } }
-        public bool isActiveAndEnabled { get { return en && go != null && go.activeInHierarchy; } }
+        internal bool en = true;
+        public bool enabled
+        {
+            get { return en; }
+            set
+            {
+                if (en == value) return;
+                en = value;
+                var mb = this as MonoBehaviour;
+                if (mb == null || !mb.awoken || destroyed || !go.activeInHierarchy) return;
+                if (value) Engine.Activate(mb); else Engine.Deactivate(mb, false);
+            }
+        }
+        public bool isActiveAndEnabled { get { return en && go.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
     {
-        public Coroutine StartCoroutine(IEnumerator routine) { return null; }
-        public void StopCoroutine(Coroutine c) { }
-        public void StopCoroutine(IEnumerator c) { }
-        public void StopAllCoroutines() { }
-        public void Invoke(string method, float time) { }
-        public void CancelInvoke() { }
+        internal bool awoken, started, live;
+        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
+        public void StopCoroutine(Coroutine c) { if (c != null && c.owner == this) c.done = true; }
+        public void StopCoroutine(IEnumerator e) { foreach (var c in Engine.coroutines) if (c.owner == this && c.first == e) c.done = true; }
+        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
         public static void print(object message) { Debug.Log(message); }
     }
 
@@ -82,38 +110,83 @@ namespace UnityEngine
         public GameObject(string name, params Type[] types)
         {
             this.name = name;
-            var t = new Transform(); t.go = this; components.Add(t);
+            var t = new RectTransform(); t.go = this; components.Add(t);
+            Engine.objects.Add(this);
             foreach (var ty in types) AddComponent(ty);
         }
         public Transform transform { get { return (Transform)components[0]; } }
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return active; } }
-        public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-        public void SetActive(bool v) { active = v; }
+        public bool activeInHierarchy { get { return active && (transform.par == null || transform.par.go.activeInHierarchy); } }
+        public void SetActive(bool v)
+        {
+            if (active == v) return;
+            bool was = activeInHierarchy;
+            active = v;
+            Engine.Propagate(this, was);
+        }
         public bool CompareTag(string t) { return tag == t; }
-        public Component AddComponent(Type t) { var c = (Component)Activator.CreateInstance(t); c.go = this; components.Add(c); return c; }
+        public Component AddComponent(Type t)
+        {
+            if (typeof(Transform).IsAssignableFrom(t)) return transform;
+            var c = (Component)Activator.CreateInstance(t, true);
+            c.go = this;
+            components.Add(c);
+            Engine.Added(c);
+            return c;
+        }
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component GetComponent(Type t) { foreach (var c in components) if (t.IsInstanceOfType(c)) return c; return null; }
         public T GetComponent<T>() { foreach (var c in components) if (c is T x) return x; return default(T); }
         public T[] GetComponents<T>() { var l = new List<T>(); foreach (var c in components) if (c is T x) l.Add(x); return l.ToArray(); }
-        public Component GetComponentInChildren(Type t) { return null; }
+        internal void Collect<T>(List<T> l, bool inactive, Type t)
+        {
+            if (!inactive && !activeInHierarchy) return;
+            foreach (var c in components) if (c is T x && (t == null || t.IsInstanceOfType(c))) l.Add(x);
+            foreach (var ch in transform.children.ToArray()) ch.go.Collect(l, inactive, t);
+        }
+        public Component GetComponentInChildren(Type t) { var l = new List<Component>(); Collect(l, false, t); return l.Count > 0 ? l[0] : null; }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { var a = GetComponentsInChildren<T>(includeInactive); return a.Length > 0 ? a[0] : default(T); }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return GetComponents<T>(); }
-        public T GetComponentInParent<T>() { return GetComponent<T>(); }
-        public static GameObject FindGameObjectWithTag(string tag) { return null; }
-        public static GameObject[] FindGameObjectsWithTag(string tag) { return new GameObject[0]; }
-        public static GameObject Find(string name) { return null; }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { var l = new List<T>(); Collect(l, includeInactive, null); return l.ToArray(); }
+        public T GetComponentInParent<T>()
+        {
+            for (var t = transform; t != null; t = t.par)
+                if (t.go.activeInHierarchy) { var c = t.go.GetComponent<T>(); if (c != null) return c; }
+            return default(T);
+        }
+        public static GameObject FindGameObjectWithTag(string tag) { var a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
+        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            var l = new List<GameObject>();
+            foreach (var g in Engine.objects) if (g.tag == tag && g.activeInHierarchy) l.Add(g);
+            return l.ToArray();
+        }
+        public static GameObject Find(string name)
+        {
+            foreach (var g in Engine.objects)
+                if (g.activeInHierarchy && g.name == name) return g;
+            return null;
+        }
     }
 
     public class Transform : Component, IEnumerable
     {
         internal Transform par;
         internal List<Transform> children = new List<Transform>();
-        public Vector3 localPosition, localScale = Vector3.one, eulerAngles, localEulerAngles;
-        public Quaternion rotation, localRotation;
-        public Vector3 position { get { return localPosition; } set { localPosition = value; } }
+        public Vector3 localPosition, localScale = Vector3.one, localEulerAngles;
+        public Vector3 position
+        {
+            get { return par == null ? localPosition : par.position + localPosition; }
+            set { localPosition = par == null ? value : value - par.position; }
+        }
+        public Vector3 eulerAngles
+        {
+            get { return par == null ? localEulerAngles : par.eulerAngles + localEulerAngles; }
+            set { localEulerAngles = par == null ? value : value - par.eulerAngles; }
+        }
         public Transform parent { get { return par; } set { SetParent(value); } }
         public Transform root { get { var t = this; while (t.par != null) t = t.par; return t; } }
         public int childCount { get { return children.Count; } }
@@ -121,30 +194,75 @@ namespace UnityEngine
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
         {
-            if (par != null) par.children.Remove(this);
+            bool was = go.activeInHierarchy;
+            Vector3 wp = position, we = eulerAngles;
+            if (par != null) Engine.RemoveRef(par.children, this);
             par = p;
             if (p != null) p.children.Add(this);
+            if (worldPositionStays) { position = wp; eulerAngles = we; }
+            Engine.Propagate(go, was);
         }
-        public Transform Find(string n) { return null; }
-        public void Rotate(float x, float y, float z) { eulerAngles = new Vector3(eulerAngles.x + x, eulerAngles.y + y, eulerAngles.z + z); }
-        public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
+        public Transform Find(string n)
+        {
+            var t = this;
+            foreach (var part in n.Split('/'))
+            {
+                Transform f = null;
+                foreach (var c in t.children) if (c.go.name == part) { f = c; break; }
+                if (f == null) return null;
+                t = f;
+            }
+            return t;
+        }
+        public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null); }
+        public int GetSiblingIndex() { return par == null ? 0 : par.children.IndexOf(this); }
+        public void SetSiblingIndex(int i) { if (par == null) return; Engine.RemoveRef(par.children, this); par.children.Insert(Math.Max(0, Math.Min(i, par.children.Count)), this); }
+        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
+        public void SetAsFirstSibling() { SetSiblingIndex(0); }
+        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.par) if (t == p) return true; return false; }
+        public void Rotate(float x, float y, float z) { localEulerAngles = new Vector3(localEulerAngles.x + x, localEulerAngles.y + y, localEulerAngles.z + z); }
+        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
+        internal virtual void CopyFrom(Transform s) { localPosition = s.localPosition; localScale = s.localScale; localEulerAngles = s.localEulerAngles; }
     }
 
     public class RectTransform : Transform
     {
-        public Vector2 anchorMin, anchorMax, anchoredPosition, offsetMin, offsetMax, pivot, sizeDelta;
-        public Vector3 anchoredPosition3D;
-        public Rect rect { get { return new Rect(0, 0, sizeDelta.x, sizeDelta.y); } }
+        public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f), sizeDelta = new Vector2(100, 100);
+        public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
+        public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
+        public Vector2 offsetMin
+        {
+            get { return anchoredPosition - new Vector2(sizeDelta.x * pivot.x, sizeDelta.y * pivot.y); }
+            set { var d = value - offsetMin; sizeDelta = sizeDelta - d; anchoredPosition = anchoredPosition + new Vector2(d.x * (1 - pivot.x), d.y * (1 - pivot.y)); }
+        }
+        public Vector2 offsetMax
+        {
+            get { return anchoredPosition + new Vector2(sizeDelta.x * (1 - pivot.x), sizeDelta.y * (1 - pivot.y)); }
+            set { var d = value - offsetMax; sizeDelta = sizeDelta + d; anchoredPosition = anchoredPosition + new Vector2(d.x * pivot.x, d.y * pivot.y); }
+        }
+        public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
+        internal override void CopyFrom(Transform s)
+        {
+            base.CopyFrom(s);
+            var r = s as RectTransform;
+            if (r != null) { anchorMin = r.anchorMin; anchorMax = r.anchorMax; pivot = r.pivot; sizeDelta = r.sizeDelta; }
+        }
     }
 
-    public class Coroutine : YieldInstruction { }
     public class YieldInstruction { }
-
-    [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-    public static class Debug
+    public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class Coroutine : YieldInstruction
     {
-        public static void Log(object m) { Console.WriteLine(m); }
-        public static void LogWarning(object m) { Console.WriteLine(m); }
-        public static void LogError(object m) { Console.WriteLine(m); }
+        internal MonoBehaviour owner;
+        internal IEnumerator first;
+        internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal bool done;
+        internal object wait;
+        internal double until;
+        internal int frame;
     }
+
+    [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 }

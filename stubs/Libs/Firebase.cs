@@ -1,0 +1,180 @@
+// Stand-in for the Firebase Unity SDK (App, Analytics, Remote Config, Messaging): no network. The dependency check
+// answers Available; analytics calls are printed; Remote Config serves the flat {"key":"value"} JSON file named by env
+// REMOTE_CONFIG_FILE (no keys when unset); Messaging records topics and lets a host/test raise a message or a token.
+// Task continuations (ContinueWith) run on the thread pool as in Unity, unless the caller runs under RunInline.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+
+namespace Firebase
+{
+    public enum DependencyStatus { Available, UnavailableOther }
+
+    public sealed class FirebaseApp
+    {
+        public static Task<DependencyStatus> CheckAndFixDependenciesAsync() { return Task.FromResult(DependencyStatus.Available); }
+
+        // Runs action on the calling thread with a scheduler that runs every task (and ContinueWith) started in it at once.
+        public static void RunInline(Action action)
+        {
+            Task t = new Task(action);
+            t.RunSynchronously(InlineScheduler.instance);
+            t.GetAwaiter().GetResult();
+        }
+
+        sealed class InlineScheduler : TaskScheduler
+        {
+            internal static readonly InlineScheduler instance = new InlineScheduler();
+            protected override void QueueTask(Task task) { TryExecuteTask(task); }
+            protected override bool TryExecuteTaskInline(Task task, bool taskWasPreviouslyQueued) { return TryExecuteTask(task); }
+            protected override IEnumerable<Task> GetScheduledTasks() { return new Task[0]; }
+        }
+    }
+}
+
+namespace Firebase.Analytics
+{
+    public static class FirebaseAnalytics
+    {
+        public static void SetAnalyticsCollectionEnabled(bool enabled) { Debug.Log("Firebase analytics collection: " + enabled); }
+        public static void SetUserId(string userId) { Debug.Log("Firebase user id: " + userId); }
+        public static void SetUserProperty(string name, string property) { Debug.Log("Firebase user property: " + name + "=" + property); }
+        public static void LogEvent(string name) { Debug.Log("Firebase event: " + name); }
+        public static void LogEvent(string name, string parameterName, string parameterValue) { Debug.Log("Firebase event: " + name + " " + parameterName + "=" + parameterValue); }
+        public static void LogEvent(string name, string parameterName, long parameterValue) { Debug.Log("Firebase event: " + name + " " + parameterName + "=" + parameterValue); }
+    }
+}
+
+namespace Firebase.RemoteConfig
+{
+    public enum LastFetchStatus { Success, Failure, Pending }
+    public enum FetchFailureReason { Invalid, Throttled, Error }
+
+    public class ConfigInfo
+    {
+        public LastFetchStatus LastFetchStatus { get; internal set; }
+        public FetchFailureReason LastFetchFailureReason { get; internal set; }
+    }
+
+    public struct ConfigValue
+    {
+        string value;
+        internal ConfigValue(string value) { this.value = value; }
+        public string StringValue { get { return value ?? ""; } }
+        public long LongValue { get { return StringValue == "" ? 0 : long.Parse(StringValue, CultureInfo.InvariantCulture); } }
+    }
+
+    public static class FirebaseRemoteConfig
+    {
+        static Dictionary<string, string> fetched, active = new Dictionary<string, string>();
+        static ConfigInfo info = new ConfigInfo { LastFetchStatus = LastFetchStatus.Pending };
+
+        public static ConfigInfo Info { get { return info; } }
+
+        public static Task FetchAsync(TimeSpan cacheExpiration)
+        {
+            string file = Environment.GetEnvironmentVariable("REMOTE_CONFIG_FILE");
+            var values = new Dictionary<string, string>();
+            try {
+                if (!string.IsNullOrEmpty(file))
+                    foreach (var p in JObject.Parse(File.ReadAllText(file)).Properties())
+                        values[p.Name] = p.Value.Type == JTokenType.String ? (string)p.Value : p.Value.ToString(Newtonsoft.Json.Formatting.None);
+            }
+            catch (Exception e) {
+                info.LastFetchStatus = LastFetchStatus.Failure;
+                info.LastFetchFailureReason = FetchFailureReason.Error;
+                return Task.FromException(e);
+            }
+            fetched = values;
+            info.LastFetchStatus = LastFetchStatus.Success;
+            return Task.CompletedTask;
+        }
+
+        public static bool ActivateFetched()
+        {
+            if (fetched == null) return false;
+            active = fetched;
+            fetched = null;
+            return true;
+        }
+
+        public static ConfigValue GetValue(string key)
+        {
+            string v;
+            return new ConfigValue(active.TryGetValue(key, out v) ? v : "");
+        }
+
+        public static IEnumerable<string> GetKeysByPrefix(string prefix)
+        {
+            var keys = new List<string>();
+            foreach (string k in active.Keys) if (k.StartsWith(prefix, StringComparison.Ordinal)) keys.Add(k);
+            return keys;
+        }
+
+        // For a host "restart": forget fetched and active values.
+        public static void Reset()
+        {
+            fetched = null;
+            active = new Dictionary<string, string>();
+            info = new ConfigInfo { LastFetchStatus = LastFetchStatus.Pending };
+        }
+    }
+}
+
+namespace Firebase.Messaging
+{
+    public class FirebaseMessage
+    {
+        public IDictionary<string, string> Data { get; set; } = new Dictionary<string, string>();
+    }
+
+    public sealed class MessageReceivedEventArgs : EventArgs
+    {
+        public MessageReceivedEventArgs(FirebaseMessage msg) { Message = msg; }
+        public FirebaseMessage Message { get; private set; }
+    }
+
+    public sealed class TokenReceivedEventArgs : EventArgs
+    {
+        public TokenReceivedEventArgs(string token) { Token = token; }
+        public string Token { get; private set; }
+    }
+
+    public static class FirebaseMessaging
+    {
+        public static event EventHandler<MessageReceivedEventArgs> MessageReceived;
+        public static event EventHandler<TokenReceivedEventArgs> TokenReceived;
+        public static List<string> topics = new List<string>();
+
+        public static Task SubscribeAsync(string topic)
+        {
+            if (!topics.Contains(topic)) topics.Add(topic);
+            Debug.Log("Firebase messaging subscribed: " + topic);
+            return Task.CompletedTask;
+        }
+
+        public static Task UnsubscribeAsync(string topic)
+        {
+            topics.Remove(topic);
+            Debug.Log("Firebase messaging unsubscribed: " + topic);
+            return Task.CompletedTask;
+        }
+
+        // Host/test hooks: deliver a push message (its data payload) or a registration token to the subscribed handlers.
+        public static void RaiseMessageReceived(IDictionary<string, string> data)
+        {
+            MessageReceived?.Invoke(null, new MessageReceivedEventArgs(new FirebaseMessage { Data = data }));
+        }
+
+        public static void RaiseTokenReceived(string token) { TokenReceived?.Invoke(null, new TokenReceivedEventArgs(token)); }
+
+        public static bool HasMessageHandlers { get { return MessageReceived != null; } }
+
+        // For a host "restart": forget handlers and topics.
+        public static void Reset() { MessageReceived = null; TokenReceived = null; topics.Clear(); }
+    }
+}

@@ -1,0 +1,305 @@
+// Stand-in for the Unity engine (UnityEngine services): Debug, Application, PlayerPrefs, Resources, JsonUtility,
+// RemoteSettings, WWW, assets (TextAsset, Sprite, Texture2D, Material), Screen and the Social sign-in (never signed in).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Serialization;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        static void Out(string s) { if (EngineHost.log != null) EngineHost.log(s); }
+        public static void Log(object message) { Out(message == null ? "Null" : message.ToString()); }
+        public static void Log(object message, Object context) { Log(message); }
+        public static void LogWarning(object message) { Out("Warning: " + message); }
+        public static void LogWarning(object message, Object context) { LogWarning(message); }
+        public static void LogError(object message) { Out("Error: " + message); }
+        public static void LogError(object message, Object context) { LogError(message); }
+        public static void LogException(Exception e)
+        {
+            var at = (e.StackTrace ?? "").Split('\n')[0].Trim();
+            Out("Exception: " + e.GetType().Name + ": " + e.Message + (at.Length > 0 ? " (" + at + ")" : ""));
+        }
+        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
+        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
+        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
+    }
+
+    public enum SystemLanguage
+    {
+        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
+        Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian,
+        Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
+        Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
+    }
+
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+
+    public static class Application
+    {
+        public static SystemLanguage systemLanguage = SystemLanguage.English;
+        public static RuntimePlatform platform = RuntimePlatform.Android;
+        public static string version = "1.0";
+        public static bool isEditor { get { return false; } }
+        public static string lastOpenedURL;
+        public static bool quitRequested;
+        public static string persistentDataPath
+        {
+            get
+            {
+                var d = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
+                if (string.IsNullOrEmpty(d)) d = Path.Combine(Path.GetTempPath(), "game-data");
+                Directory.CreateDirectory(d);
+                return d;
+            }
+        }
+        public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
+        public static void OpenURL(string url) { lastOpenedURL = url; Debug.Log("OpenURL: " + url); }
+        public static void Quit() { quitRequested = true; Debug.Log("Application.Quit"); }
+    }
+
+    public static class Screen
+    {
+        public static int width { get { return 1080; } }
+        public static int height { get { return 1920; } }
+        public static float dpi { get { return 320f; } }
+    }
+
+    public static class PlayerPrefs
+    {
+        static JObject data;
+        static string FilePath { get { return Path.Combine(Application.persistentDataPath, "playerprefs.json"); } }
+        static JObject D
+        {
+            get
+            {
+                if (data == null)
+                    data = File.Exists(FilePath) ? JObject.Parse(File.ReadAllText(FilePath)) : new JObject();
+                return data;
+            }
+        }
+        internal static void Reload() { data = null; }
+        public static void Save() { File.WriteAllText(FilePath, D.ToString()); }
+        public static bool HasKey(string key) { return D[key] != null; }
+        public static void DeleteKey(string key) { D.Remove(key); Save(); }
+        public static void DeleteAll() { D.RemoveAll(); Save(); }
+        public static void SetInt(string key, int value) { D[key] = value; Save(); }
+        public static void SetFloat(string key, float value) { D[key] = (double)value; Save(); }
+        public static void SetString(string key, string value) { D[key] = value ?? ""; Save(); }
+        public static int GetInt(string key, int defaultValue = 0) { var t = D[key]; return t != null && t.Type == JTokenType.Integer ? (int)t : defaultValue; }
+        public static float GetFloat(string key, float defaultValue = 0f) { var t = D[key]; return t != null && t.Type == JTokenType.Float ? (float)t : defaultValue; }
+        public static string GetString(string key, string defaultValue = "") { var t = D[key]; return t != null && t.Type == JTokenType.String ? (string)t : defaultValue; }
+    }
+
+    public class TextAsset : Object
+    {
+        public TextAsset() { }
+        public TextAsset(string text) { this.text = text; }
+        public string text { get; internal set; }
+        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text ?? ""); } }
+    }
+
+    public class Texture : Object
+    {
+        public virtual int width { get; set; }
+        public virtual int height { get; set; }
+    }
+
+    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) { }
+        public bool LoadImage(byte[] data)
+        {
+            if (data == null || data.Length == 0) return false;
+            if (data.Length >= 24 && data[0] == 0x89 && data[1] == (byte)'P')
+            {
+                width = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
+                height = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
+            }
+            return true;
+        }
+    }
+
+    public class Sprite : Object
+    {
+        public Texture2D texture { get; internal set; }
+        public Rect rect { get; internal set; }
+        public Vector2 pivot { get; internal set; }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture == null ? "" : texture.name };
+        }
+    }
+
+    public class Material : Object
+    {
+        Dictionary<string, float> floats = new Dictionary<string, float>();
+        public void SetFloat(string name, float value) { floats[name] = value; }
+        public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
+    }
+
+    public static class Resources
+    {
+        internal static Dictionary<string, Object> cache = new Dictionary<string, Object>();
+        internal static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
+
+        internal static string FindFile(string rel)
+        {
+            var full = Path.Combine(Root, rel);
+            if (File.Exists(full)) return full;
+            var dir = Path.GetDirectoryName(full);
+            if (!Directory.Exists(dir)) return null;
+            foreach (var f in Directory.GetFiles(dir, Path.GetFileName(full) + ".*"))
+                if (!f.EndsWith(".meta")) return f;
+            return null;
+        }
+
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            string key = systemTypeInstance.FullName + ":" + path;
+            Object o;
+            if (cache.TryGetValue(key, out o)) return o;
+            if (systemTypeInstance == typeof(TextAsset) || systemTypeInstance == typeof(Object))
+            {
+                var f = FindFile(path);
+                if (f == null) return null;
+                o = new TextAsset(File.ReadAllText(f));
+            }
+            else if (systemTypeInstance == typeof(Sprite)) o = new Sprite { texture = new Texture2D(1, 1), rect = new Rect(0, 0, 1, 1) };
+            else if (systemTypeInstance == typeof(GameObject)) return null;
+            else o = (Object)Activator.CreateInstance(systemTypeInstance);
+            o.name = Path.GetFileName(path);
+            cache[key] = o;
+            return o;
+        }
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+    }
+
+    public static class JsonUtility
+    {
+        class FieldsResolver : DefaultContractResolver
+        {
+            protected override List<MemberInfo> GetSerializableMembers(Type objectType)
+            {
+                var l = new List<MemberInfo>();
+                for (var t = objectType; t != null && t != typeof(object); t = t.BaseType)
+                {
+                    var own = new List<MemberInfo>();
+                    foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (!f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))) own.Add(f);
+                    l.InsertRange(0, own);
+                }
+                return l;
+            }
+            protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
+            {
+                var p = base.CreateProperty(member, memberSerialization);
+                p.Readable = true; p.Writable = true;
+                return p;
+            }
+        }
+        static readonly JsonSerializerSettings settings = new JsonSerializerSettings
+        {
+            ContractResolver = new FieldsResolver(),
+            ObjectCreationHandling = ObjectCreationHandling.Replace,
+            ReferenceLoopHandling = ReferenceLoopHandling.Ignore
+        };
+        public static string ToJson(object obj) { return ToJson(obj, false); }
+        public static string ToJson(object obj, bool prettyPrint) { return obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings); }
+        public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
+        public static object FromJson(string json, Type type) { return string.IsNullOrEmpty(json) ? null : JsonConvert.DeserializeObject(json, type, settings); }
+        public static void FromJsonOverwrite(string json, object objectToOverwrite) { JsonConvert.PopulateObject(json, objectToOverwrite, settings); }
+    }
+
+    public static class RemoteSettings
+    {
+        public delegate void UpdatedEventHandler();
+        public static event UpdatedEventHandler Updated;
+        static Dictionary<string, string> values;
+        static Dictionary<string, string> V
+        {
+            get
+            {
+                if (values != null) return values;
+                values = new Dictionary<string, string>();
+                var f = Environment.GetEnvironmentVariable("REMOTE_CONFIG_FILE");
+                if (!string.IsNullOrEmpty(f) && File.Exists(f))
+                    foreach (var p in JObject.Parse(File.ReadAllText(f)).Properties())
+                        values[p.Name] = p.Value.Type == JTokenType.String ? (string)p.Value : p.Value.ToString(Formatting.None);
+                return values;
+            }
+        }
+        internal static void Reload() { values = null; Updated = null; }
+        public static void ForceUpdate() { values = null; if (Updated != null) Updated(); }
+        public static string[] GetKeys() { return new List<string>(V.Keys).ToArray(); }
+        public static bool HasKey(string key) { return V.ContainsKey(key); }
+        public static string GetString(string key, string defaultValue = "") { string v; return V.TryGetValue(key, out v) ? v : defaultValue; }
+    }
+
+    public class WWW : IDisposable
+    {
+        public WWW(string url)
+        {
+            this.url = url;
+            string path = null;
+            int i = url.IndexOf("!assets/");
+            if (i >= 0)
+            {
+                var rel = url.Substring(i + 8);
+                foreach (var r in new[] { rel, "BoardImages/" + Path.GetFileName(rel) })
+                    if (path == null) path = Resources.FindFile(r) ?? Resources.FindFile(Path.ChangeExtension(r, null));
+            }
+            else if (url.StartsWith("file://") && File.Exists(url.Substring(7))) path = url.Substring(7);
+            bytes = path == null ? new byte[0] : File.ReadAllBytes(path);
+        }
+        public string url { get; private set; }
+        public bool isDone { get { return true; } }
+        public float progress { get { return 1f; } }
+        public string error { get { return null; } }
+        public byte[] bytes { get; private set; }
+        public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
+        public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
+        public void Dispose() { }
+    }
+
+    public static class Social
+    {
+        static SocialPlatforms.ILocalUser user = new SocialPlatforms.LocalUserStandIn();
+        public static SocialPlatforms.ILocalUser localUser { get { return user; } }
+        public static void ShowAchievementsUI() { }
+        public static void ShowLeaderboardUI() { }
+        public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { if (callback != null) callback(false); }
+        public static void ReportScore(long score, string board, Action<bool> callback) { if (callback != null) callback(false); }
+    }
+}
+
+namespace UnityEngine.SocialPlatforms
+{
+    public interface ILocalUser
+    {
+        void Authenticate(Action<bool> callback);
+        void Authenticate(Action<bool, string> callback);
+        bool authenticated { get; }
+        string userName { get; }
+        string id { get; }
+        bool underage { get; }
+    }
+
+    internal class LocalUserStandIn : ILocalUser
+    {
+        public void Authenticate(Action<bool> callback) { if (callback != null) callback(false); }
+        public void Authenticate(Action<bool, string> callback) { if (callback != null) callback(false, "not signed in"); }
+        public bool authenticated { get { return false; } }
+        public string userName { get { return ""; } }
+        public string id { get { return "0"; } }
+        public bool underage { get { return false; } }
+    }
+}
