@@ -41,10 +41,9 @@ namespace Example
         public void RunFrames(int n) { for (int i = 0; i < n; i++) frame(); }
         public void RunSeconds(float s) { RunFrames(Mathf.Max(1, (int)Math.Round(s / step))); }
 
-        // Frames run under the Firebase stand-in's inline scheduler, so its task continuations run in the frame (deterministic).
         void frame()
         {
-            try { Firebase.FirebaseApp.RunInline(() => EngineHost.Frame(step)); }
+            try { EngineHost.Frame(step); }
             catch (Exception e) { note(e); }
         }
 
@@ -318,6 +317,7 @@ namespace Example
             sm.contentPanelLanguage = ui("contentPanelLanguage", sm.contentPanel.transform, typeof(Animator)).GetComponent<Animator>();
             foreach (var a in new[] { sm.contentPanel, sm.contentPanelLanguage }) { a.SetBool("isHidden", true); a.enabled = false; }
             sm.contentLanguageButtons = ui("contentLanguageButtons", sm.contentPanelLanguage.transform);
+            sm.langButtonSprite = ui("langButtonSprite", sm.transform, typeof(Image));
             sm.langButtonPrefab = prefab("LanguageButton", typeof(Image), typeof(LanguageButton));
             var m = single<MainMenuController>("MainMenuController", cv, "MainMenuController");
             m.packButton = prefab("PackButton", typeof(PackButton));
@@ -340,6 +340,7 @@ namespace Example
             string[] names = { "Pack", "Level", "Quest", "Shop" };
             foreach (var n in names) {
                 var p = ui("contentPanel" + n, scroll.transform, typeof(UIElement));
+                p.SetActive(n == "Pack");
                 typeof(MainMenuController).GetField("contentPanel" + n).SetValue(m, p.GetComponent<UIElement>());
                 typeof(MainMenuController).GetField("contentPanel" + n + "Grid").SetValue(m, ui("contentPanel" + n + "Grid", p.transform));
             }
@@ -349,7 +350,10 @@ namespace Example
         {
             single<UIManager>("UIManager", null, "UIManager");
             var cv = canvas();
-            bar(single<BoardTopInfoBar>("BoardTopBar", cv, "BoardTopBar"), "levelShapeIcon");
+            var top = single<BoardTopInfoBar>("BoardTopBar", cv, "BoardTopBar");
+            bar(top, "levelShapeIcon");
+            top.wordsToBeFoundLabel = ui("wordsToBeFoundLabel", top.transform, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
+            top.wordsToBeFoundLabel.text = "xx";
             var p = single<BoardControllerPuzzle>("BoardControllerPuzzle", cv, "BoardControllerPuzzle");
             p.boardArea = ui("boardArea", p.transform);
             p.pictureArea = ui("pictureArea", p.transform, typeof(BoardImagePanel));
@@ -373,6 +377,9 @@ namespace Example
             var gos = kinds.Select(k => {
                 var u = ui("PowerUp_" + k, p.transform, typeof(PowerUp)).GetComponent<PowerUp>();
                 u.powerupUpType = k;
+                u.offerRibbon = ui("offerRibbon", u.transform);
+                u.ribbonDiscountLabel = ui("ribbonDiscountLabel", u.offerRibbon.transform, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
+                u.oldPriceLabel = ui("oldPriceLabel", u.offerRibbon.transform, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
                 u.powerUpAdsPrefab = ads;
                 return u.gameObject;
             }).ToArray();

@@ -821,7 +821,7 @@ public class GameManager : MonoBehaviour, IStoreListener {
 	// TRANSACTIONS ===============================================================================
 	public bool transactionPerformPackPurchase(int packID) {
 		Pack p = packGet(packID);
-		if (player.getSoftCurrencyBalance() < p.getPrice())
+		if (p == null || player.getSoftCurrencyBalance() < p.getPrice())
 			return false;
 		player.removeSoftCurrency(p.getPrice());
 		progression.addPackToProgression(packID);

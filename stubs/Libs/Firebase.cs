@@ -1,7 +1,7 @@
 // Stand-in for the Firebase Unity SDK (App, Analytics, Remote Config, Messaging): no network. The dependency check
 // answers Available; analytics calls are printed; Remote Config serves the flat {"key":"value"} JSON file named by env
 // REMOTE_CONFIG_FILE (no keys when unset); Messaging records topics and lets a host/test raise a message or a token.
-// Task continuations (ContinueWith) run on the thread pool as in Unity, unless the caller runs under RunInline.
+// Task continuations (ContinueWith) run where the engine stand-in runs them: at once, inside the frame.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -17,22 +17,6 @@ namespace Firebase
     public sealed class FirebaseApp
     {
         public static Task<DependencyStatus> CheckAndFixDependenciesAsync() { return Task.FromResult(DependencyStatus.Available); }
-
-        // Runs action on the calling thread with a scheduler that runs every task (and ContinueWith) started in it at once.
-        public static void RunInline(Action action)
-        {
-            Task t = new Task(action);
-            t.RunSynchronously(InlineScheduler.instance);
-            t.GetAwaiter().GetResult();
-        }
-
-        sealed class InlineScheduler : TaskScheduler
-        {
-            internal static readonly InlineScheduler instance = new InlineScheduler();
-            protected override void QueueTask(Task task) { TryExecuteTask(task); }
-            protected override bool TryExecuteTaskInline(Task task, bool taskWasPreviouslyQueued) { return TryExecuteTask(task); }
-            protected override IEnumerable<Task> GetScheduledTasks() { return new Task[0]; }
-        }
     }
 }
 
