@@ -57,15 +57,16 @@ namespace Example
 
         static string scene() { return SceneManager.GetActiveScene().name ?? ""; }
 
-        // Taps: "Type[#i].method(arg,...)", "Escape", "wait:<seconds>", or several joined by ';' (e.g. a swipe); each
-        // runs tapSeconds of frames after it. Returns the screen.
+        // Taps: "Type[#i].method(arg,...)", "Escape", "wait:<seconds>", "push:key=value,..." (a push message), or several
+        // joined by ';' (e.g. a swipe); each runs tapSeconds of frames after it. Returns the screen.
         public string Tap(string spec)
         {
             log.Clear();
-            foreach (var part in spec.Split(';')) {
+            foreach (var part in spec.StartsWith("push:") ? new[] { spec } : spec.Split(';')) {
                 string s = part.Trim();
                 try {
                     if (s == "Escape") Input.PressKey(KeyCode.Escape);
+                    else if (s.StartsWith("push:")) Firebase.Messaging.FirebaseMessaging.RaiseMessageReceived(s.Substring(5).Split(',').Select(kv => kv.Split('=')).ToDictionary(kv => kv[0].Trim(), kv => kv[1].Trim()));
                     else if (s.StartsWith("wait:")) RunSeconds(float.Parse(s.Substring(5), CultureInfo.InvariantCulture) - tapSeconds);
                     else invoke(s);
                 } catch (Exception e) { note(e); }
@@ -305,6 +306,12 @@ namespace Example
             return t;
         }
 
+        // Static labels: LocalizationManager reads the text whose key is the object's name.
+        static void localized(Transform parent, params string[] keys)
+        {
+            foreach (var k in keys) ui(k, parent, typeof(TextMeshProUGUI), typeof(LocalizationManager));
+        }
+
         void mainMenu()
         {
             single<UIManager>("UIManager", null, "UIManager");
@@ -318,6 +325,8 @@ namespace Example
             foreach (var a in new[] { sm.contentPanel, sm.contentPanelLanguage }) { a.SetBool("isHidden", true); a.enabled = false; }
             sm.contentLanguageButtons = ui("contentLanguageButtons", sm.contentPanelLanguage.transform);
             sm.langButtonSprite = ui("langButtonSprite", sm.transform, typeof(Image));
+            localized(sm.contentPanel.transform, "txt_ui_settings", "txt_ui_sound", "txt_ui_notifications", "txt_ui_language", "txt_ui_help");
+            localized(ui("bottomBar", cv).transform, "txt_ui_packs", "txt_ui_quests", "txt_ui_shop");
             sm.langButtonPrefab = prefab("LanguageButton", typeof(Image), typeof(LanguageButton));
             var m = single<MainMenuController>("MainMenuController", cv, "MainMenuController");
             m.packButton = prefab("PackButton", typeof(PackButton));
@@ -331,6 +340,7 @@ namespace Example
             foreach (var g in new[] { m.questButton, m.questInfoButton }) bar(g.GetComponent<QuestButton>(), "emptyBar");
             m.shopButton = prefab("ShopButton", typeof(StoreItemButton));
             m.exitPanelPrefab = panel("ExitPanel", typeof(MainMenuExitPanel));
+            localized(m.exitPanelPrefab.transform, "txt_ui_exit_question", "txt_ui_yes", "txt_ui_no");
             m.questCompletedPanelPrefab = panel("QuestCompletedPopUp", typeof(QuestCompletedPopUp));
             m.helpPanelPrefab = helpPrefab();
             m.dailyRewardPrefab = roulettePrefab();
@@ -421,6 +431,7 @@ namespace Example
                 Console.WriteLine();
                 Console.WriteLine("> " + a);
                 Console.Write(host.Tap(a));
+                if (Application.quitRequested) break;
             }
         }
     }

@@ -353,11 +353,11 @@ public class GameManager : MonoBehaviour, IStoreListener {
 	public void submitUnityAnalyticsProperty(string name, string value) { Debug.Log("Unity analytics property: " + name + "=" + value); }
 	public void submitUnityAnalyticsVirtualCurrencyEvent(bool earned, string currency, string source, int amount) { Debug.Log("Unity analytics currency: " + (earned ? "earned " : "spent ") + amount + " " + currency + " from " + source); }
 
-	// Runs the board generator n times over every level and logs "<status>,<levelID>,<images>" for each run.
+	// Runs the board generator n times over every level and reports "<status>,<levelID>,<images>" for each run.
 	public void testLevels(int n) {
 		foreach (Level level in levelsInOrder(true))
 			for (int i = 0; i < n; i++)
-				Debug.Log("TestLevels: " + new TestBoardGeneratorSimulator(level).initTest());
+				debugEvents("TestLevels: " + new TestBoardGeneratorSimulator(level).initTest());
 	}
 
 	// LEVELS =====================================================================================
@@ -501,6 +501,7 @@ public class GameManager : MonoBehaviour, IStoreListener {
 	public bool messageIsMessagePayloadWithInfo() { return messagePayload != null && messagePayload.Count > 0; }
 	public void messageClearMessagePayload() { messagePayload = null; }
 	// Push data: "offer" = "<sale SKU last character>;<expiry yyyyMMddHHmmss UTC>", "offerPowerUp" = power-up discounts "a;b;c".
+	// In the menu the panel is queued and shown at once.
 	public void notificationsNotificationPayload(IDictionary<string, string> data) {
 		offerPayload = new Dictionary<string, string>(data);
 		if (data.ContainsKey("offer"))
@@ -508,8 +509,10 @@ public class GameManager : MonoBehaviour, IStoreListener {
 		if (data.ContainsKey("offerPowerUp"))
 			powerUpStore = data["offerPowerUp"];
 		MainMenuController mmc = sceneObject<MainMenuController>("MainMenuController");
-		if (mmc != null)
+		if (mmc != null) {
 			mmc.onNotificationReceived();
+			mmc.processQueueOfPopUps();
+		}
 	}
 	public Dictionary<string, string> notificationsGetOfferPayload() { return offerPayload; }
 	public bool notificationsIsOfferPayloadWithInfo() { return offerPayload != null && offerPayload.Count > 0; }

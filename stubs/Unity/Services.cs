@@ -249,21 +249,15 @@ namespace UnityEngine
         public WWW(string url)
         {
             this.url = url;
-            string path = null;
             int i = url.IndexOf("!assets/");
-            if (i >= 0)
-            {
-                var rel = url.Substring(i + 8);
-                foreach (var r in new[] { rel, "BoardImages/" + Path.GetFileName(rel) })
-                    if (path == null) path = Resources.FindFile(r) ?? Resources.FindFile(Path.ChangeExtension(r, null));
-            }
-            else if (url.StartsWith("file://") && File.Exists(url.Substring(7))) path = url.Substring(7);
-            bytes = path == null ? new byte[0] : File.ReadAllBytes(path);
+            string path = i >= 0 ? Path.Combine(Resources.Root, url.Substring(i + 8)) : url.StartsWith("file://") ? url.Substring(7) : url;
+            if (File.Exists(path)) bytes = File.ReadAllBytes(path);
+            else error = "file not found: " + url;
         }
         public string url { get; private set; }
         public bool isDone { get { return true; } }
         public float progress { get { return 1f; } }
-        public string error { get { return null; } }
+        public string error { get; private set; }
         public byte[] bytes { get; private set; }
         public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
         public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
