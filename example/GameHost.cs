@@ -202,11 +202,11 @@ namespace Example
             int rows = letters.Max(k => k.Key.getRow()) + 1, cols = letters.Max(k => k.Key.getCol()) + 1;
             var grid = new string[rows, cols];
             var idx = new int[rows, cols];
-            foreach (var k in letters) { grid[k.Key.getRow(), k.Key.getCol()] = k.Key.getValue(); idx[k.Key.getRow(), k.Key.getCol()] = k.Value; }
-            sb.AppendLine("-- board (letters | BoardLetter#)");
+            foreach (var k in letters) { grid[k.Key.getRow(), k.Key.getCol()] = k.Key.getValue() + (k.Key.isJumpingRockInThisLetter() ? "#" : k.Key.isDoubleValue() ? "*" : ""); idx[k.Key.getRow(), k.Key.getCol()] = k.Value; }
+            sb.AppendLine("-- board (letters, * double, # stapler | BoardLetter#)");
             for (int r = 0; r < rows; r++) {
                 sb.Append("  ");
-                for (int c = 0; c < cols; c++) sb.Append((grid[r, c] ?? " ").PadRight(2));
+                for (int c = 0; c < cols; c++) sb.Append((grid[r, c] ?? " ").PadRight(3));
                 sb.Append(" |");
                 for (int c = 0; c < cols; c++) sb.Append(idx[r, c].ToString().PadLeft(4));
                 sb.AppendLine();
@@ -405,6 +405,9 @@ namespace Example
             b.questCompletedPanelPrefab = panel("QuestCompletedPopUp", typeof(QuestCompletedPopUp));
             b.shapeUnlockedPanelPrefab = panel("ShapeUnlockedPopUp", typeof(BoardShapeUnlockedPopUp));
             bar(b.startLevelPanelPrefab.GetComponent<BoardLevelStartPopUp>(), "shapeIcon");
+            var start = b.startLevelPanelPrefab.GetComponent<BoardLevelStartPopUp>();
+            start.roulettePanel = ui("roulettePanel", start.transform);
+            start.rouletteButtonPanel = ui("rouletteButtonPanel", start.roulettePanel.transform, typeof(UIElement)).GetComponent<UIElement>();
             bar(b.completedLevelPanelPrefab.GetComponent<BoardLevelCompletePopUp>(), "shapeIcon");
             bar(b.shapeUnlockedPanelPrefab.GetComponent<BoardShapeUnlockedPopUp>(), "shapeIcon");
             b.rateUsPanelPrefab = panel("RateUsPopUp", typeof(RateUsPopUp));

@@ -1,5 +1,5 @@
 // Stand-in for DoozyUI (UI panels, buttons, notifications): no animation. Show/Hide set the panel's visibility at once,
-// and the GameObject's active state follows it, so isVisible reads activeSelf.
+// and the GameObject is switched off at the next frame after a hide (switched on again by Show).
 using UnityEngine;
 
 namespace DoozyUI
@@ -11,11 +11,25 @@ namespace DoozyUI
 
         public LoopAnimations loopAnimations = new LoopAnimations();
 
-        public bool isVisible { get { return gameObject.activeSelf; } }
+        bool? visible;
 
-        public void Show(bool instantAction) { gameObject.SetActive(true); }
+        public bool isVisible { get { return visible ?? gameObject.activeSelf; } }
 
-        public void Hide(bool instantAction) { gameObject.SetActive(false); }
+        public void Show(bool instantAction) { visible = true; gameObject.SetActive(true); }
+
+        // As with "disable when hidden", the object is switched off once the hide has run, at the next frame; a Show
+        // before then keeps it on.
+        public void Hide(bool instantAction)
+        {
+            visible = false;
+            if (gameObject.activeInHierarchy) StartCoroutine(disableWhenHidden());
+        }
+
+        System.Collections.IEnumerator disableWhenHidden()
+        {
+            yield return null;
+            if (visible == false) gameObject.SetActive(false);
+        }
     }
 
     public class UIButton : MonoBehaviour

@@ -350,10 +350,11 @@ namespace Game.Tests
             Assert.InRange(wins.Count(w => w == "three"), 70, 130);
             Assert.Equal(30, spin());
             Assert.Equal(0, gm.playerGetRouletteDailyDay());
-            // A broken streak: the prize falls back to the first day's multiplier.
+            // A broken streak: the prize falls back to the first day's multiplier and the streak starts again.
             streak(3, 3);
             host = Launch.Restart();
             Assert.Equal(10, spin());
+            Assert.Equal(1, gm.playerGetRouletteDailyDay());
         }
 
         // A welcome sale (while sessions <= 4): coin pack 1 or 2 for 4 to 8 hours; the next one no sooner than a day after.
