@@ -202,8 +202,8 @@ namespace Example
             int rows = letters.Max(k => k.Key.getRow()) + 1, cols = letters.Max(k => k.Key.getCol()) + 1;
             var grid = new string[rows, cols];
             var idx = new int[rows, cols];
-            foreach (var k in letters) { grid[k.Key.getRow(), k.Key.getCol()] = k.Key.getValue() + (k.Key.isJumpingRockInThisLetter() ? "#" : k.Key.isDoubleValue() ? "*" : ""); idx[k.Key.getRow(), k.Key.getCol()] = k.Value; }
-            sb.AppendLine("-- board (letters, * double, # stapler | BoardLetter#)");
+            foreach (var k in letters) { grid[k.Key.getRow(), k.Key.getCol()] = k.Key.getValue() + (k.Key.isJumpingRockInThisLetter() ? "#" : k.Key.isDoubleValue() ? "*" : k.Key.isLetterHintActive() ? "!" : ""); idx[k.Key.getRow(), k.Key.getCol()] = k.Value; }
+            sb.AppendLine("-- board (letters, * double, # stapler, ! hint | BoardLetter#)");
             for (int r = 0; r < rows; r++) {
                 sb.Append("  ");
                 for (int c = 0; c < cols; c++) sb.Append((grid[r, c] ?? " ").PadRight(3));
@@ -367,6 +367,7 @@ namespace Example
             var p = single<BoardControllerPuzzle>("BoardControllerPuzzle", cv, "BoardControllerPuzzle");
             p.boardArea = ui("boardArea", p.transform);
             p.pictureArea = ui("pictureArea", p.transform, typeof(BoardImagePanel));
+            foreach (var a in new[] { p.boardArea, p.pictureArea }) ((RectTransform)a.transform).sizeDelta = new Vector2(600, 600);
             p.selectedWordBar = ui("selectedWordBar", p.transform, typeof(BoardSelectedWordBar));
             p.encourageText = ui("encourageText", p.transform, typeof(TextMeshProUGUI), typeof(Animator)).GetComponent<TextMeshProUGUI>();
             var sel = prefab("Selector", typeof(Image), typeof(BoardControlSelector));
@@ -391,6 +392,8 @@ namespace Example
                 u.ribbonDiscountLabel = ui("ribbonDiscountLabel", u.offerRibbon.transform, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
                 u.oldPriceLabel = ui("oldPriceLabel", u.offerRibbon.transform, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
                 u.powerUpAdsPrefab = ads;
+                u.adsPowerUp = ui("adsPowerUp", u.transform);
+                ui("adsPowerUpLabel", u.adsPowerUp.transform, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>().text = "video";
                 return u.gameObject;
             }).ToArray();
             p.powerUpTypeLetterHint = gos[0]; p.powerUpTypeWordHint = gos[1]; p.powerUpTypeShuffle = gos[2];

@@ -414,6 +414,7 @@ namespace UnityEngine
                 foreach (var e in l) n.Add(e is Object eo && map.TryGetValue(eo, out m) ? m : e);
                 return n;
             }
+            if (v is IDictionary d && v.GetType().IsGenericType) return Activator.CreateInstance(v.GetType(), d);
             if (v is Events.UnityEventBase) return Activator.CreateInstance(v.GetType());
             return v;
         }
