@@ -708,6 +708,7 @@ public class GameManager : MonoBehaviour, IStoreListener {
 	public void questOnShareOnSocialNetoworks() { questController.processShareOnSocialNetworks(); }
 	public void questOnVisitFacebookPage() { questController.processVisitFacebookPage(); }
 	public void questOnVisitTwitterPage() { questController.processVisitTwitterPage(); }
+	public void questOnVisitHelp() { questController.processVisitToHelp(); }
 	public void questOnVisitInstagramPage() { questController.processVisitInstagramPage(); }
 	public void questsOnQuestCompleted(Quest quest) {
 		MainMenuController mmc = sceneObject<MainMenuController>("MainMenuController");

@@ -45,6 +45,7 @@ public class HelpViewPopUp : MonoBehaviour {
 
 		// The level ID is zero-padded to five digits, so level 42 is reported as "00042".
 		GameManager.instance.submitGoogleAnalytics(false,"Help",action,GameManager.instance.levelGetCurrentLevelID().ToString("00000"),1);
+		GameManager.instance.questOnVisitHelp();
 
 		actionForward = action;
 		boardController = boardParam;
@@ -644,6 +645,7 @@ public class HelpViewPopUp : MonoBehaviour {
 
 		// Reports the current level ID even from the main menu.
 		GameManager.instance.submitGoogleAnalytics(false,"Help",action,GameManager.instance.levelGetCurrentLevelID().ToString("00000"),1);
+		GameManager.instance.questOnVisitHelp();
 
 		actionForward = action;
 		mainMenu = mainMenuParam;

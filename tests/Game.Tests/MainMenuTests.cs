@@ -252,9 +252,10 @@ namespace Game.Tests
         [Fact]
         public void J36_HelpPages()
         {
-            Menu();
+            Menu("{\"quest_00001\":\"00001;1;8;hardCurrency-20;2;\"}");
             Tap("UIManager.onTapOnQuestInfo");
             Assert.Equal("A new quest opens every day", Find<HelpViewComponent>(2).helpText.text);
+            Assert.Equal(1, gm.progressionGetProgressOfQuest(1));
             Tap("HelpViewPopUp.onCloseButtonClicked", "HelpViewPopUp.onOutAnimationFinished");
             Assert.Null(Find<HelpViewPopUp>());
             Tap("UIManager.onTapOnSoftCurrencyInfo");
