@@ -1,6 +1,6 @@
 // Stand-in for the Firebase Unity SDK (App, Analytics, Remote Config, Messaging): no network. The dependency check
 // answers Available; analytics calls are printed; Remote Config serves the flat {"key":"value"} JSON file named by env
-// REMOTE_CONFIG_FILE (no keys when unset); Messaging records topics and lets a host/test raise a message or a token.
+// REMOTE_CONFIG_FILE (no keys when unset); Messaging records topics and lets a host/test raise a message.
 // Task continuations (ContinueWith) run where the engine stand-in runs them: at once, inside the frame.
 using System;
 using System.Collections.Generic;
@@ -26,10 +26,6 @@ namespace Firebase.Analytics
     {
         public static void SetAnalyticsCollectionEnabled(bool enabled) { Debug.Log("Firebase analytics collection: " + enabled); }
         public static void SetUserId(string userId) { Debug.Log("Firebase user id: " + userId); }
-        public static void SetUserProperty(string name, string property) { Debug.Log("Firebase user property: " + name + "=" + property); }
-        public static void LogEvent(string name) { Debug.Log("Firebase event: " + name); }
-        public static void LogEvent(string name, string parameterName, string parameterValue) { Debug.Log("Firebase event: " + name + " " + parameterName + "=" + parameterValue); }
-        public static void LogEvent(string name, string parameterName, long parameterValue) { Debug.Log("Firebase event: " + name + " " + parameterName + "=" + parameterValue); }
     }
 }
 
@@ -124,7 +120,6 @@ namespace Firebase.Messaging
 
     public sealed class TokenReceivedEventArgs : EventArgs
     {
-        public TokenReceivedEventArgs(string token) { Token = token; }
         public string Token { get; private set; }
     }
 
@@ -148,15 +143,11 @@ namespace Firebase.Messaging
             return Task.CompletedTask;
         }
 
-        // Host/test hooks: deliver a push message (its data payload) or a registration token to the subscribed handlers.
+        // Host/test hook: deliver a push message (its data payload) to the subscribed handlers.
         public static void RaiseMessageReceived(IDictionary<string, string> data)
         {
             MessageReceived?.Invoke(null, new MessageReceivedEventArgs(new FirebaseMessage { Data = data }));
         }
-
-        public static void RaiseTokenReceived(string token) { TokenReceived?.Invoke(null, new TokenReceivedEventArgs(token)); }
-
-        public static bool HasMessageHandlers { get { return MessageReceived != null; } }
 
         // For a host "restart": forget handlers and topics.
         public static void Reset() { MessageReceived = null; TokenReceived = null; topics.Clear(); }

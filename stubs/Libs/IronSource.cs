@@ -4,20 +4,12 @@ using System;
 
 public class IronSourceError
 {
-    int code; string description;
-    public IronSourceError(int code, string description) { this.code = code; this.description = description; }
-    public int getCode() { return code; }
+    string description;
+    public IronSourceError(string description) { this.description = description; }
     public string getDescription() { return description; }
 }
 
-public class IronSourcePlacement
-{
-    string placementName, rewardName; int rewardAmount;
-    public IronSourcePlacement(string placementName, string rewardName, int rewardAmount) { this.placementName = placementName; this.rewardName = rewardName; this.rewardAmount = rewardAmount; }
-    public string getPlacementName() { return placementName; }
-    public string getRewardName() { return rewardName; }
-    public int getRewardAmount() { return rewardAmount; }
-}
+public class IronSourcePlacement { }
 
 public class IronSourceAdUnits
 {
@@ -85,7 +77,7 @@ public class IronSource : IronSourceIAgent
     public void showInterstitial()
     {
         if (!interstitialLoaded) {
-            IronSourceEvents.onInterstitialAdShowFailedEvent?.Invoke(new IronSourceError(509, "No ads to show"));
+            IronSourceEvents.onInterstitialAdShowFailedEvent?.Invoke(new IronSourceError("No ads to show"));
             return;
         }
         interstitialLoaded = false;
@@ -103,7 +95,7 @@ public class IronSource : IronSourceIAgent
         IronSourceEvents.onRewardedVideoAdOpenedEvent?.Invoke();
         IronSourceEvents.onRewardedVideoAdStartedEvent?.Invoke();
         IronSourceEvents.onRewardedVideoAdEndedEvent?.Invoke();
-        IronSourceEvents.onRewardedVideoAdRewardedEvent?.Invoke(new IronSourcePlacement("DefaultRewardedVideo", "Virtual Item", 1));
+        IronSourceEvents.onRewardedVideoAdRewardedEvent?.Invoke(new IronSourcePlacement());
         IronSourceEvents.onRewardedVideoAdClosedEvent?.Invoke();
     }
 }

@@ -16,7 +16,6 @@ namespace UnityEngine.Purchasing
     public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
 
     public interface IPurchasingModule { }
-    public interface IStoreExtension { }
 
     public class StandardPurchasingModule : IPurchasingModule
     {
@@ -25,31 +24,19 @@ namespace UnityEngine.Purchasing
 
     public class ProductDefinition
     {
-        public ProductDefinition(string id, ProductType type) { this.id = id; storeSpecificId = id; this.type = type; }
+        public ProductDefinition(string id) { this.id = id; }
         public string id { get; private set; }
-        public string storeSpecificId { get; private set; }
-        public ProductType type { get; private set; }
-    }
-
-    public class ProductMetadata
-    {
-        public string localizedPriceString = "", localizedTitle = "", localizedDescription = "", isoCurrencyCode = "";
-        public decimal localizedPrice;
     }
 
     public class Product
     {
         public Product(ProductDefinition definition) { this.definition = definition; }
         public ProductDefinition definition { get; private set; }
-        public ProductMetadata metadata { get; private set; } = new ProductMetadata();
-        public bool availableToPurchase { get { return true; } }
-        public string transactionID { get; internal set; }
     }
 
     public class ProductCollection
     {
         internal List<Product> list = new List<Product>();
-        public Product[] all { get { return list.ToArray(); } }
         public Product WithID(string id) { return list.Find(p => p.definition.id == id); }
     }
 
@@ -67,7 +54,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            products.Add(new ProductDefinition(id, type));
+            products.Add(new ProductDefinition(id));
             return this;
         }
     }
@@ -82,16 +69,10 @@ namespace UnityEngine.Purchasing
 
     public interface IStoreController
     {
-        ProductCollection products { get; }
-        void InitiatePurchase(Product product);
         void InitiatePurchase(string productId);
-        void ConfirmPendingPurchase(Product product);
     }
 
-    public interface IExtensionProvider
-    {
-        T GetExtension<T>() where T : IStoreExtension;
-    }
+    public interface IExtensionProvider { }
 
     public static class UnityPurchasing
     {
@@ -114,7 +95,7 @@ namespace UnityEngine.Purchasing
                 Product p = products.WithID(productId);
                 if (p == null) {
                     Debug.Log("Billing: unknown product " + productId);
-                    listener.OnPurchaseFailed(new Product(new ProductDefinition(productId, ProductType.Consumable)), PurchaseFailureReason.ProductUnavailable);
+                    listener.OnPurchaseFailed(new Product(new ProductDefinition(productId)), PurchaseFailureReason.ProductUnavailable);
                     return;
                 }
                 InitiatePurchase(p);
@@ -128,14 +109,9 @@ namespace UnityEngine.Purchasing
                     return;
                 }
                 StandInBilling.payNextPurchase = false;
-                product.transactionID = System.Guid.NewGuid().ToString();
                 Debug.Log("Billing: purchase of " + product.definition.id + " paid (test)");
                 listener.ProcessPurchase(new PurchaseEventArgs(product));
             }
-
-            public void ConfirmPendingPurchase(Product product) { }
-
-            public T GetExtension<T>() where T : IStoreExtension { return default(T); }
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine components): Animator, Camera, Canvas, CanvasRenderer, ParticleSystem,
-// AudioSource/AudioClip (plays are only counted), AnimationCurve.
+// AudioSource/AudioClip (silent), AnimationCurve.
 using System;
 using System.Collections.Generic;
 
@@ -9,8 +9,6 @@ namespace UnityEngine
     {
         internal int hash;
         public int shortNameHash { get { return hash; } }
-        public int fullPathHash { get { return hash; } }
-        public bool IsName(string name) { return hash == Animator.StringToHash(name); }
     }
 
     public class Animator : Behaviour
@@ -18,7 +16,6 @@ namespace UnityEngine
         Dictionary<string, bool> bools = new Dictionary<string, bool>();
         Dictionary<string, int> ints = new Dictionary<string, int>();
         public string lastPlayed;
-        public float speed = 1f;
         public static int StringToHash(string name)
         {
             uint h = 2166136261;
@@ -26,7 +23,6 @@ namespace UnityEngine
             return (int)h;
         }
         public void Play(string stateName) { lastPlayed = stateName; }
-        public void Play(string stateName, int layer) { lastPlayed = stateName; }
         public void Play(string stateName, int layer, float normalizedTime) { lastPlayed = stateName; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { hash = lastPlayed == null ? 0 : StringToHash(lastPlayed) }; }
         public void SetBool(string name, bool value) { bools[name] = value; }
@@ -87,34 +83,19 @@ namespace UnityEngine
             public float radius { get { return ps.radius; } set { ps.radius = value; } }
         }
         internal float radius = 1f;
-        public bool isPlaying { get; private set; }
         public ShapeModule shape { get { return new ShapeModule { ps = this }; } }
-        public void Play() { isPlaying = true; }
-        public void Play(bool withChildren) { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
-        public void Stop(bool withChildren) { isPlaying = false; }
+        public void Play(bool withChildren) { }
     }
 
-    public class AudioClip : Object
-    {
-        public float length;
-    }
+    public class AudioClip : Object { }
 
     public class AudioSource : Behaviour
     {
-        public static int playCount;
-        public static AudioClip lastPlayed;
         public AudioClip clip;
-        public float volume = 1f, pitch = 1f;
-        public bool mute, loop, playOnAwake = true;
-        public bool isPlaying { get; private set; }
-        bool Audible(AudioClip c) { return c != null && !mute && isActiveAndEnabled; }
-        public void Play() { if (!isActiveAndEnabled) return; isPlaying = true; if (Audible(clip)) { playCount++; lastPlayed = clip; } }
-        public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
-        public void PlayOneShot(AudioClip c, float volumeScale) { if (Audible(c)) { playCount++; lastPlayed = c; } }
-        public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
-        public void UnPause() { isPlaying = true; }
+        public bool mute, loop;
+        public void Play() { }
+        public void PlayOneShot(AudioClip c) { }
+        public void Stop() { }
     }
 
     [Serializable]

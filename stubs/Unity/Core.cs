@@ -23,20 +23,12 @@ namespace UnityEngine
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { if (!ReferenceEquals(obj, null)) Engine.destroyQueue.Add(new KeyValuePair<Object, double>(obj, Time.now + t)); }
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object obj)
         {
             var g = obj as GameObject ?? (obj as Component)?.gameObject;
             if (g != null) Engine.ddol.Add(g.transform.root.gameObject);
         }
-        public static Object Instantiate(Object original) { return Engine.Clone(original, null, null); }
-        public static Object Instantiate(Object original, Transform parent) { return Engine.Clone(original, parent, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, null, position); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, parent, null); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Engine.Clone(original, parent, null); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Engine.Clone(original, null, position); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Engine.Clone(original, parent, position); }
         public static Object FindObjectOfType(Type type) { var a = FindObjectsOfType(type); return a.Length > 0 ? a[0] : null; }
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static Object[] FindObjectsOfType(Type type)
@@ -59,17 +51,9 @@ namespace UnityEngine
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go.transform; } }
         public override string name { get { return go.name; } set { go.name = value; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
-        public bool CompareTag(string t) { return go.CompareTag(t); }
         public Component GetComponent(Type t) { return go.GetComponent(t); }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public Component GetComponentInChildren(Type t) { return go.GetComponentInChildren(t); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
     }
 
     public class Behaviour : Component
@@ -94,10 +78,6 @@ namespace UnityEngine
     {
         internal bool awoken, started, live;
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public void StopCoroutine(Coroutine c) { if (c != null && c.owner == this) c.done = true; }
-        public void StopCoroutine(IEnumerator e) { foreach (var c in Engine.coroutines) if (c.owner == this && c.first == e) c.done = true; }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public sealed class GameObject : Object
@@ -125,7 +105,6 @@ namespace UnityEngine
             active = v;
             Engine.Propagate(this, was);
         }
-        public bool CompareTag(string t) { return tag == t; }
         public Component AddComponent(Type t)
         {
             if (typeof(Transform).IsAssignableFrom(t)) return transform;
@@ -148,27 +127,13 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type t) { var l = new List<Component>(); Collect(l, false, t); return l.Count > 0 ? l[0] : null; }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { var a = GetComponentsInChildren<T>(includeInactive); return a.Length > 0 ? a[0] : default(T); }
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { var l = new List<T>(); Collect(l, includeInactive, null); return l.ToArray(); }
-        public T GetComponentInParent<T>()
-        {
-            for (var t = transform; t != null; t = t.par)
-                if (t.go.activeInHierarchy) { var c = t.go.GetComponent<T>(); if (c != null) return c; }
-            return default(T);
-        }
         public static GameObject FindGameObjectWithTag(string tag) { var a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             var l = new List<GameObject>();
             foreach (var g in Engine.objects) if (g.tag == tag && g.activeInHierarchy) l.Add(g);
             return l.ToArray();
-        }
-        public static GameObject Find(string name)
-        {
-            foreach (var g in Engine.objects)
-                if (g.activeInHierarchy && g.name == name) return g;
-            return null;
         }
     }
 
@@ -202,23 +167,6 @@ namespace UnityEngine
             if (worldPositionStays) { position = wp; eulerAngles = we; }
             Engine.Propagate(go, was);
         }
-        public Transform Find(string n)
-        {
-            var t = this;
-            foreach (var part in n.Split('/'))
-            {
-                Transform f = null;
-                foreach (var c in t.children) if (c.go.name == part) { f = c; break; }
-                if (f == null) return null;
-                t = f;
-            }
-            return t;
-        }
-        public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null); }
-        public int GetSiblingIndex() { return par == null ? 0 : par.children.IndexOf(this); }
-        public void SetSiblingIndex(int i) { if (par == null) return; Engine.RemoveRef(par.children, this); par.children.Insert(Math.Max(0, Math.Min(i, par.children.Count)), this); }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
         public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.par) if (t == p) return true; return false; }
         public void Rotate(float x, float y, float z) { localEulerAngles = new Vector3(localEulerAngles.x + x, localEulerAngles.y + y, localEulerAngles.z + z); }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
@@ -255,7 +203,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator first;
         internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
         internal object wait;

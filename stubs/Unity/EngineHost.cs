@@ -20,8 +20,6 @@ namespace UnityEngine
         public static Action<string> log = Console.WriteLine;
         // A frame runs as on Unity's main thread: task continuations started in it (Firebase's ContinueWith) run at once.
         public static void Frame(float deltaTime = 0.1f) { var t = new System.Threading.Tasks.Task(() => Engine.Frame(deltaTime)); t.RunSynchronously(MainThread.instance); t.GetAwaiter().GetResult(); }
-        public static void RunFrames(int n, float deltaTime = 0.1f) { for (int i = 0; i < n; i++) Frame(deltaTime); }
-        public static void RunSeconds(float seconds, float deltaTime = 0.1f) { RunFrames((int)Math.Ceiling(seconds / deltaTime - 1e-4), deltaTime); }
         public static void Reset() { Engine.Reset(); }
         public static List<GameObject> AllObjects() { return new List<GameObject>(Engine.objects); }
     }
@@ -61,7 +59,6 @@ namespace UnityEngine
             RemoteSettings.Reload();
             Resources.cache.Clear();
             Application.quitRequested = false; Application.lastOpenedURL = null;
-            AudioSource.playCount = 0; AudioSource.lastPlayed = null;
         }
 
         internal static object Send(MonoBehaviour mb, string msg)
@@ -161,7 +158,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { owner = mb, first = e };
+            var c = new Coroutine { owner = mb };
             c.stack.Push(e);
             coroutines.Add(c);
             Step(c);
@@ -217,7 +214,7 @@ namespace UnityEngine
             frame++;
             Time.Advance(dt);
             Input.BeginFrame();
-            if (pendingScene != null && (pendingOp == null || pendingOp.allowSceneActivation)) LoadNow();
+            if (pendingScene != null) LoadNow();
             foreach (var mb in behaviours.ToArray())
                 if (!mb.destroyed && mb.live && !mb.started)
                 {
@@ -267,7 +264,7 @@ namespace UnityEngine
             }
             finally { pendingAwake = null; }
             foreach (var mb in awake) if (!mb.destroyed && mb.go.activeInHierarchy) Activate(mb);
-            if (op != null) { op.isDone = true; op.progress = 1f; }
+            if (op != null) op.isDone = true;
             SceneManager.RaiseLoaded();
         }
 
@@ -415,7 +412,6 @@ namespace UnityEngine
                 return n;
             }
             if (v is IDictionary d && v.GetType().IsGenericType) return Activator.CreateInstance(v.GetType(), d);
-            if (v is Events.UnityEventBase) return Activator.CreateInstance(v.GetType());
             return v;
         }
     }
@@ -423,26 +419,18 @@ namespace UnityEngine
     public static class Time
     {
         internal static double now, unscaledNow, levelLoad;
-        static float dt, udt;
+        static float dt;
         public static float timeScale = 1f;
         public static float time { get { return (float)now; } }
         public static float deltaTime { get { return dt; } }
-        public static float unscaledTime { get { return (float)unscaledNow; } }
-        public static float unscaledDeltaTime { get { return udt; } }
-        public static float realtimeSinceStartup { get { return (float)unscaledNow; } }
         public static float timeSinceLevelLoad { get { return (float)(now - levelLoad); } }
-        public static int frameCount { get { return Engine.frame; } }
-        internal static void Advance(float d) { udt = d; dt = d * timeScale; now += dt; unscaledNow += d; }
-        internal static void Reset() { now = unscaledNow = levelLoad = 0; dt = udt = 0; timeScale = 1f; }
+        internal static void Advance(float d) { dt = d * timeScale; now += dt; unscaledNow += d; }
+        internal static void Reset() { now = unscaledNow = levelLoad = 0; dt = 0; timeScale = 1f; }
     }
 
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get; internal set; }
-        bool allow = true;
-        public bool allowSceneActivation { get { return allow; } set { allow = value; if (!value && !isDone) progress = 0.9f; } }
-        public int priority;
     }
 
     public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Menu = 319 }
@@ -452,7 +440,6 @@ namespace UnityEngine
         static HashSet<KeyCode> pending = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
         public static void PressKey(KeyCode k) { pending.Add(k); }
         public static bool GetKeyDown(KeyCode k) { return down.Contains(k); }
-        public static bool GetKey(KeyCode k) { return down.Contains(k); }
         internal static void BeginFrame() { down = pending; pending = new HashSet<KeyCode>(); }
         internal static void EndFrame() { down.Clear(); }
         internal static void Reset() { pending.Clear(); down.Clear(); }
@@ -465,8 +452,6 @@ namespace UnityEngine.SceneManagement
     {
         internal string sceneName;
         public string name { get { return sceneName ?? ""; } }
-        public bool isLoaded { get { return sceneName != null; } }
-        public bool IsValid() { return sceneName != null; }
     }
 
     public enum LoadSceneMode { Single, Additive }

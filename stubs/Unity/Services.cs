@@ -14,19 +14,12 @@ namespace UnityEngine
     {
         static void Out(string s) { if (EngineHost.log != null) EngineHost.log(s); }
         public static void Log(object message) { Out(message == null ? "Null" : message.ToString()); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogWarning(object message) { Out("Warning: " + message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Out("Error: " + message); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception e)
         {
             var at = (e.StackTrace ?? "").Split('\n')[0].Trim();
             Out("Exception: " + e.GetType().Name + ": " + e.Message + (at.Length > 0 ? " (" + at + ")" : ""));
         }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
     }
 
     public enum SystemLanguage
@@ -37,14 +30,9 @@ namespace UnityEngine
         Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-
     public static class Application
     {
         public static SystemLanguage systemLanguage = SystemLanguage.English;
-        public static RuntimePlatform platform = RuntimePlatform.Android;
-        public static string version = "1.0";
-        public static bool isEditor { get { return false; } }
         public static string lastOpenedURL;
         public static bool quitRequested;
         public static string persistentDataPath
@@ -66,7 +54,6 @@ namespace UnityEngine
     {
         public static int width { get { return 1080; } }
         public static int height { get { return 1920; } }
-        public static float dpi { get { return 320f; } }
     }
 
     public static class PlayerPrefs
@@ -88,19 +75,15 @@ namespace UnityEngine
         public static void DeleteKey(string key) { D.Remove(key); Save(); }
         public static void DeleteAll() { D.RemoveAll(); Save(); }
         public static void SetInt(string key, int value) { D[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { D[key] = (double)value; Save(); }
         public static void SetString(string key, string value) { D[key] = value ?? ""; Save(); }
         public static int GetInt(string key, int defaultValue = 0) { var t = D[key]; return t != null && t.Type == JTokenType.Integer ? (int)t : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f) { var t = D[key]; return t != null && t.Type == JTokenType.Float ? (float)t : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { var t = D[key]; return t != null && t.Type == JTokenType.String ? (string)t : defaultValue; }
     }
 
     public class TextAsset : Object
     {
-        public TextAsset() { }
         public TextAsset(string text) { this.text = text; }
         public string text { get; internal set; }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text ?? ""); } }
     }
 
     public class Texture : Object
@@ -129,12 +112,10 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; internal set; }
         public Rect rect { get; internal set; }
-        public Vector2 pivot { get; internal set; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture == null ? "" : texture.name };
+            return new Sprite { rect = rect, name = texture == null ? "" : texture.name };
         }
     }
 
@@ -172,14 +153,13 @@ namespace UnityEngine
                 if (f == null) return null;
                 o = new TextAsset(File.ReadAllText(f));
             }
-            else if (systemTypeInstance == typeof(Sprite)) o = new Sprite { texture = new Texture2D(1, 1), rect = new Rect(0, 0, 1, 1) };
+            else if (systemTypeInstance == typeof(Sprite)) o = new Sprite { rect = new Rect(0, 0, 1, 1) };
             else if (systemTypeInstance == typeof(GameObject)) return null;
             else o = (Object)Activator.CreateInstance(systemTypeInstance);
             o.name = Path.GetFileName(path);
             cache[key] = o;
             return o;
         }
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
     }
 
@@ -238,30 +218,22 @@ namespace UnityEngine
             }
         }
         internal static void Reload() { values = null; Updated = null; }
-        public static void ForceUpdate() { values = null; if (Updated != null) Updated(); }
         public static string[] GetKeys() { return new List<string>(V.Keys).ToArray(); }
-        public static bool HasKey(string key) { return V.ContainsKey(key); }
         public static string GetString(string key, string defaultValue = "") { string v; return V.TryGetValue(key, out v) ? v : defaultValue; }
     }
 
-    public class WWW : IDisposable
+    public class WWW
     {
         public WWW(string url)
         {
-            this.url = url;
             int i = url.IndexOf("!assets/");
             string path = i >= 0 ? Path.Combine(Resources.Root, url.Substring(i + 8)) : url.StartsWith("file://") ? url.Substring(7) : url;
             if (File.Exists(path)) bytes = File.ReadAllBytes(path);
             else error = "file not found: " + url;
         }
-        public string url { get; private set; }
         public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
         public string error { get; private set; }
         public byte[] bytes { get; private set; }
-        public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
-        public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
-        public void Dispose() { }
     }
 
     public static class Social
@@ -280,20 +252,14 @@ namespace UnityEngine.SocialPlatforms
     public interface ILocalUser
     {
         void Authenticate(Action<bool> callback);
-        void Authenticate(Action<bool, string> callback);
         bool authenticated { get; }
-        string userName { get; }
         string id { get; }
-        bool underage { get; }
     }
 
     internal class LocalUserStandIn : ILocalUser
     {
         public void Authenticate(Action<bool> callback) { if (callback != null) callback(false); }
-        public void Authenticate(Action<bool, string> callback) { if (callback != null) callback(false, "not signed in"); }
         public bool authenticated { get { return false; } }
-        public string userName { get { return ""; } }
         public string id { get { return "0"; } }
-        public bool underage { get { return false; } }
     }
 }
