@@ -138,10 +138,7 @@ public class GameManager : MonoBehaviour, IStoreListener {
 		playerSetupReady = true;
 	}
 
-	private void onSceneLoaded(Scene scene, LoadSceneMode mode) {
-		if (greyCurtain != null)
-			greyCurtain.onCloseDown();
-	}
+	private void onSceneLoaded(Scene scene, LoadSceneMode mode) { closeGreyCurtain(); }
 
 	private List<string> entries(string text, char separator) {
 		List<string> list = new List<string>();
@@ -677,12 +674,13 @@ public class GameManager : MonoBehaviour, IStoreListener {
 	public float progressionGetFillAmountPerPack(int packID) { return (float)progression.getShapeStatusPerPack(packID) / packGetLevelsOfPack(packID).Count; }
 	public int progressionGetNumberOfShapes() { return progression.getNumberOfShapes(); }
 	public int progressionGetNumberOfPacksUnlockedCurrentLanguage() { return progression.getNumberOfPacks(); }
-	public int progressionGetTotalNumberOfPacksUnlocked() { return packs.FindAll(p => p.getUnlocked() == 0 && progression.isPackUnlocked(p.getPackID())).Count; }
+	// Packs that start locked and have been unlocked (bought with soft currency).
+	private List<Pack> packsBought() { return packs.FindAll(p => p.getUnlocked() == 0 && progression.isPackUnlocked(p.getPackID())); }
+	public int progressionGetTotalNumberOfPacksUnlocked() { return packsBought().Count; }
 	public int progressionGetTotalNumberOfSoftCurrencySpent() {
 		int spent = 0;
-		foreach (Pack p in packs)
-			if (p.getUnlocked() == 0 && progression.isPackUnlocked(p.getPackID()))
-				spent += p.getPrice();
+		foreach (Pack p in packsBought())
+			spent += p.getPrice();
 		return spent;
 	}
 	public int progressionGetTotalNumberOfSoftCurrencyAwarded() {
@@ -855,8 +853,7 @@ public class GameManager : MonoBehaviour, IStoreListener {
 		if (item.isAds()) {
 			player.setAvoidStaticAds();
 		} else {
-			player.addHardCurrency(item.getHardCurrency());
-			hardCurrencyBalanceChanged?.Invoke();
+			playerAddHardCurrencyBalance(item.getHardCurrency());
 		}
 		player.incrementNumberOfPurchases();
 		submitFirebaseVirtualCurrencyEvent(true, "hardCurrency", "store " + item.getStoreSku(), item.getHardCurrency());

@@ -5,9 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Threading.Tasks;
-using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 namespace Firebase
@@ -57,12 +55,10 @@ namespace Firebase.RemoteConfig
 
         public static Task FetchAsync(TimeSpan cacheExpiration)
         {
-            string file = Environment.GetEnvironmentVariable("REMOTE_CONFIG_FILE");
-            var values = new Dictionary<string, string>();
+            string file = RemoteSettings.ConfigFile;
+            Dictionary<string, string> values;
             try {
-                if (!string.IsNullOrEmpty(file))
-                    foreach (var p in JObject.Parse(File.ReadAllText(file)).Properties())
-                        values[p.Name] = p.Value.Type == JTokenType.String ? (string)p.Value : p.Value.ToString(Newtonsoft.Json.Formatting.None);
+                values = string.IsNullOrEmpty(file) ? new Dictionary<string, string>() : RemoteSettings.ReadConfig(file);
             }
             catch (Exception e) {
                 info.LastFetchStatus = LastFetchStatus.Failure;

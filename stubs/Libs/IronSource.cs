@@ -39,23 +39,10 @@ public class IronSourceEvents
     }
 }
 
-public interface IronSourceIAgent
-{
-    void onApplicationPause(bool pause);
-    void setUserId(string userId);
-    void init(string appKey, params string[] adUnits);
-    void validateIntegration();
-    void loadInterstitial();
-    bool isInterstitialReady();
-    void showInterstitial();
-    bool isRewardedVideoAvailable();
-    void showRewardedVideo();
-}
-
-public class IronSource : IronSourceIAgent
+public class IronSource
 {
     static IronSource agent = new IronSource();
-    public static IronSourceIAgent Agent { get { return agent; } }
+    public static IronSource Agent { get { return agent; } }
 
     bool interstitialLoaded;
 

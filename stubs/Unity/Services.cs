@@ -209,13 +209,19 @@ namespace UnityEngine
             get
             {
                 if (values != null) return values;
-                values = new Dictionary<string, string>();
-                var f = Environment.GetEnvironmentVariable("REMOTE_CONFIG_FILE");
-                if (!string.IsNullOrEmpty(f) && File.Exists(f))
-                    foreach (var p in JObject.Parse(File.ReadAllText(f)).Properties())
-                        values[p.Name] = p.Value.Type == JTokenType.String ? (string)p.Value : p.Value.ToString(Formatting.None);
+                var f = ConfigFile;
+                values = !string.IsNullOrEmpty(f) && File.Exists(f) ? ReadConfig(f) : new Dictionary<string, string>();
                 return values;
             }
+        }
+        // The flat {"key": "value"} JSON file named by REMOTE_CONFIG_FILE, served by this and by Firebase Remote Config.
+        internal static string ConfigFile { get { return Environment.GetEnvironmentVariable("REMOTE_CONFIG_FILE"); } }
+        internal static Dictionary<string, string> ReadConfig(string file)
+        {
+            var d = new Dictionary<string, string>();
+            foreach (var p in JObject.Parse(File.ReadAllText(file)).Properties())
+                d[p.Name] = p.Value.Type == JTokenType.String ? (string)p.Value : p.Value.ToString(Formatting.None);
+            return d;
         }
         internal static void Reload() { values = null; Updated = null; }
         public static string[] GetKeys() { return new List<string>(V.Keys).ToArray(); }

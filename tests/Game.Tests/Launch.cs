@@ -36,7 +36,6 @@ namespace Game.Tests
             Firebase.RemoteConfig.FirebaseRemoteConfig.Reset();
             UnityEngine.Purchasing.StandInBilling.payNextPurchase = false;
             Assets.SimpleAndroidNotifications.NotificationManager.scheduled.Clear();
-            Application.lastOpenedURL = null;
             foreach (Type t in typeof(GameManager).Assembly.GetTypes())
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                     if (!f.IsLiteral && !f.IsInitOnly && (typeof(Delegate).IsAssignableFrom(f.FieldType) || typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(bool)))
