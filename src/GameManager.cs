@@ -480,11 +480,12 @@ public class GameManager : MonoBehaviour, IStoreListener {
 		settings.setSound(enabled);
 		questController.processEnableDisableAudio();
 	}
-	// Push topics, texts, board pictures and progression follow the language.
+	// Push topics, texts, board pictures and progression follow the language; a saved board of the old one is not resumed.
 	public void settingChangeLanguage(string languageCode) {
 		if (settings.getNotification())
 			serverFirebase.notificationsUnregister();
 		settings.changeLanguage(languageCode);
+		ZPlayerPrefs.DeleteKey("board_current_levelInformation");
 		loadLanguageData();
 		if (settings.getNotification())
 			serverFirebase.notificationsRegister();

@@ -660,7 +660,7 @@ public class MainMenuController : MonoBehaviour {
 
     public void playSoftCurrencyBalanceAnimation()
     {
-
+        noEnoughSoftCurrencyPopUp.Show(false);
     }
 
     public void onPackOutAnimationFinished()

@@ -140,9 +140,10 @@ public class PackButton : MonoBehaviour {
 	}
 
 	public void clickOnPack () {
-		// Quick buttons also continue into the checks below.
+		// Quick buttons open their level and skip the checks below.
 		if (isQuick) {
 			uiMan.getClickFromLevel (packID);
+			return;
 		} 
 	
 		// IDs -1 and -10 always open without any purchase check.

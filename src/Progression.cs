@@ -122,7 +122,7 @@ public class Progression {
 	/// <summary>
 	/// Walks packs and levels from last to first position; from the furthest pack with saved
 	/// progress, every level before a played one that has no save is filled in as completed, so
-	/// earlier gaps are closed.
+	/// earlier gaps are closed. The arcade level is left out.
 	/// </summary>
 	private void loadVerifyLevelsAndPacks() {
 		List<Pack> packsList = GameManager.instance.packGetPacks ();
@@ -155,6 +155,8 @@ public class Progression {
 				}
 
 				foreach (Level level in levelsaux) {
+					if (level.getTypeBoard() == Level.LevelType.arcade)
+						continue;
 					if(ZPlayerPrefs.HasKey ("progression_"+language+"_"+level.getLevelID ().ToString("00000"))) {
 						if(!keepAdding)
 							keepAdding = true;

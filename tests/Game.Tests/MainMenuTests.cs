@@ -1,5 +1,6 @@
 // The main menu's jobs as a returning player does them, and the rules they rest on.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Example;
 using UnityEngine;
@@ -49,6 +50,9 @@ namespace Game.Tests
             Tap("PackButton#3.clickOnPack");
             Assert.False(gm.packIsPackUnlocked(2));
             Assert.True(Find<MainMenuController>().contentPanelPack.isVisible);
+            Assert.True(Find<MainMenuController>().noEnoughSoftCurrencyPopUp.isVisible);
+            Tap("UIManager.onTapOnCloseOnNotEnoughWorchysPopUp");
+            Assert.False(Find<MainMenuController>().noEnoughSoftCurrencyPopUp.isVisible);
             gm.playerAddSoftCurrencyBalance(5);
             Tap("PackButton#3.clickOnPack");
             Assert.True(gm.packIsPackUnlocked(2));
@@ -74,11 +78,27 @@ namespace Game.Tests
         [Fact]
         public void J07_QuickPlay()
         {
-            Menu();
+            Menu(profile: () => { foreach (string k in new[] { "MainMenu", "BoardArcade" }) ZPlayerPrefs.SetInt("player_tutorial" + k + "Completed", 1); });
             Assert.Equal("01000", ZPlayerPrefs.GetString("board_current_levelInformation"));
             Tap("PackButton#0.clickOnPack");
             Assert.Equal("Board", scene);
             Assert.Equal(1000, gm.levelGetCurrentLevelID());
+            // An arcade board is saved once a word is found (a swipe over its cells), and resumes from the quick tile too.
+            Tap("UIManager.getClickFromArcadeLevelPack", "BoardLevelStartPopUp.onPlayButtonPressed");
+            var das = priv(Find<BoardControllerPuzzle>(), "boardControllerDrawAndSwype");
+            var w = ((List<BoardWordToFind>)priv(das, "words"))[0];
+            var grid = (BoardLetter[,])priv(das, "board");
+            int r = w.getInitialPositionRow(), c = w.getInitialPositionCol(), dr = Math.Sign(w.getFinalPositionRow() - r), dc = Math.Sign(w.getFinalPositionCol() - c);
+            grid[r, c].clickOnWord();
+            while (r != w.getFinalPositionRow() || c != w.getFinalPositionCol()) grid[r += dr, c += dc].clickOverOnWord();
+            grid[r, c].clickReleased();
+            Tap("wait:1", "BoardTopInfoBar.onPauseButtonPressed", "BoardPausePopUp.onQuitButtonPressed");
+            host = Launch.Restart();
+            Tap("PackButton#0.clickOnPack");
+            Assert.DoesNotContain(host.log, l => l.StartsWith("!"));
+            Tap("BoardLevelStartPopUp.onPlayButtonPressed");
+            Assert.Equal(-10, gm.levelGetCurrentLevelID());
+            Assert.Contains(w.getValue(), (List<string>)priv(priv(Find<BoardControllerPuzzle>(), "boardControllerDrawAndSwype"), "wordsFound"));
         }
 
         [Fact]
@@ -220,12 +240,14 @@ namespace Game.Tests
         [Fact]
         public void J34_SettingsDrawerAndLanguage()
         {
-            Menu();
+            Menu(profile: () => ZPlayerPrefs.SetString("board_current_levelInformation", "01001"));
             var sm = Find<SettingsManager>();
+            Assert.Equal(1001, Find<PackButton>().getPackID());
             Tap("SettingsManager.ToggleSettingsMenu", "SettingsManager.ToggleLanguageMenu");
             Assert.False(sm.contentPanel.GetBool("isHidden"));
             Tap("LanguageButton.onClickOnLanguageButton");
             Assert.Equal("es", ZPlayerPrefs.GetString("settings_language"));
+            Assert.Equal(1000, Find<PackButton>().getPackID());
             Assert.Equal("Paquetes", Find<LocalizationManager>(5).GetComponent<TMPro.TMP_Text>().text);
             Assert.Equal("Animales", Find<PackButton>(2).titleLabel.text);
             Assert.Contains("VACA", gm.levelGetImagesForALevelFromDictionary(1000).SelectMany(c => c.boardImageCandidate.getWordsInAllDifficulties()));

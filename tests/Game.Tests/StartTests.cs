@@ -65,6 +65,7 @@ namespace Game.Tests
             Assert.Equal(4, gm.playerGetSoftCurrencyBalance());
             Assert.True(gm.progressionIsLevelCompleted(1003));
             Assert.False(gm.progressionIsLevelCompleted(2000));
+            Assert.False(gm.progressionIsLevelCompleted(-10));
             Assert.True(gm.packIsShapeUnlocked(1));
             Assert.Equal(1, gm.progressionGetNumberOfShapes());
             Assert.Equal(1, gm.progressionGetProgressOfQuest(1));
