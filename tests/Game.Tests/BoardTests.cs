@@ -54,7 +54,7 @@ namespace Game.Tests
 
         // The word's cells from its first to its last letter, and the direction code of BoardCreator (0 right, 1 down,
         // 2 right-down, 3 right-up, +4 for the reverse).
-        List<BoardLetter> Cells(BoardWordToFind w, out int dir)
+        internal static List<BoardLetter> Cells(BoardLetter[,] grid, BoardWordToFind w, out int dir)
         {
             int x = w.getInitialPositionRow(), y = w.getInitialPositionCol();
             int dx = Math.Sign(w.getFinalPositionRow() - x), dy = Math.Sign(w.getFinalPositionCol() - y);
@@ -65,7 +65,7 @@ namespace Game.Tests
             return l;
         }
 
-        void Swipe(params BoardLetter[] path)
+        internal static void Swipe(GameHost host, params BoardLetter[] path)
         {
             path[0].clickOnWord();
             foreach (BoardLetter l in path.Skip(1)) l.clickOverOnWord();
@@ -73,7 +73,7 @@ namespace Game.Tests
             host.RunSeconds(1);
         }
 
-        void FindWord(string word) { int d; Swipe(Cells(words.First(w => w.getValue() == word), out d).ToArray()); }
+        void FindWord(string word) { int d; Swipe(host, Cells(grid, words.First(w => w.getValue() == word), out d).ToArray()); }
 
         void Solve() { for (int i = 0; i < 40 && left.Count > 0; i++) FindWord(left[0]); }
 
@@ -99,7 +99,7 @@ namespace Game.Tests
             var pictureWords = picture.getWordsLowerOrEqualGivenLengthByDifficultyIndex(0, 6);
             foreach (BoardWordToFind w in words) {
                 int dir;
-                Assert.Equal(w.getValue(), string.Concat(Cells(w, out dir).Select(l => l.getValue())));
+                Assert.Equal(w.getValue(), string.Concat(Cells(grid, w, out dir).Select(l => l.getValue())));
                 Assert.Equal('1', level.getDirections()[dir]);
                 Assert.Contains(w.getValue(), pictureWords);
             }
@@ -115,7 +115,7 @@ namespace Game.Tests
             Assert.Equal(new[] { word }, found);
             Assert.DoesNotContain(word, left);
             Assert.Equal("01000", ZPlayerPrefs.GetString("board_current_levelInformation"));
-            Swipe(grid[0, 0], grid[1, 0]);
+            Swipe(host, grid[0, 0], grid[1, 0]);
             Assert.Single(found);
             Assert.Equal(2, left.Count);
             Tap("BoardTopInfoBar.onPauseButtonPressed", "BoardPausePopUp.onQuitButtonPressed");
@@ -349,7 +349,7 @@ namespace Game.Tests
             Assert.Equal(coins - letter - word, gm.playerGetHardCurrencyBalance());
             BoardWordToFind hinted = bcp.hintPowerUpGetLetterHintWord();
             int d;
-            Assert.True(Cells(hinted, out d)[0].isLetterHintActive());
+            Assert.True(Cells(grid, hinted, out d)[0].isLetterHintActive());
             Assert.Contains(host.Find<DoozyUI.UINotification>().GetComponentInChildren<TMPro.TextMeshProUGUI>().text, left);
             Tap("PowerUp#2.clickOnPowerUp");
             Assert.Equal("board-shop", screen);
@@ -484,9 +484,9 @@ namespace Game.Tests
             var bar = host.Find<BoardSelectedWordBar>();
             BoardWordToFind w = words[0];
             int dir;
-            var cells = Cells(w, out dir);
+            var cells = Cells(grid, w, out dir);
             Assert.Equal(4, dir);
-            Swipe(cells.AsEnumerable().Reverse().ToArray());
+            Swipe(host, cells.AsEnumerable().Reverse().ToArray());
             Assert.Empty(found);
             BoardLetter first = cells[0];
             BoardLetter bent = grid.Cast<BoardLetter>().First(l => Math.Abs(l.getRow() - first.getRow()) == 1 && Math.Abs(l.getCol() - first.getCol()) == 2);
@@ -500,7 +500,7 @@ namespace Game.Tests
             Assert.Equal(1, bar.getWordValue().Length);
             grid[hole.getCol() + 1, hole.getRow()].clickReleased();
             host.RunSeconds(1);
-            Swipe(cells.ToArray());
+            Swipe(host, cells.ToArray());
             Assert.Equal(new[] { w.getValue() }, found);
         }
 

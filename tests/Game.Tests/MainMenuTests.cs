@@ -87,12 +87,9 @@ namespace Game.Tests
             Tap("UIManager.getClickFromArcadeLevelPack", "BoardLevelStartPopUp.onPlayButtonPressed");
             var das = priv(Find<BoardControllerPuzzle>(), "boardControllerDrawAndSwype");
             var w = ((List<BoardWordToFind>)priv(das, "words"))[0];
-            var grid = (BoardLetter[,])priv(das, "board");
-            int r = w.getInitialPositionRow(), c = w.getInitialPositionCol(), dr = Math.Sign(w.getFinalPositionRow() - r), dc = Math.Sign(w.getFinalPositionCol() - c);
-            grid[r, c].clickOnWord();
-            while (r != w.getFinalPositionRow() || c != w.getFinalPositionCol()) grid[r += dr, c += dc].clickOverOnWord();
-            grid[r, c].clickReleased();
-            Tap("wait:1", "BoardTopInfoBar.onPauseButtonPressed", "BoardPausePopUp.onQuitButtonPressed");
+            int d;
+            BoardTests.Swipe(host, BoardTests.Cells((BoardLetter[,])priv(das, "board"), w, out d).ToArray());
+            Tap("BoardTopInfoBar.onPauseButtonPressed", "BoardPausePopUp.onQuitButtonPressed");
             host = Launch.Restart();
             Tap("PackButton#0.clickOnPack");
             Assert.DoesNotContain(host.log, l => l.StartsWith("!"));
