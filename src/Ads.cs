@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class Ads {
+public class Ads : MonoBehaviour {
     private string appId = "IRONSOURCE_APP_KEY_DEFAULT";
     private float timeForInterstitial = 0f;
     private bool interstitialRequestNeeded = false;
@@ -22,9 +22,10 @@ public class Ads {
 
     private void Update() {
         timeForInterstitial += Time.deltaTime;
-        // A retry happens only after more than 10 seconds since the last load failure. The failure
-        // handlers reset the timer, so each retry waits a full 10 seconds.
+        // A retry happens only after more than 10 seconds since the last load failure or retry. The
+        // failure handlers and each retry reset the timer, so each retry waits a full 10 seconds.
         if (interstitialRequestNeeded && (timeForInterstitial > 10f)) {
+            timeForInterstitial = 0f;
             requestInterstitial();
         }
     }
@@ -111,6 +112,7 @@ public class Ads {
     public void showInterstitial() {
         if (!IronSource.Agent.isInterstitialReady()) {
             GameManager.instance.adsInterstitialContinue();
+            return;
         }
         if (staticAdsFrequencyControl == 0) {
             // An exception while showing is treated like an SDK show failure, so the game is told

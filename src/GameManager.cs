@@ -95,7 +95,7 @@ public class GameManager : MonoBehaviour, IStoreListener {
 			player.setNextTimeForSingleItemSale(DateTime.UtcNow.AddMinutes(settings.getSingleItemSaleWelcomeMinGap()));
 		}
 		storeLoadSingleItemSale();
-		ads = new Ads();
+		ads = gameObject.AddComponent<Ads>();
 		serverFirebase = new ServerFirebase();
 		ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
 		foreach (StoreItem item in storeItems)
@@ -132,7 +132,7 @@ public class GameManager : MonoBehaviour, IStoreListener {
 			serverFirebase.notificationsRegister();
 	}
 
-	// Called for a new player once the remote configuration is in (possibly off the main thread, possibly twice).
+	// Called for a new player once the remote configuration is in (possibly twice).
 	public void startPlayerSetupReady(bool mainMenu, bool tutorialBoard, bool other) {
 		tutorialBoardFirst = tutorialBoard;
 		playerSetupReady = true;

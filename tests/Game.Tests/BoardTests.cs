@@ -406,6 +406,12 @@ namespace Game.Tests
             Assert.Contains("IronSource: interstitial shown", host.log);
             Assert.Equal(1, ZPlayerPrefs.GetInt("player_staticAdsWatched"));
             Assert.Equal("MainMenu", scene);
+            // Exits with no interstitial ready take no turn of the frequency count; a failed load is retried after 10 s.
+            gm.adsPresentInterstitial();
+            gm.adsPresentInterstitial();
+            IronSourceEvents.onInterstitialAdLoadFailedEvent(new IronSourceError("No fill"));
+            host.RunSeconds(11);
+            Assert.True(IronSource.Agent.isInterstitialReady());
             Tap("UIManager.getClickFromLevel(1001)", "BoardLevelStartPopUp.onPlayButtonPressed", "BoardTopInfoBar.onPauseButtonPressed", "BoardPausePopUp.onQuitButtonPressed");
             Assert.DoesNotContain("IronSource: interstitial shown", host.log);
             Assert.Equal("MainMenu", scene);
