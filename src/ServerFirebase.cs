@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using Firebase;
+using Firebase.Extensions;
 using Firebase.Analytics;
 using Fabric.Crashlytics;
 using UnityEngine;
@@ -47,10 +48,14 @@ public class ServerFirebase
             try
             {
                 // The continuation may run off the main thread. It only writes the status and the
-                // flag, and init polls that flag from the coroutine.
+                // flag, and init polls that flag from the coroutine. A faulted or canceled check
+                // leaves the status unavailable.
                 FirebaseApp.CheckAndFixDependenciesAsync().ContinueWith(task =>
                 {
-                    dependencyStatus = task.Result;
+                    if (!task.IsFaulted && !task.IsCanceled)
+                    {
+                        dependencyStatus = task.Result;
+                    }
 
                     initialCouroutineReady = true;
                 });
@@ -157,7 +162,7 @@ public class ServerFirebase
 
         System.Threading.Tasks.Task FetchTask =
             FirebaseRemoteConfig.FetchAsync(System.TimeSpan.Zero);
-        FetchTask.ContinueWith(remoteCongigFetchComplete);
+        FetchTask.ContinueWithOnMainThread(remoteCongigFetchComplete);
     }
 
     // This will be invoked when the FetchAsync has completed
@@ -324,6 +329,7 @@ public class ServerFirebase
             }
         }
 
+        newValues.Clear();
         keys = FirebaseRemoteConfig.GetKeysByPrefix("settings_");
         foreach (string key in keys)
         {
@@ -431,6 +437,7 @@ public class ServerFirebase
         }
 
         // newPlayer_ overrides apply only during a new player's first session.
+        bool newPlayerConfigured = false;
         if (GameManager.instance.playerIsNewPlayer())
         {
             newValues.Clear();
@@ -446,6 +453,7 @@ public class ServerFirebase
             if (newValues.Count > 0)
             {
                 remoteConfigNewPlayerConfiguration(newValues);
+                newPlayerConfigured = true;
             }
         }
 
@@ -468,7 +476,8 @@ public class ServerFirebase
 
         initialCouroutineReady = true;
 
-        if (GameManager.instance.playerIsNewPlayer())
+        // The new-player configuration above has already started player setup.
+        if (GameManager.instance.playerIsNewPlayer() && !newPlayerConfigured)
         {
             continueNewPlayerUpdatedConfig();
         }

@@ -1816,6 +1816,8 @@ public class Settings
 
         hiddenObjectStartAmount = a;
 
+        ZPlayerPrefs.SetInt("settings_hiddenObjectStartAmount", hiddenObjectStartAmount);
+
     }
 
 
@@ -1825,6 +1827,8 @@ public class Settings
     {
 
         hiddenObjectIncrementAmount = a;
+
+        ZPlayerPrefs.SetInt("settings_hiddenObjectIncrementAmount", hiddenObjectIncrementAmount);
 
     }
 
@@ -1836,6 +1840,8 @@ public class Settings
 
         hiddenObjectStartHardCurrencyAmount = a;
 
+        ZPlayerPrefs.SetInt("settings_hiddenObjectStartHardCurrencyAmount", hiddenObjectStartHardCurrencyAmount);
+
     }
 
 
@@ -1845,6 +1851,8 @@ public class Settings
     {
 
         hiddenObjectIncrementHardCurrencyAmount = a;
+
+        ZPlayerPrefs.SetInt("settings_hiddenObjectIncrementHardCurrencyAmount", hiddenObjectIncrementHardCurrencyAmount);
 
     }
 

@@ -1,7 +1,8 @@
 // Stand-in for the Firebase Unity SDK (App, Analytics, Remote Config, Messaging): no network. The dependency check
 // answers Available; analytics calls are printed; Remote Config serves the flat {"key":"value"} JSON file named by env
 // REMOTE_CONFIG_FILE (no keys when unset); Messaging records topics and lets a host/test raise a message.
-// Task continuations (ContinueWith) run where the engine stand-in runs them: at once, inside the frame.
+// Task continuations (ContinueWith, ContinueWithOnMainThread) run where the engine stand-in runs them: at once, inside
+// the frame, which is the main thread.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -15,6 +16,14 @@ namespace Firebase
     public sealed class FirebaseApp
     {
         public static Task<DependencyStatus> CheckAndFixDependenciesAsync() { return Task.FromResult(DependencyStatus.Available); }
+    }
+}
+
+namespace Firebase.Extensions
+{
+    public static class TaskExtension
+    {
+        public static Task ContinueWithOnMainThread(this Task task, Action<Task> continuation) { return task.ContinueWith(continuation); }
     }
 }
 

@@ -32,18 +32,20 @@ namespace Game.Tests
         [Fact]
         public void J02_RemoteValuesReachTheGameAndPersist()
         {
-            Launch.NewPlayer(@"{""settings_initialAmountOfHardCurrency"":""250"",""settings_powerUpPriceShuffle"":""15"",""settings_setSpecialSaleMinGap"":""90"",
+            var host = Launch.NewPlayer(@"{""settings_initialAmountOfHardCurrency"":""250"",""settings_powerUpPriceShuffle"":""15"",""settings_setSpecialSaleMinGap"":""90"",
                 ""pack_02"":""02;2;0;3;80;0001;food"",""level_01001"":""01001;normal;11110000;5;1_0_0_0_0;6;6;1;300;0;;60;3;0;0;0"",
                 ""quest_00002"":""00002;2;0;hardCurrency-25;10;"",""store_offer"":""1;20991231000000"",
                 ""storeItem_android_hard_currency_pack_1_0"":""android_hard_currency_pack_1_0;consumable;1.29;120 coins;A pouch;120;0"",
-                ""general_message"":""Hello""}");
+                ""general_message"":""Hello"",""settings_hiddenObjectStartAmount"":""14"",""newPlayer_1"":""settings_powerUpPriceShuffle=15""}");
             Assert.Equal(250, gm.playerGetHardCurrencyBalance());
             Assert.Equal("Hello", gm.messageGetMessagePayload()["general_message"]);
             Assert.True(gm.storeIsOffersRunning());
+            Assert.Single(host.log, "Analytics: Loading / NewPlayer / Complete = 1");
             Environment.SetEnvironmentVariable("REMOTE_CONFIG_FILE", null);
             Launch.Restart();
             Assert.Equal(15, gm.settingGetPowerUpPrice(PowerUp.PowerUpType.shuffle));
             Assert.Equal(90, ZPlayerPrefs.GetInt("settings_specialSaleMinGap"));
+            Assert.Equal(14, gm.settingGetHiddenObjectStartAmount());
             Assert.Equal(80, gm.packGetHardCurrencyRewards(2));
             Assert.Equal(5, gm.packGetLevelsOfPack(1).Find(l => l.getLevelID() == 1001).getNumberOfWordsToFind());
             Assert.Equal("hardCurrency_25", gm.questGetListOfQuests().Find(q => q.getQuestID() == 2).getRewards());
