@@ -387,9 +387,10 @@ public class BoardController : MonoBehaviour
 			}
 		} else {
 			// An open shop is closed before the pause menu is first created, so the two panels
-			// never stack.
+			// never stack; its close resumes the puzzle, which is paused again.
 			if (shopMenuPanel != null) {
 				continueShopMenu ();
+				this.boardControllerPuzzle.onBeforeLevelPaused ();
 			}
 			pauseMenuPanel = (GameObject)Instantiate (pauseMenuPanelPrefab);
 			pauseMenuPanel.transform.SetParent (transform.parent.transform, false);
@@ -712,11 +713,12 @@ public class BoardController : MonoBehaviour
 			if (levelPassed) {
 				completedLevelPanel.GetComponent<DoozyUI.UIElement> ().Show (false);
 				uiMan.setScreen ("board-complete");
+				return;
 			}else{
 				boardControllerPuzzle.onAfterLevelPaused ();
 			}
 		}
-		// This always runs last, so the "board-complete" screen set above is replaced by "board".
+		// Every close but the one over the completed panel returns to the board screen.
 		uiMan.setScreen ("board");
 	}
 

@@ -370,6 +370,7 @@ public class BoardLetter : MonoBehaviour
 	public void resetGhost()
 	{
 		this.isHidden = false;
+		this.isHidding = false;
 		this.ghostAlpha = 1f;
 		this.value.CrossFadeAlpha(1f, 0f, false);
 	}

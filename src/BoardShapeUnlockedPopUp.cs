@@ -119,10 +119,12 @@ public class BoardShapeUnlockedPopUp : MonoBehaviour
     }
 
     /// <summary>
-    /// Can be pressed again while the claim animation runs. Each press starts another coroutine.
+    /// Pays once: a press while the claim animation runs (its effect already on) is ignored.
     /// </summary>
     public void onClaimButtonPressed()
     {
+        if (claimEffect.gameObject.activeSelf)
+            return;
         claimEffect.gameObject.SetActive(true);
         StartCoroutine(afterClaimAnimation(2.0f));
     }

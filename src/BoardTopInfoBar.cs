@@ -178,9 +178,9 @@ public class BoardTopInfoBar : MonoBehaviour
                 //check if it's still with offers
                 if (offers)
                 {
-                    // This replaces the expiry just set with the general offer date, even when a
-                    // single-item offer was chosen above.
-                    setOffersActive(GameManager.instance.storeGetOfferExridityDate());
+                    // The expiry is set again with the same precedence as above, so a running
+                    // single-item offer keeps its own date.
+                    setOffersActive(GameManager.instance.storeIsSingleItemOfferRunning() ? GameManager.instance.storeGetSingleItemOfferExridityDate() : GameManager.instance.storeGetOfferExridityDate());
                     // The elapsed timer restarts because offersExpirityTime now holds seconds
                     // counted from this moment.
                     auxTimerForOffers = 0;
@@ -273,7 +273,12 @@ public class BoardTopInfoBar : MonoBehaviour
     {
         //check if the offer already expired due to an unsync between the store offers and the damm ui states
         if (expirityDate < DateTime.UtcNow)
+        {
+            // No countdown is kept for an offer that is already over.
+            offers = false;
+            offerPanel.SetActive(false);
             return;
+        }
         
         offerPanel.SetActive(true);
         // The expiry is turned into seconds from now; Update then counts it down with deltaTime

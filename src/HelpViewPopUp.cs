@@ -319,10 +319,8 @@ public class HelpViewPopUp : MonoBehaviour {
 				HelpViewComponent component = (HelpViewComponent)help.GetComponent (typeof(HelpViewComponent));
 
 
-				// Only fewer than two variants reach this branch, so with exactly two the two
-				// placeholders fall through to the four-variant branch and get tips 2 and 1
-				// (staplers, holes) whatever the level has.
-				if (cntValid < 2) {
+				// Zero, one or two variants fill the two-tip panel here.
+				if (cntValid <= 2) {
 
 
 					switch (cnt4) {
@@ -330,15 +328,25 @@ public class HelpViewPopUp : MonoBehaviour {
 					case 1:
 
 
-						component.setUp (Resources.Load<Sprite> ("Sprites/Icons/img_helpIcon_boardInfo_2_info"), GameManager.instance.localeGetTextByKey ("txt_help_boardInfo_2_info"), delayForComponents*((cnt4-1)*1.0f));
+						// With two variants slot 1 shows the last match in slot 2's order below,
+						// so slot 2 and slot 1 show both of them.
+						if (cntValid == 2 && level2.getConfigOfMovingShapes () != "0") {
+							component.setUp (Resources.Load<Sprite> ("Sprites/Icons/img_helpIcon_boardInfo_2_movingShapes"), GameManager.instance.localeGetTextByKey ("txt_help_boardInfo_2_movingShapes"), delayForComponents*((cnt4-1)*1.0f));
+						} else if (cntValid == 2 && level2.getConfigOfErasers () != "0") {
+							component.setUp (Resources.Load<Sprite> ("Sprites/Icons/img_helpIcon_boardInfo_2_staplers"), GameManager.instance.localeGetTextByKey ("txt_help_boardInfo_2_staplers"), delayForComponents*((cnt4-1)*1.0f));
+						} else if (cntValid == 2) {
+							component.setUp (Resources.Load<Sprite> ("Sprites/Icons/img_helpIcon_boardInfo_2_holes"), GameManager.instance.localeGetTextByKey ("txt_help_boardInfo_2_holes"), delayForComponents*((cnt4-1)*1.0f));
+						} else {
+							component.setUp (Resources.Load<Sprite> ("Sprites/Icons/img_helpIcon_boardInfo_2_info"), GameManager.instance.localeGetTextByKey ("txt_help_boardInfo_2_info"), delayForComponents*((cnt4-1)*1.0f));
+						}
 
 						break;
 
 					case 2:
 
 
-						// With no variants the second slot says so; with one, the first match in
-						// this order is shown: double letters, holes, staplers, moving shapes.
+						// With no variants the second slot says so; with one or two, the first
+						// match in this order is shown: double letters, holes, staplers, moving shapes.
 						if (cntValid == 0) {
 
 							component.setUp (Resources.Load<Sprite> ("Sprites/Icons/img_helpIcon_boardInfo_2_noVariants"), GameManager.instance.localeGetTextByKey ("txt_help_boardInfo_2_noVariants"), delayForComponents*((cnt4-1)*1.0f));

@@ -90,7 +90,7 @@ public class PowerUp : MonoBehaviour {
 
 			// Two discounts stack multiplicatively, not additively: a 20% store and a 25% board
 			// discount leave 0.8 * 0.75 = 0.6 of the price, so the ribbon shows 40%, not 45%.
-			int totalDiscount = (int) ((1 - ((1 - (int.Parse(ribbonDiscountLabel.text.Replace("%", string.Empty)) * 1f/ 100f))*(1 - (discount * 1f/ 100f))))*100);
+			int totalDiscount = (int) ((1 - ((1 - (int.Parse(ribbonDiscountLabel.text.Replace("%", string.Empty)) * 1f/ 100f))*(1 - (discount * 1f/ 100f))))*100 + 0.5f);
 			ribbonDiscountLabel.text = totalDiscount.ToString() + "%";
 			oldPriceLabel.text = regularPrice.ToString();
 		} else {
@@ -107,7 +107,7 @@ public class PowerUp : MonoBehaviour {
 		return action;
 	}
 
-	public int getPrice(int price)
+	public int getPrice()
 	{
 		return price;
 	}
@@ -176,9 +176,9 @@ public class PowerUp : MonoBehaviour {
 		if (promoStore == "default" || int.Parse (promoStore.Split (';') [(int)powerupUpType]) <= 0) {
 			return;
 		}else {
-			// The ad button takes the ribbon's place, so a store promotion keeps the ribbon hidden
-			// after the ad pop-up closes.
-			offerRibbon.SetActive(false);
+			// The ad button took the ribbon's place, so a store promotion shows its ribbon again
+			// once the ad pop-up closes.
+			offerRibbon.SetActive(true);
 		}
 	}
 

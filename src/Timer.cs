@@ -34,9 +34,9 @@ public class Timer : MonoBehaviour {
 		// Starts paused, so nothing is counted until setPause(false) is called.
 		paused = true;
 
-		// The ad reward stays available while today's count of shown ad rewards is at or below the
-		// daily maximum; once the count exceeds it, no offer is made this level.
-		if(GameManager.instance.settingGetMaxVideoAdsPowerUpDay() >= GameManager.instance.playerGetNumberOfVideoAdsForPowerUpsShwonToday()){
+		// The ad reward stays available while today's count of shown ad rewards is below the
+		// daily maximum; once the count reaches it, no offer is made this level.
+		if(GameManager.instance.settingGetMaxVideoAdsPowerUpDay() > GameManager.instance.playerGetNumberOfVideoAdsForPowerUpsShwonToday()){
 			freePowerUpCheck = true;
 		} else {
 			freePowerUpCheck = false;

@@ -496,8 +496,8 @@ public class UIManager : MonoBehaviour
             boardController = (BoardController)board.GetComponent(typeof(BoardController));
         }
         // The action is stored before the rate check so that a rate-popup answer can call this
-        // method again. On that second call rateUs is true, and the else-if clears it without
-        // showing an interstitial, so a rated player is not also shown an ad.
+        // method again. On that second call rateUs is true, and the else-if clears it and loads
+        // the board without an interstitial, so a rated player is not also shown an ad.
         actionAfterRateUs = "replay";
         // The rate check comes first. When the popup is shown, the method returns before logging,
         // so the analytics event is sent only on the call that actually leaves the popup.
@@ -508,7 +508,11 @@ public class UIManager : MonoBehaviour
             return;
         }
         else if (rateUs == true)
+        {
             rateUs = false;
+            GameManager.instance.onLaunchGreyCurtain(false);
+            SceneManager.LoadSceneAsync("Board");
+        }
         else
         {
             actionAfterInterstitial = "Board";
@@ -756,7 +760,8 @@ public class UIManager : MonoBehaviour
         }
         else
         {
-            nextLevel = GameManager.instance.levelGetNextLevelOpeningPack(GameManager.instance.levelGetCurrentLevelID());
+            int fromLevel = GameManager.instance.levelGetCurrentLevelID();
+            nextLevel = GameManager.instance.levelGetNextLevelOpeningPack(fromLevel);
             if (nextLevel != -1)
             {
                 GameManager.instance.levelSetCurrentLevelID(nextLevel);
@@ -764,7 +769,7 @@ public class UIManager : MonoBehaviour
                 // continues to the board.
                 if (GameManager.instance.packIsPackUnlocked(nextLevel / 1000))
                 {
-                    GameManager.instance.submitGoogleAnalytics(false, "error", "OpenPack", "pack already unlocked at " + GameManager.instance.levelGetCurrentLevelID().ToString("00000") + " got " + nextLevel.ToString("00000"), 1);
+                    GameManager.instance.submitGoogleAnalytics(false, "error", "OpenPack", "pack already unlocked at " + fromLevel.ToString("00000") + " got " + nextLevel.ToString("00000"), 1);
                     if (rateUs == true)
                     {
                         rateUs = false;
