@@ -284,7 +284,7 @@ namespace Game.Tests
             Assert.Equal("board-shape", screen);
             Assert.Equal("Paw", host.Find<BoardShapeUnlockedPopUp>().shapeName.text);
             int coins = gm.playerGetHardCurrencyBalance();
-            Tap("BoardShapeUnlockedPopUp.onClaimButtonPressed");
+            Tap("BoardShapeUnlockedPopUp.onClaimButtonPressed", "BoardShapeUnlockedPopUp.onClaimButtonPressed");
             Assert.Equal(coins + gm.packGetHardCurrencyRewards(1), gm.playerGetHardCurrencyBalance());
             Assert.True(gm.packIsShapeUnlocked(1));
             Tap("wait:2", "BoardShapeUnlockedPopUp.onNextButtonPressed");
@@ -296,7 +296,7 @@ namespace Game.Tests
         {
             Play(1000);
             FindWord(left[0]);
-            Tap("BoardTopInfoBar.onPauseButtonPressed");
+            Tap("BoardTopInfoBar.onShopButtonPressed", "UIManager.onTapOnContinueShopPopUp", "BoardTopInfoBar.onPauseButtonPressed");
             Assert.Equal("board-pause", screen);
             Assert.False(bcp.boardArea.activeSelf);
             Tap("BoardPausePopUp.onSoundButtonPressed");
@@ -361,7 +361,7 @@ namespace Game.Tests
         [Fact]
         public void J23_APowerUpForAVideoAfterSomePlay()
         {
-            Play(1000);
+            Play(1000, "{\"store_powerUpStore\":\"10;10;10\"}");
             host.RunSeconds(31);
             PowerUp offer = Enumerable.Range(0, 3).Select(i => host.Find<PowerUp>(i)).Single(p => p.isAdsPowerUpActive());
             int coins = gm.playerGetHardCurrencyBalance();
@@ -371,6 +371,7 @@ namespace Game.Tests
             Assert.True(Shows<BoardPowerUpAdsPanel>());
             Tap("BoardPowerUpAdsPanel.onPurchaseWithAdsButton");
             Assert.False(offer.isAdsPowerUpActive());
+            Assert.True(offer.offerRibbon.activeSelf);
             Assert.Equal(1, ZPlayerPrefs.GetInt("player_videoAdsPowerUpShownToday"));
             Assert.True(offer.powerupUpType == PowerUp.PowerUpType.shuffle ? Letters(grid) != letters
                 : offer.powerupUpType == PowerUp.PowerUpType.letterHint ? bcp.isLetterHintPowerUpActive() : bcp.isWordHintPowerUpActive());
@@ -395,6 +396,21 @@ namespace Game.Tests
             Assert.True(bcp.boardArea.activeSelf);
         }
 
+        // The top bar's offer countdown: when a single-item sale ends and the next one starts, it counts down the new sale,
+        // not a general offer that is also running.
+        [Fact]
+        public void J28_TheTopBarCountsDownTheNextSingleItemSale()
+        {
+            Open(1000, "{\"store_offer\":\"1;" + DateTime.UtcNow.AddHours(1).ToString("yyyyMMddHHmmss") + "\"}", () => {
+                ZPlayerPrefs.SetString("singleItemSale", "android_hard_currency_pack_1_1;" + DateTime.UtcNow.AddSeconds(2).ToString("yyyyMMddHHmmss"));
+                ZPlayerPrefs.SetString("player_nextTimeForSingleItemSale", "20000101000000");
+            });
+            System.Threading.Thread.Sleep(2500);
+            host.RunSeconds(3);
+            Assert.True(gm.storeIsSingleItemOfferRunning());
+            Assert.Equal(3, host.Find<BoardTopInfoBar>().offerCountdown.text.Split(':').Length);
+        }
+
         [Fact]
         public void J30_InterstitialsBetweenScreensAndTheGreyCurtain()
         {
@@ -417,6 +433,10 @@ namespace Game.Tests
         public void J32_RateUsAfterAWinPaysAndGoesOn()
         {
             Play(1000, "{\"settings_rateUsPopUpMinLevels\":\"1\"}");
+            Finish();
+            Tap("UIManager.onTapOnReplayLevelCompleted", "RateUsPopUp.onRateLaterButtonPressed", "BoardLevelStartPopUp.onPlayButtonPressed");
+            Assert.Equal(3, left.Count);
+            gm.playerSetNextTimeForRateUsPopUp(DateTime.MinValue);
             Finish();
             int coins = gm.playerGetHardCurrencyBalance();
             Tap("BoardLevelCompletePopUp.onNextButtonClicked");

@@ -271,7 +271,7 @@ namespace Game.Tests
         [Fact]
         public void J36_HelpPages()
         {
-            Menu("{\"quest_00001\":\"00001;1;8;hardCurrency-20;2;\"}");
+            Menu("{\"quest_00001\":\"00001;1;8;hardCurrency-20;2;\"}", profile: () => { foreach (string k in new[] { "MainMenu", "BoardHoles", "BoardShuffle" }) ZPlayerPrefs.SetInt("player_tutorial" + k + "Completed", 1); });
             Tap("UIManager.onTapOnQuestInfo");
             Assert.Equal("A new quest opens every day", Find<HelpViewComponent>(2).helpText.text);
             Assert.Equal(1, gm.progressionGetProgressOfQuest(1));
@@ -279,6 +279,8 @@ namespace Game.Tests
             Assert.Null(Find<HelpViewPopUp>());
             Tap("UIManager.onTapOnSoftCurrencyInfo");
             Assert.Equal(3, Enumerable.Range(0, 5).Count(i => Find<HelpViewComponent>(i) != null));
+            Tap("UIManager.getClickFromLevel(2003)", "BoardLevelStartPopUp.onVariantsInfoButtonPressed");
+            Assert.Equal(new[] { "Double letters switch between two letters", "Holes can't be crossed" }, Enumerable.Range(0, 2).Select(i => Find<HelpViewComponent>(i).helpText.text));
         }
 
         [Fact]
