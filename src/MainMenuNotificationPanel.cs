@@ -86,6 +86,8 @@ public class MainMenuNotificationPanel : MonoBehaviour {
 			StartCoroutine (afterClaimAnimation (0));
 			break;
 		}
+		// A panel is claimed once; further taps before it closes match no type until setUp runs again.
+		type = null;
 	}
 
 	/// <summary>

@@ -232,6 +232,10 @@ namespace Game.Tests
             Tap("MainMenuNotificationPanel.onClaimButtonClicked");
             Assert.Equal(5, gm.playerGetSoftCurrencyBalance());
             Assert.False(Find<MainMenuController>().notificationPanel.isVisible);
+            // A second tap during the coins' claim animation credits nothing more.
+            Firebase.Messaging.FirebaseMessaging.RaiseMessageReceived(new Dictionary<string, string> { { "hardCurrency", "5" } });
+            Tap("MainMenuNotificationPanel.onClaimButtonClicked", "MainMenuNotificationPanel.onClaimButtonClicked", "wait:3");
+            Assert.Equal(105, gm.playerGetHardCurrencyBalance());
         }
 
         [Fact]
