@@ -9,7 +9,8 @@ using System.Collections.Generic;
 using DG.Tweening;
 
 /// <summary>
-/// Stage moves 1 to 2 to 3 through OnTapOnContinueButton; the winning portion and price are drawn
+/// Stage moves 1 to 2 to 3 through OnTapOnContinueButton, and is 0 while the coins count up between
+/// 2 and 3, when taps are ignored; the winning portion and price are drawn
 /// in setUp, before the wheel spins, and the spin only animates to that result.
 /// </summary>
 public class SharedDailyRoulette : MonoBehaviour {
@@ -246,8 +247,10 @@ public class SharedDailyRoulette : MonoBehaviour {
 		/* Check if ads are ready, in order to show the claim or claim2 panel */
 		if (GameManager.instance.adsIsVideoForDoubleDailyRewardReady()) {
 			noAdsClaimPanel.SetActive(false);
+			adsClaimPanel.SetActive(true);
 		} else {
 			adsClaimPanel.SetActive(false);
+			noAdsClaimPanel.SetActive(true);
 		}
 		/* Time to show the second panel */
 		secondPanel.Show(false);
@@ -264,8 +267,8 @@ public class SharedDailyRoulette : MonoBehaviour {
 		GameManager.instance.playerAddHardCurrencyBalance(finalPrice);
 		GameManager.instance.submitFirebaseVirtualCurrencyEvent(true,"hardCurrency","dailyReward",finalPrice);
 		GameManager.instance.submitUnityAnalyticsVirtualCurrencyEvent(true,"hardCurrency","dailyReward",finalPrice);
-		// The day wraps after the last multiplier, e.g. with 7 multipliers day 6 goes back to 0.
-		GameManager.instance.playerSetRouletteDailyDay((currentDay + 1) % this.configMultipliers.Length);
+		// The day wraps after the last day pic, e.g. with 7 days day 6 goes back to 0.
+		GameManager.instance.playerSetRouletteDailyDay((currentDay + 1) % this.days.Length);
 		GameManager.instance.playerSetRouletteDailyLastDay(DateTime.Today);
 
 		yield return new WaitForSeconds (2.5f);
@@ -294,9 +297,7 @@ public class SharedDailyRoulette : MonoBehaviour {
 		this.multiplierThirdPanel.text = "x" + this.configMultipliers[this.currentDay] + " =";
 
 		// The "doubled" badge shows only when the ad path was taken.
-		if (!this.isDoubledWithAds) {
-			this.doubledWithAds.SetActive(false);
-		}
+		this.doubledWithAds.SetActive(this.isDoubledWithAds);
 		/* Time to show the third panel */
 		thirdPanel.Show(false);
 	}
@@ -313,11 +314,12 @@ public class SharedDailyRoulette : MonoBehaviour {
 			this.onTapOnTheRoulette();
 		} else if (this.currentStage == 2) {
 			// The doubling is applied once, when leaving stage 2, before the coins are credited.
+			this.currentStage = 0;
 			if (this.isDoubledWithAds) {
 				this.finalPrice = this.finalPrice * 2;
 			}
 			StartCoroutine(this.runAnimationsSecondPanel());
-		} else {
+		} else if (this.currentStage == 3) {
 			GameManager.instance.submitGoogleAnalytics(false,"DailyRoulette",GameManager.instance.playerGetRouletteDailyDay().ToString(),"Collected",1);
 			GameObject uiManagerObject = GameObject.FindGameObjectWithTag("UIManager");
 			UIManager uiManagerScript = (UIManager) uiManagerObject.GetComponent(typeof(UIManager));

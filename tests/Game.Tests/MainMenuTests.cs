@@ -211,7 +211,8 @@ namespace Game.Tests
             Menu(roulette: false);
             Tap("SharedDailyRoulette.OnTapOnContinueButton", "wait:7", "SharedDailyRoulette.OnTapOnDoubleWithAdsButton");
             int prize = (int)priv(Find<SharedDailyRoulette>(), "finalPrice");
-            Tap("SharedDailyRoulette.OnTapOnContinueButton", "wait:3");
+            // A second tap while the coins count up credits nothing more.
+            Tap("SharedDailyRoulette.OnTapOnContinueButton", "SharedDailyRoulette.OnTapOnContinueButton", "wait:3");
             Assert.Equal(100 + 2 * prize, gm.playerGetHardCurrencyBalance());
             Assert.Equal(1, gm.playerGetRouletteDailyDay());
             Assert.False(gm.playerIsRouletteDailyReady());
@@ -379,6 +380,12 @@ namespace Game.Tests
             host = Launch.Restart();
             Assert.Equal(10, spin());
             Assert.Equal(1, gm.playerGetRouletteDailyDay());
+            // More multipliers than day pictures: the streak still wraps after the last picture.
+            ZPlayerPrefs.SetString("settings_rouletteDailyRewardMultipliers", "1;2;2;2;3;3");
+            streak(4, 1);
+            host = Launch.Restart();
+            spin();
+            Assert.Equal(0, gm.playerGetRouletteDailyDay());
         }
 
         // A welcome sale (while sessions <= 4): coin pack 1 or 2 for 4 to 8 hours; the next one no sooner than a day after.
