@@ -808,6 +808,9 @@ public class QuestController {
 
                 lastUnlockedDate = DateTime.UtcNow;
                 GameManager.instance.progressionResetProgresseionOfUnlockedQuest();
+                foreach (Quest q in unlockedQuests) {
+                    q.setProgress(GameManager.instance.progressionGetProgressOfQuest(q.getQuestID()));
+                }
 
                 bool isGoingToBeUnlocked = false;
 
@@ -843,8 +846,12 @@ public class QuestController {
             if (lastUnlockedDate.Date != DateTime.UtcNow.Date) {
 
                 lastUnlockedDate = DateTime.UtcNow;
-                // Saved progress of unlocked quests is reset before the new quest is added.
+                // Saved progress of unlocked quests is reset before the new quest is added, and the
+                // quests in memory take it up, so the next save does not write the old progress back.
                 GameManager.instance.progressionResetProgresseionOfUnlockedQuest();
+                foreach (Quest q in unlockedQuests) {
+                    q.setProgress(GameManager.instance.progressionGetProgressOfQuest(q.getQuestID()));
+                }
 
                 bool isGoingToBeUnlocked = false;
 

@@ -352,6 +352,12 @@ namespace Game.Tests
             host = Launch.Restart();
             Assert.Equal(1, gm.questGetListCompletedQuests().Single().getQuestID());
             Assert.Equal(2, gm.questGetListUnlockedQuests().Single().getQuestID());
+            // A new day while the game runs starts open quests again, and a level then counts from zero.
+            gm.questOnLevelComplete(Level.LevelType.normal, true, false, 3, 1);
+            var qc = priv(gm, "questController");
+            qc.GetType().GetField("lastUnlockedDate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(qc, DateTime.UtcNow.AddDays(-1));
+            gm.questOnLevelComplete(Level.LevelType.normal, true, false, 3, 1);
+            Assert.Equal(3, gm.progressionGetProgressOfQuest(2));
         }
 
         // Default odds 60;30;10 for the low, medium and high portions; the streak's multipliers 1;2;2;2;3 by day.
