@@ -769,9 +769,9 @@ public class MainMenuController : MonoBehaviour {
         }
         offerPanel.SetActive(true);
         // Only the remaining seconds are stored. Update adds frame time to auxTimerForOffers and
-        // subtracts it from this value, so auxTimerForOffers has to be zeroed whenever a new
-        // expiry is set, as the expiry branch in Update does.
+        // subtracts it from this value, so auxTimerForOffers is zeroed with each new expiry.
         offersExpirityTime = (float)(expirityDate - System.DateTime.UtcNow).TotalSeconds;
+        auxTimerForOffers = 0.0f;
         int hours = (int)offersExpirityTime / 3600;
         int minutes = ((int)offersExpirityTime % 3600) / 60;
         int seconds = ((int)offersExpirityTime % 3600) % 60;
@@ -813,9 +813,13 @@ public class MainMenuController : MonoBehaviour {
                     notificationPanel.GetComponent<MainMenuNotificationPanel>().setUp(key, payload[key]);
                     queueOfPopUpsToShow.Add("notificationPanel");
                     singleItemSaleIcon.SetActive(false);
-                    if (!GameManager.instance.storeIsSingleItemOfferRunning())
+                    if (GameManager.instance.storeIsSingleItemOfferRunning())
                     {
                         singleItemSaleIcon.SetActive(true);
+                        setOffersActive(GameManager.instance.storeGetSingleItemOfferExridityDate());
+                    }
+                    else
+                    {
                         setOffersActive(GameManager.instance.storeGetOfferExridityDate());
                     }
                     break;

@@ -191,6 +191,9 @@ namespace Game.Tests
             Assert.Null(Find<SharedSpecialSalePanel>());
             Tap("UIManager.onTapOnSpecialSaleIcon");
             Assert.NotNull(Find<SharedSpecialSalePanel>());
+            // An offer push keeps the icon of the running sale.
+            Firebase.Messaging.FirebaseMessaging.RaiseMessageReceived(new Dictionary<string, string> { { "offer", "1;20991231000000" } });
+            Assert.True(Find<MainMenuController>().singleItemSaleIcon.activeSelf);
         }
 
         [Fact]
