@@ -1028,7 +1028,7 @@ public class Player
     public void setLastPurchaseDate(DateTime a)
     {
         lastPurchaseDate = a;
-        ZPlayerPrefs.SetString("player_lastPurchaseDate", a.ToString("yyyyMMddHHmmss"));
+        ZPlayerPrefs.SetString("player_lastPurchaseDate", a.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture));
         GameManager.instance.submitFirebaseProperty("lastPurchaseDate", lastPurchaseDate.ToString("yyyyMMddHHmmss"));
         GameManager.instance.submitUnityAnalyticsProperty("lastPurchaseDate", lastPurchaseDate.ToString("yyyyMMddHHmmss"));
     }
@@ -1208,7 +1208,7 @@ public class Player
     public void setRouletteDailyLastDay(DateTime a)
     {
         rouletteDailyLastDay = a;
-        ZPlayerPrefs.SetString("player_rouletteDailyLastDay", rouletteDailyLastDay.ToString("yyyyMMddHHmmss"));
+        ZPlayerPrefs.SetString("player_rouletteDailyLastDay", rouletteDailyLastDay.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture));
     }
 
     /// <summary>
@@ -1217,7 +1217,7 @@ public class Player
     public void resetRouletteDailyLastDay()
     {
         rouletteDailyLastDay = DateTime.MinValue;
-        ZPlayerPrefs.SetString("player_rouletteDailyLastDay", rouletteDailyLastDay.ToString("yyyyMMddHHmmss"));
+        ZPlayerPrefs.SetString("player_rouletteDailyLastDay", rouletteDailyLastDay.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture));
     }
 
     /// <summary>
@@ -1243,7 +1243,7 @@ public class Player
     public void setUpLastConnectionDate(DateTime currentConnection)
     {
         lastConnectionDate = currentConnection;
-        ZPlayerPrefs.SetString("player_lastConnectionDate", lastConnectionDate.ToString("yyyyMMddHHmmss"));
+        ZPlayerPrefs.SetString("player_lastConnectionDate", lastConnectionDate.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture));
         // Firebase Properties
         GameManager.instance.submitFirebaseProperty("lastConnectionDate", lastConnectionDate.ToString("yyyyMMddHHmmss"));
         // UnityAnalytics Properties
@@ -1369,7 +1369,7 @@ public class Player
             // The new value becomes the reference for the next new-day check, which is why the
             // reset check has to stay above this assignment.
             lastConnectionDate = currentConnection;
-            ZPlayerPrefs.SetString("player_lastConnectionDate", lastConnectionDate.ToString("yyyyMMddHHmmss"));
+            ZPlayerPrefs.SetString("player_lastConnectionDate", lastConnectionDate.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture));
         }
         // Firebase Properties
         GameManager.instance.submitFirebaseProperty("lastConnectionDate", lastConnectionDate.ToString("yyyyMMddHHmmss"));
@@ -1380,31 +1380,31 @@ public class Player
     public void setNextTimeForRateUsPopUp(DateTime a)
     {
         nextTimeForRateUsPopUp = a;
-        ZPlayerPrefs.SetString("player_nextTimeForRateUsPopUp", nextTimeForRateUsPopUp.ToString("yyyyMMddHHmmss"));
+        ZPlayerPrefs.SetString("player_nextTimeForRateUsPopUp", nextTimeForRateUsPopUp.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture));
     }
 
     public void setNextTimeForSpecialSale(DateTime a)
     {
         nextTimeForSpecialSale = a;
-        ZPlayerPrefs.SetString("player_nextTimeForSpecialSale", nextTimeForSpecialSale.ToString("yyyyMMddHHmmss"));
+        ZPlayerPrefs.SetString("player_nextTimeForSpecialSale", nextTimeForSpecialSale.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture));
     }
 
     public void setNextTimeForSpecialPowerUpsSale(DateTime a)
     {
         nextTimeForSpecialPowerUpsSale = a;
-        ZPlayerPrefs.SetString("player_nextTimeForSpecialPowerUpsSale", nextTimeForSpecialPowerUpsSale.ToString("yyyyMMddHHmmss"));
+        ZPlayerPrefs.SetString("player_nextTimeForSpecialPowerUpsSale", nextTimeForSpecialPowerUpsSale.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture));
     }
 
     public void setNextTimeForSpecialPresent(DateTime a)
     {
         nextTimeForSpecialPresent = a;
-        ZPlayerPrefs.SetString("player_nextTimeForSpecialPresent", nextTimeForSpecialPresent.ToString("yyyyMMddHHmmss"));
+        ZPlayerPrefs.SetString("player_nextTimeForSpecialPresent", nextTimeForSpecialPresent.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture));
     }
 
     public void setNextTimeForSingleItemSale(DateTime a)
     {
         nextTimeForSingleItemSale = a;
-        ZPlayerPrefs.SetString("player_nextTimeForSingleItemSale", nextTimeForSingleItemSale.ToString("yyyyMMddHHmmss"));
+        ZPlayerPrefs.SetString("player_nextTimeForSingleItemSale", nextTimeForSingleItemSale.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture));
     }
 
     // Transactions
@@ -1472,7 +1472,7 @@ public class Player
     private void resetLastPurchaseDate()
     {
         lastPurchaseDate = DateTime.UtcNow;
-        ZPlayerPrefs.SetString("player_lastPurchaseDate", lastPurchaseDate.ToString("yyyyMMddHHmmss"));
+        ZPlayerPrefs.SetString("player_lastPurchaseDate", lastPurchaseDate.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture));
         GameManager.instance.submitFirebaseProperty("lastPurchaseDate", lastPurchaseDate.ToString("yyyyMMddHHmmss"));
         GameManager.instance.submitUnityAnalyticsProperty("lastPurchaseDate", lastPurchaseDate.ToString("yyyyMMddHHmmss"));
     }

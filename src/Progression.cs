@@ -43,7 +43,7 @@ public class Progression {
 		}
 		
 		public string saveToString() {
-			return questID.ToString ("00000") + ";" + progress.ToString () + ";" + dateUnlock.ToString ("yyyyMMddHHmmss") + ";" + Convert.ToInt32(progressCompleted).ToString () + ";" + Convert.ToInt32(rewardClaimed).ToString ();
+			return questID.ToString ("00000") + ";" + progress.ToString () + ";" + dateUnlock.ToString ("yyyyMMddHHmmss", CultureInfo.InvariantCulture) + ";" + Convert.ToInt32(progressCompleted).ToString () + ";" + Convert.ToInt32(rewardClaimed).ToString ();
 		}
 	}
 	
@@ -524,7 +524,7 @@ public class Progression {
 		
 		// The first entry for a quest stamps its unlock time in UTC, in the same yyyyMMddHHmmss
 		// format used to parse it.
-		progressionQuest qu = new progressionQuest (questID, progress, DateTime.UtcNow.ToString("yyyyMMddHHmmss"), progressCompleted, rewardClaimed);
+		progressionQuest qu = new progressionQuest (questID, progress, DateTime.UtcNow.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture), progressCompleted, rewardClaimed);
 		quests.Add (qu);
 		ZPlayerPrefs.SetString("progression_quests_"+questID.ToString("00000"), qu.saveToString ());
 	}

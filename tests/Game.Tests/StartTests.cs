@@ -69,6 +69,16 @@ namespace Game.Tests
             Assert.True(gm.packIsShapeUnlocked(1));
             Assert.Equal(1, gm.progressionGetNumberOfShapes());
             Assert.Equal(1, gm.progressionGetProgressOfQuest(1));
+            // Dates are kept in the Gregorian calendar whatever the device's culture.
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            try {
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("th-TH");
+                gm.playerSetRouletteDailyLastDay(DateTime.Today);
+                Launch.Restart();
+                Assert.Equal(DateTime.Today, gm.playerGetRouletteDailyLastDay());
+            } finally {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
         }
 
         // Level 01004 asks for more words than any picture of its pack holds.
