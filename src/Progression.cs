@@ -413,10 +413,10 @@ public class Progression {
 	}
 	
 	/// <summary>
-	/// Counts packs with progress, not levels, since the dictionary is keyed by pack.
+	/// Counts levels with progress over all packs, since the dictionary is keyed by pack.
 	/// </summary>
 	public int getNumberOfLevels() {
-		return levels.Count;
+		return levels.Values.Sum (l => l.Count);
 	}
 	
 	//Pack Functions -----------------------------------

@@ -112,6 +112,8 @@ namespace Game.Tests
             Assert.Equal("01002;999;99999;1;1", ZPlayerPrefs.GetString("progression_en_01002"));
             Assert.True(gm.progressionIsLevelCompleted(2000));
             Assert.False(gm.progressionIsLevelCompleted(2002));
+            var progression = (Progression)typeof(GameManager).GetField("progression", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(gm);
+            Assert.Equal(6, progression.getNumberOfLevels());
         }
 
         [Fact]
