@@ -79,8 +79,10 @@ public class PackButton : MonoBehaviour {
 		} else {
 			titleLabel.text = GameManager.instance.localeGetTextByKey ("txt_shape_box_title_" + GameManager.instance.packGetPackShapeID (packID));
 			// isUnlocked runs first for its side effects: it destroys the price label when
-			// unlocked and otherwise hides the icons and title.
+			// unlocked and otherwise hides the icons and title, which a free pack shows again.
 			if (isUnlocked () || GameManager.instance.packGetPackPrice (packID) == 0) {
+				if (!GameManager.instance.packIsPackUnlocked (packID))
+					shapeIcon.enabled = shapeIconFilled.enabled = shapeIconFilledOver.enabled = titleLabel.enabled = true;
 				shapeIconFilledOver.sprite = shapeIcon.sprite = Resources.Load<Sprite> ("Sprites/Shapes/img_mainMenu_shape_" + GameManager.instance.packGetPackShapeID (packID));
 				shapeIconFilled.sprite = Resources.Load<Sprite> ("Sprites/Shapes/img_mainMenu_shape_" + GameManager.instance.packGetPackShapeID (packID) + "_filled");
 				calculateInkOfPack ();

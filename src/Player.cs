@@ -370,18 +370,16 @@ public class Player
             // Read tutorial progression
             if (ZPlayerPrefs.HasKey("player_tutorialMainMenuCompleted") == false || ZPlayerPrefs.HasKey("player_tutorialMainMenuQuestsCompleted") == false || ZPlayerPrefs.HasKey("player_tutorialMainMenuAdsCompleted") == false || ZPlayerPrefs.HasKey("player_tutorialMainMenuQuickPlayCompleted") == false)
             {
-                // If any main-menu key is missing, all four flags count as completed for this
-                // session only, so an existing player is not shown the menu tutorials again. The
-                // stored values are written as 0 anyway, so the next launch reads them as not
-                // completed.
+                // If any main-menu key is missing, all four flags are set and stored as completed,
+                // so an existing player is not shown the menu tutorials again.
                 tutorialMainMenuCompleted = true;
                 tutorialMainMenuQuestsCompleted = true;
                 tutorialMainMenuAdsCompleted = true;
                 tutorialMainMenuQuickPlayCompleted = true;
-                ZPlayerPrefs.SetInt("player_tutorialMainMenuCompleted", 0);
-                ZPlayerPrefs.SetInt("player_tutorialMainMenuQuestsCompleted", 0);
-                ZPlayerPrefs.SetInt("player_tutorialMainMenuAdsCompleted", 0);
-                ZPlayerPrefs.SetInt("player_tutorialMainMenuQuickPlayCompleted", 0);
+                ZPlayerPrefs.SetInt("player_tutorialMainMenuCompleted", 1);
+                ZPlayerPrefs.SetInt("player_tutorialMainMenuQuestsCompleted", 1);
+                ZPlayerPrefs.SetInt("player_tutorialMainMenuAdsCompleted", 1);
+                ZPlayerPrefs.SetInt("player_tutorialMainMenuQuickPlayCompleted", 1);
                 Fabric.Crashlytics.Crashlytics.RecordCustomException("player", "readErrorInTutorialMainMenu", "readErrorInTutorialMainMenu");
             }
             else
