@@ -1,5 +1,6 @@
 // Start-up jobs (launch, remote settings, save and restore, the board-generator test) and the rules they rest on.
 using System;
+using System.Globalization;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -70,15 +71,12 @@ namespace Game.Tests
             Assert.Equal(1, gm.progressionGetNumberOfShapes());
             Assert.Equal(1, gm.progressionGetProgressOfQuest(1));
             // Dates are kept in the Gregorian calendar whatever the device's culture.
-            var culture = System.Globalization.CultureInfo.CurrentCulture;
-            try {
-                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("th-TH");
-                gm.playerSetRouletteDailyLastDay(DateTime.Today);
-                Launch.Restart();
-                Assert.Equal(DateTime.Today, gm.playerGetRouletteDailyLastDay());
-            } finally {
-                System.Globalization.CultureInfo.CurrentCulture = culture;
-            }
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+            gm.playerSetRouletteDailyLastDay(DateTime.Today);
+            Launch.Restart();
+            CultureInfo.CurrentCulture = culture;
+            Assert.Equal(DateTime.Today, gm.playerGetRouletteDailyLastDay());
         }
 
         // Level 01004 asks for more words than any picture of its pack holds.
