@@ -191,6 +191,9 @@ namespace Game.Tests
             Assert.Null(Find<SharedSpecialSalePanel>());
             Tap("UIManager.onTapOnSpecialSaleIcon");
             Assert.NotNull(Find<SharedSpecialSalePanel>());
+            // An offer push keeps the icon of the running sale.
+            Firebase.Messaging.FirebaseMessaging.RaiseMessageReceived(new Dictionary<string, string> { { "offer", "1;20991231000000" } });
+            Assert.True(Find<MainMenuController>().singleItemSaleIcon.activeSelf);
         }
 
         [Fact]
@@ -211,7 +214,8 @@ namespace Game.Tests
             Menu(roulette: false);
             Tap("SharedDailyRoulette.OnTapOnContinueButton", "wait:7", "SharedDailyRoulette.OnTapOnDoubleWithAdsButton");
             int prize = (int)priv(Find<SharedDailyRoulette>(), "finalPrice");
-            Tap("SharedDailyRoulette.OnTapOnContinueButton", "wait:3");
+            // A second tap while the coins count up credits nothing more.
+            Tap("SharedDailyRoulette.OnTapOnContinueButton", "SharedDailyRoulette.OnTapOnContinueButton", "wait:3");
             Assert.Equal(100 + 2 * prize, gm.playerGetHardCurrencyBalance());
             Assert.Equal(1, gm.playerGetRouletteDailyDay());
             Assert.False(gm.playerIsRouletteDailyReady());
@@ -232,6 +236,10 @@ namespace Game.Tests
             Tap("MainMenuNotificationPanel.onClaimButtonClicked");
             Assert.Equal(5, gm.playerGetSoftCurrencyBalance());
             Assert.False(Find<MainMenuController>().notificationPanel.isVisible);
+            // A second tap during the coins' claim animation credits nothing more.
+            Firebase.Messaging.FirebaseMessaging.RaiseMessageReceived(new Dictionary<string, string> { { "hardCurrency", "5" } });
+            Tap("MainMenuNotificationPanel.onClaimButtonClicked", "MainMenuNotificationPanel.onClaimButtonClicked", "wait:3");
+            Assert.Equal(105, gm.playerGetHardCurrencyBalance());
         }
 
         [Fact]
@@ -349,6 +357,12 @@ namespace Game.Tests
             host = Launch.Restart();
             Assert.Equal(1, gm.questGetListCompletedQuests().Single().getQuestID());
             Assert.Equal(2, gm.questGetListUnlockedQuests().Single().getQuestID());
+            // A new day while the game runs starts open quests again, and a level then counts from zero.
+            gm.questOnLevelComplete(Level.LevelType.normal, true, false, 3, 1);
+            var qc = priv(gm, "questController");
+            qc.GetType().GetField("lastUnlockedDate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(qc, DateTime.UtcNow.AddDays(-1));
+            gm.questOnLevelComplete(Level.LevelType.normal, true, false, 3, 1);
+            Assert.Equal(3, gm.progressionGetProgressOfQuest(2));
         }
 
         // Default odds 60;30;10 for the low, medium and high portions; the streak's multipliers 1;2;2;2;3 by day.
@@ -377,6 +391,12 @@ namespace Game.Tests
             host = Launch.Restart();
             Assert.Equal(10, spin());
             Assert.Equal(1, gm.playerGetRouletteDailyDay());
+            // More multipliers than day pictures: the streak still wraps after the last picture.
+            ZPlayerPrefs.SetString("settings_rouletteDailyRewardMultipliers", "1;2;2;2;3;3");
+            streak(4, 1);
+            host = Launch.Restart();
+            spin();
+            Assert.Equal(0, gm.playerGetRouletteDailyDay());
         }
 
         // A welcome sale (while sessions <= 4): coin pack 1 or 2 for 4 to 8 hours; the next one no sooner than a day after.

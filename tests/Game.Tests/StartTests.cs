@@ -1,5 +1,6 @@
 // Start-up jobs (launch, remote settings, save and restore, the board-generator test) and the rules they rest on.
 using System;
+using System.Globalization;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -71,6 +72,13 @@ namespace Game.Tests
             Assert.True(gm.packIsShapeUnlocked(1));
             Assert.Equal(1, gm.progressionGetNumberOfShapes());
             Assert.Equal(1, gm.progressionGetProgressOfQuest(1));
+            // Dates are kept in the Gregorian calendar whatever the device's culture.
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+            gm.playerSetRouletteDailyLastDay(DateTime.Today);
+            Launch.Restart();
+            CultureInfo.CurrentCulture = culture;
+            Assert.Equal(DateTime.Today, gm.playerGetRouletteDailyLastDay());
         }
 
         // Level 01004 asks for more words than any picture of its pack holds.
@@ -104,6 +112,8 @@ namespace Game.Tests
             Assert.Equal("01002;999;99999;1;1", ZPlayerPrefs.GetString("progression_en_01002"));
             Assert.True(gm.progressionIsLevelCompleted(2000));
             Assert.False(gm.progressionIsLevelCompleted(2002));
+            var progression = (Progression)typeof(GameManager).GetField("progression", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(gm);
+            Assert.Equal(6, progression.getNumberOfLevels());
         }
 
         [Fact]
