@@ -817,7 +817,7 @@ public class GameManager : MonoBehaviour, IStoreListener {
 			return;
 		singleItem = candidates[UnityEngine.Random.Range(0, candidates.Count)];
 		singleItemExpiry = DateTime.UtcNow.AddHours(UnityEngine.Random.Range(int.Parse(hours[0]), int.Parse(hours[1]) + 1));
-		ZPlayerPrefs.SetString("singleItemSale", singleItem.getStoreSku() + ";" + singleItemExpiry.ToString("yyyyMMddHHmmss"));
+		ZPlayerPrefs.SetString("singleItemSale", singleItem.getStoreSku() + ";" + singleItemExpiry.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture));
 		player.setNextTimeForSingleItemSale(singleItemExpiry.AddMinutes(settings.getSingleItemSaleWinnerMinGap()));
 	}
 
