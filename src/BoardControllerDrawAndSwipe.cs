@@ -123,9 +123,9 @@ public class BoardControllerDrawAndSwipe {
         generateCandidateListForBoard(false, configOfDifficulttiesForManyBoards[0]);
       } catch (System.Exception e) {
         if (wordsNotFound.Count > 0) {
-          configOfDifficulttiesForManyBoards.Add(wordsNotFound.Count);
+          configOfDifficulttiesForManyBoards[0] = wordsNotFound.Count;
         } else {
-          configOfDifficulttiesForManyBoards.Add(1);
+          configOfDifficulttiesForManyBoards[0] = 1;
         }
   			generateCandidateListForBoard(false, configOfDifficulttiesForManyBoards[0]);
   			Fabric.Crashlytics.Crashlytics.RecordCustomException("board", "createBoardManyBoards", e.Message);
@@ -162,12 +162,13 @@ public class BoardControllerDrawAndSwipe {
 
       candidateList.Remove(candidate);
     }
-    // If every candidate failed, the failure is counted and the whole method recurses,
-    // regenerating candidates. Only a success resets the counter.
+    // If every candidate failed, the failure is counted and the player goes back to the main menu:
+    // every candidate was tried, so new ones would fail the same way. Only a success resets the
+    // counter.
     if (!boardIsCreated) {
 			GameManager.instance.submitGoogleAnalytics(false, "error", "BoardControllerDrawAndSwipe", "initBoard at " + level.getLevelID().ToString("00000"), 1);
 			GameManager.instance.levelAddTriesToGenerateLevel(1);
-      createTheBoard();
+      SceneManager.LoadScene("MainMenu");
     } else {
       GameManager.instance.levelResetTriesToGenerateLevel();
       // The head entry is dropped only after a successful build and only while more than one
@@ -855,9 +856,8 @@ public class BoardControllerDrawAndSwipe {
       SoundManager.SM.playWordMissedSound();
 
 		} else {
-		// Encouragement is shown only when this is not the last word. It compares against the
-		// current board's word count.
-		if (getNumberOfFoundWords() < words.Count - 1) {
+		// Encouragement is shown only when this is not the last word of the current board.
+		if (wordsNotFound.Count > 1) {
           boardControllerPuzzle.encourageTextAnimation();
         }
 			SoundManager.SM.playWordFoundSound();
@@ -1639,7 +1639,7 @@ public class BoardControllerDrawAndSwipe {
         // Replays the many-boards split against the words already found, so only the unfinished
         // part of each board stays queued. For example, with config "3;4" and 5 found: 5-3=2
         // carries over, the second board queues 4-2=2, and wordsToBeFound becomes 2.
-        if ((wordsFoundRest - int.Parse(s)) > 0) {
+        if ((wordsFoundRest - int.Parse(s)) >= 0) {
           wordsFoundRest -= int.Parse(s);
         } else {
           configOfDifficulttiesForManyBoards.Add(int.Parse(s) - wordsFoundRest);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
+using System.Linq;
 using Fabric.Crashlytics;
 
 public class BoardCreator
@@ -153,10 +154,12 @@ public class BoardCreator
     }
 
     /// <summary>
-    /// Prepares word sets only, for a grid that is loaded later; no word count is queued here.
+    /// Prepares word sets only, for a grid that is loaded later; the level's word count is queued
+    /// as in boardGeneratorInit.
     /// </summary>
     public bool boardGeneratorInitFromFile(BoardImageController.ImageAndHiddenObjectCandidates candidateParam)
     {
+        multiBoardConfig.Add(level.getNumberOfWordsToFind());
         candidate = candidateParam;
 
         finalSolutionForCombinations.Clear();
@@ -580,8 +583,10 @@ public class BoardCreator
             }
             else
             {
-                // A failed deeper call leaves the loop to try the next spot for this word; when
-                // spots run out this level returns false to its caller.
+                // A failed deeper call leaves the loop to try the next spot for this word, with the
+                // grid as it was before this word; when spots run out this level returns false to
+                // its caller.
+                string[,] boardAuxBefore = (string[,])boardAux.Clone();
                 boardFilled = boardGenerator(index + 1, writeInBoardAux(boardAux, dir, x, y, word), words);
                 if (boardFilled)
                 {
@@ -668,6 +673,7 @@ public class BoardCreator
                     globalScore = globalScore + crossing;
                     return true;
                 }
+                Array.Copy(boardAuxBefore, boardAux, boardAux.Length);
             }
         }
         return false;
@@ -1240,10 +1246,10 @@ public class BoardCreator
         boardInitializated = false;
     }
     /// <summary>
-    /// Returns the whole list when it yields fewer than 2500 combinations. Otherwise it returns
-    /// numOfWordsFromDictionary consecutive words from a random start that this instance has not
-    /// used before, wrapping to the front. For example, with 10 words, start 8 and 4 words it takes
-    /// indexes 8, 9, 0 and 1.
+    /// Returns the whole list when it yields fewer than 2500 combinations. Otherwise it returns as
+    /// many consecutive words as calculateNumberOfCombinations allows, from a random start that
+    /// this instance has not used before (any start once all are used), wrapping to the front. For
+    /// example, with 10 words, start 8 and a size of 4 it takes indexes 8, 9, 0 and 1.
     /// </summary>
     private string[] getSubsetOfDictionary(List<string> fullDictionary, int numOfWordsFromDictionary)
     {
@@ -1257,20 +1263,20 @@ public class BoardCreator
         else
         {
             int initial = UnityEngine.Random.Range(0, fullDictionary.Count);
-            while (listOfUsedStartingIndexes.Contains(initial))
+            while (listOfUsedStartingIndexes.Contains(initial) && Enumerable.Range(0, fullDictionary.Count).Any(i => !listOfUsedStartingIndexes.Contains(i)))
             {
                 initial = UnityEngine.Random.Range(0, fullDictionary.Count);
             }
-            if ((initial + numOfWordsFromDictionary) >= fullDictionary.Count)
+            if ((initial + estimatedNumberOfCombinationsForDictionary) >= fullDictionary.Count)
             {
                 List<string> dictionaryUnion = new List<string>();
                 dictionaryUnion.AddRange(fullDictionary.GetRange(initial, (fullDictionary.Count - initial)));
-                dictionaryUnion.AddRange(fullDictionary.GetRange(0, numOfWordsFromDictionary - (fullDictionary.Count - initial)));
+                dictionaryUnion.AddRange(fullDictionary.GetRange(0, estimatedNumberOfCombinationsForDictionary - (fullDictionary.Count - initial)));
                 result = dictionaryUnion.ToArray();
             }
             else
             {
-                result = fullDictionary.GetRange(initial, numOfWordsFromDictionary).ToArray();
+                result = fullDictionary.GetRange(initial, estimatedNumberOfCombinationsForDictionary).ToArray();
             }
             listOfUsedStartingIndexes.Add(initial);
         }

@@ -37,8 +37,6 @@ public class BoardImageHiddenObject
 		}
 		imageBoardIDsList.RemoveAll(item => item == string.Empty);
 
-		// Cleared after parsing, so a second call leaves the ID list empty.
-		boardImageIDs = string.Empty;
 		// Upper-cased to match board words, which are upper-cased on load.
 		word = word.ToUpperInvariant ();
 	}

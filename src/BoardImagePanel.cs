@@ -68,7 +68,7 @@ public class BoardImagePanel : MonoBehaviour
             }
 
             // This is only logged and play continues; the decoy search below needs at least three
-            // other images whose word differs from the real one, or its inner loop never ends.
+            // other images whose word differs from the real one, or the slots left over stay empty.
             if (boardImageList.Count < 4)
             {
                 GameManager.instance.debugEvents("Board controller: not enough images for arcade in total");
@@ -87,10 +87,12 @@ public class BoardImagePanel : MonoBehaviour
                     bool found = false;
                     // Random draws are retried until the image is not the real one, not already
                     // chosen and not tied to the same arcade word, so no decoy could also count as
-                    // a correct answer.
-                    while (!found)
+                    // a correct answer. Each image is drawn once, so the draws end when none is left.
+                    List<BoardImage> imagesLeft = new List<BoardImage>(boardImageList);
+                    while (!found && imagesLeft.Count > 0)
                     {
-                        BoardImage tempBoardImage = boardImageList[Random.Range(0, boardImageList.Count)];
+                        BoardImage tempBoardImage = imagesLeft[Random.Range(0, imagesLeft.Count)];
+                        imagesLeft.Remove(tempBoardImage);
                         String tempImageID = tempBoardImage.getImageID();
                         if (tempImageID != imageToUse && !imagesIDs.Contains(tempImageID) &&
                             tempBoardImage.getWordForArcade() != boardImageToShow.getWordForArcade())
@@ -98,6 +100,10 @@ public class BoardImagePanel : MonoBehaviour
                             imagesIDs.Add(tempImageID);
                             found = true;
                         }
+                    }
+                    if (!found)
+                    {
+                        imagesIDs.Add(string.Empty);
                     }
                 }
             }
@@ -108,6 +114,10 @@ public class BoardImagePanel : MonoBehaviour
             originalHeight = topLeftCanvas.gameObject.GetComponent<RectTransform>().sizeDelta.y;
             for (int i = 0; i < 4; i++)
             {
+                if (imagesIDs[i] == string.Empty)
+                {
+                    continue;
+                }
                 switch (i)
                 {
                     case 0:

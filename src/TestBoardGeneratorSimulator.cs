@@ -608,12 +608,28 @@ public class TestBoardGeneratorSimulator
                         newBoard = (string[,])boardAux.Clone();
                         boardFill(newBoard);
                         countValidator++;
+                        isValidBoard = false;
                     }
                 }
 
                 // Only cells still "_" in board take the filled letters, so the placed words and
                 // the "+" shape cells stay as they are.
                 boardCopy(newBoard);
+                // A combination that still reads a word twice after every fill is dropped like one
+                // that does not fit.
+                if (!isValidBoard)
+                {
+                    factor = 0.6f;
+                    words = getWordsForAnImage();
+                    while (!isWordListValid() && words != null)
+                    {
+                        words = getWordsForAnImage();
+                    }
+                    if (words == null)
+                    {
+                        return false;
+                    }
+                }
             }
         }
 
@@ -667,6 +683,12 @@ public class TestBoardGeneratorSimulator
             /*Porcentaje al que hay que llegar con la puntuación maxima que se puede obtener haciendo el boardGenerator*/
             scoreToPass = (float)(words.Length * 1 * factor);
             boardFilled = boardGenerator(0, boardAux, words);
+            // The placement tries every spot, and these words are never redrawn, so a list that
+            // does not fit now never will.
+            if (!boardFilled)
+            {
+                return false;
+            }
             if (globalScore >= scoreToPass && boardFilled)
             {
                 isValidBoard = true;
@@ -701,9 +723,15 @@ public class TestBoardGeneratorSimulator
                         newBoard = (string[,])boardAux.Clone();
                         boardFill(newBoard);
                         countValidator++;
+                        isValidBoard = false;
                     }
                 }
                 boardCopy(newBoard);
+                // The same holds when a word still reads twice after every fill.
+                if (!isValidBoard)
+                {
+                    return false;
+                }
             }
         }
         if (boardFilled && isValidBoard)
@@ -934,8 +962,9 @@ public class TestBoardGeneratorSimulator
                 return true;//RETORNAMOS BOARDFILLED=TRUE
             }
             // The recursion places the remaining words on top of this placement. If it fails, the
-            // loop tries the next candidate position for this word, and false is returned only
-            // when none is left.
+            // grid goes back to how it was before this word and the loop tries the next candidate
+            // position for this word, and false is returned only when none is left.
+            string[,] boardAuxBefore = (string[,])boardAux.Clone();
             boardFilled = boardGenerator(index + 1, writeInBoardAux(boardAux, dir, Px, Py, wordInBoard), words);
             if (boardFilled)
             {
@@ -1074,6 +1103,7 @@ public class TestBoardGeneratorSimulator
                 globalScore += (float)crossing;
                 return true;
             }
+            Array.Copy(boardAuxBefore, boardAux, boardAux.Length);
         }
         return false;//NO ES VALIDO
     }
@@ -1627,15 +1657,15 @@ public class TestBoardGeneratorSimulator
 
     /// <summary>
     /// Moves the entry matching hiddenObjectWord out of wordPositions into hiddenObjectPosition.
-    /// The match uses the stored value, which is the reversed text for inverted words. When nothing
-    /// matches, the index ends equal to Count and nothing is removed.
+    /// The stored value is the reversed text for inverted words, so those are read back first.
+    /// When nothing matches, the index ends equal to Count and nothing is removed.
     /// </summary>
     private void extractHiddenObjectFromWordPositions()
     {
         int wordPositionsIndex = 0;
         foreach (WordPosition w in wordPositions)
         {
-            if (w.getValue() == hiddenObjectWord)
+            if ((w.getInverted() ? new string(w.getValue().Reverse().ToArray()) : w.getValue()) == hiddenObjectWord)
             {
                 hiddenObjectPosition = new WordPosition(hiddenObjectWord, w.getInverted(), w.getPosition());
                 break;
@@ -1679,27 +1709,28 @@ public class TestBoardGeneratorSimulator
         }
         else
         {
-            // A random start index not used by earlier calls picks numOfWordsFromDictionary
-            // consecutive words. When the run reaches the end of the list it wraps to the front,
-            // so with 10 words, a start of 8 and 4 needed it takes 8, 9, 0, 1.
+            // A random start index not used by earlier calls picks maxCombinations consecutive
+            // words, the reduced size. When the run reaches the end of the list it wraps to the
+            // front, so with 10 words, a start of 8 and a size of 4 it takes 8, 9, 0, 1.
             int startPosWords = UnityEngine.Random.Range(0, fullDictionary.Count);
-            while (listOfUsedStartingIndexes.Contains(startPosWords))
+            while (listOfUsedStartingIndexes.Contains(startPosWords) && Enumerable.Range(0, fullDictionary.Count).Any(i => !listOfUsedStartingIndexes.Contains(i)))
             {
                 startPosWords = UnityEngine.Random.Range(0, fullDictionary.Count);
             }
-            if (startPosWords + numOfWordsFromDictionary >= fullDictionary.Count)
+            if (startPosWords + maxCombinations >= fullDictionary.Count)
             {
                 var aux = new List<string>();
                 aux.AddRange(fullDictionary.GetRange(startPosWords, fullDictionary.Count - startPosWords));
-                aux.AddRange(fullDictionary.GetRange(0, numOfWordsFromDictionary - (fullDictionary.Count - startPosWords)));
+                aux.AddRange(fullDictionary.GetRange(0, maxCombinations - (fullDictionary.Count - startPosWords)));
                 toReturn = aux.ToArray();
             }
             else
             {
-                toReturn = fullDictionary.GetRange(startPosWords, numOfWordsFromDictionary).ToArray();
+                toReturn = fullDictionary.GetRange(startPosWords, maxCombinations).ToArray();
             }
             // listOfUsedStartingIndexes is never cleared, so every start index taken during this
-            // simulator's lifetime is excluded from later calls.
+            // simulator's lifetime is excluded from later calls until none below the dictionary
+            // size is left.
             listOfUsedStartingIndexes.Add(startPosWords);
         }
 
