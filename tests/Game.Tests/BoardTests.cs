@@ -83,6 +83,14 @@ namespace Game.Tests
             for (int i = 0; i < 5 && Shows<QuestCompletedPopUp>(); i++) Tap("QuestCompletedPopUp.onOKButtonPressed");
         }
 
+        // A picture of the given words only, as a board candidate.
+        internal static BoardImageController.ImageAndHiddenObjectCandidates Picture(string words)
+        {
+            var p = JsonUtility.FromJson<BoardImage>("{\"imageID\":\"X\",\"categories\":\"x\",\"wordDifficulty0\":\"" + words + "\"}");
+            p.processWordDifficultyListsAfterLoading();
+            return new BoardImageController.ImageAndHiddenObjectCandidates { boardImageCandidate = p };
+        }
+
         static string Letters(BoardLetter[,] g) { return string.Concat(g.Cast<BoardLetter>().Select(l => l.getValue())); }
 
         [Fact]
@@ -104,6 +112,13 @@ namespace Game.Tests
                 Assert.Contains(w.getValue(), pictureWords);
             }
             Assert.Equal(2, gm.playerGetNumberOfBoardsPlayed());
+            var hidden = JsonUtility.FromJson<BoardImageHiddenObject>("{\"boardImageIDs\":\"00001;00002\",\"word\":\"egg\"}");
+            hidden.processImageBoardIDsListAfterLoading();
+            hidden.processImageBoardIDsListAfterLoading();
+            Assert.Equal(new[] { "00001", "00002" }, hidden.getImageBoardIDs());
+            // A level that no picture can fill goes back to the menu.
+            Open(1004, "{\"level_01004\":\"01004;normal;11110000;20;1_0_0_0_0;6;6;4;300;0;;60;0;0;0;0\"}");
+            Assert.Equal("MainMenu", scene);
         }
 
         [Fact]
@@ -194,6 +209,12 @@ namespace Game.Tests
             Assert.Equal(new[] { 3, 3 }, sizes);
             Assert.Equal(2, pictures.Distinct().Count());
             Assert.True(gm.progressionIsLevelCompleted(2001));
+            // Boards of 3, 4 and 2 words, restored right after the first: the third still has 2.
+            Play(2001, "{\"level_02001\":\"02001;manyBoards;11110000;9;1_0_0_0_0;6;6;1;300;0;3_4;60;0;0;0;0\"}");
+            for (int i = 0; i < 3; i++) FindWord(left[0]);
+            Tap("BoardTopInfoBar.onPauseButtonPressed", "BoardPausePopUp.onQuitButtonPressed", "UIManager.getClickFromLevel(2001)", "BoardLevelStartPopUp.onPlayButtonPressed");
+            for (int i = 0; i < 4; i++) FindWord(left[0]);
+            Assert.Equal(2, left.Count);
         }
 
         [Fact]
@@ -216,6 +237,10 @@ namespace Game.Tests
             Assert.Equal(5, seen.Count);
             Assert.Equal(5, ZPlayerPrefs.GetString("board_images_used_last_levels_arcade").Split(';').Count(s => s.StartsWith("A")));
             Assert.True(gm.progressionIsLevelCompleted(-10));
+            // With only two other pictures, the fourth slot stays as it is.
+            var arcade = gm.levelGetAllImagesForArcade();
+            arcade.RemoveRange(3, arcade.Count - 3);
+            Assert.True(StartTests.Ends(() => panel.setUp(arcade[0].getImageID(), Level.LevelType.arcade)));
         }
 
         [Fact]
@@ -459,6 +484,11 @@ namespace Game.Tests
                 }
                 Assert.Contains(used.Values, u => u > 1);
             }
+            // A placement undone for a later word leaves none of its letters behind (ABC at 1 leaves no room for CDE).
+            var tight = new Level();
+            tight.setLevel("01000;normal;10000000;2;1_0_0_0_0;5;1;0;300;0;;60;0;0;0;0");
+            Assert.True(new BoardCreator(tight).boardGeneratorInit(Picture("ABC;CDE")));
+            Assert.True(new BoardCreator(level).boardGeneratorInitFromFile(picture));
         }
 
         static int Occurrences(string[,] g, string word)

@@ -1,5 +1,7 @@
 // Start-up jobs (launch, remote settings, save and restore, the board-generator test) and the rules they rest on.
 using System;
+using System.Linq;
+using System.Reflection;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -79,6 +81,32 @@ namespace Game.Tests
             host.Tap("UIManager.onTapOnTestLevels");
             Assert.Contains(host.log, s => s.StartsWith("Debug: TestLevels: 1,01000,00"));
             Assert.Contains("Debug: TestLevels: -10,01004,", host.log);
+            // A placement undone for a later word leaves no letters; a set always read twice is refused;
+            // unfitting reset words end; an inverted hidden word is taken out.
+            Assert.True(Sim("10000000", "ABC;CDE").boardGeneratorInit());
+            Assert.False(Sim("10000000", "POT;TOP").boardGeneratorInit());
+            var sim = Sim("00001000", "");
+            Assert.True(Ends(() => Assert.False(sim.resetBoard(new[] { "ABCDEFGH" }, ""))));
+            Assert.True(sim.resetBoard(new[] { "ABC", "CDE" }, "CDE"));
+            Assert.NotNull(Field(sim, "hiddenObjectPosition"));
+            // A large dictionary gives its reduced size, and a start is found once all are used.
+            var dictionary = new System.Collections.Generic.List<string>(new string('W', 20).Select((c, i) => "W" + i));
+            var subset = typeof(TestBoardGeneratorSimulator).GetMethod("getSubsetOfDictionary", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.True(Ends(() => { for (int i = 0; i < 21; i++) Assert.Equal(13, ((string[])subset.Invoke(sim, new object[] { dictionary, 5 })).Length); }));
+        }
+
+        static object Field(object o, string name) { return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o); }
+
+        internal static bool Ends(Action a) { return System.Threading.Tasks.Task.Run(a).Wait(20000); }
+
+        // A 5x1 board test on a picture of the given words, along the given directions.
+        static TestBoardGeneratorSimulator Sim(string directions, string words)
+        {
+            var level = new Level();
+            level.setLevel("01000;normal;" + directions + ";2;1_0_0_0_0;5;1;0;300;0;;60;0;0;0;0");
+            var sim = new TestBoardGeneratorSimulator(level);
+            sim.GetType().GetField("candidate", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(sim, BoardTests.Picture(words));
+            return sim;
         }
 
         [Fact]
