@@ -489,6 +489,11 @@ namespace Game.Tests
             tight.setLevel("01000;normal;10000000;2;1_0_0_0_0;5;1;0;300;0;;60;0;0;0;0");
             Assert.True(new BoardCreator(tight).boardGeneratorInit(Picture("ABC;CDE")));
             Assert.True(new BoardCreator(level).boardGeneratorInitFromFile(picture));
+            // A large dictionary gives its reduced size, and a start is found once all are used.
+            var subset = typeof(BoardCreator).GetMethod("getSubsetOfDictionary", BindingFlags.NonPublic | BindingFlags.Instance);
+            var large = new BoardCreator(level);
+            var dictionary = Enumerable.Range(0, 20).Select(i => "W" + i).ToList();
+            Assert.True(StartTests.Ends(() => { for (int i = 0; i < 21; i++) Assert.Equal(13, ((string[])subset.Invoke(large, new object[] { dictionary, 5 })).Length); }));
         }
 
         static int Occurrences(string[,] g, string word)

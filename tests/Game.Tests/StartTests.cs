@@ -90,7 +90,7 @@ namespace Game.Tests
             Assert.True(sim.resetBoard(new[] { "ABC", "CDE" }, "CDE"));
             Assert.NotNull(Field(sim, "hiddenObjectPosition"));
             // A large dictionary gives its reduced size, and a start is found once all are used.
-            var dictionary = new System.Collections.Generic.List<string>(new string('W', 20).Select((c, i) => "W" + i));
+            var dictionary = Enumerable.Range(0, 20).Select(i => "W" + i).ToList();
             var subset = typeof(TestBoardGeneratorSimulator).GetMethod("getSubsetOfDictionary", BindingFlags.NonPublic | BindingFlags.Instance);
             Assert.True(Ends(() => { for (int i = 0; i < 21; i++) Assert.Equal(13, ((string[])subset.Invoke(sim, new object[] { dictionary, 5 })).Length); }));
         }
