@@ -383,6 +383,7 @@ public class GameManager : MonoBehaviour, IStoreListener {
 	public void levelSetPlayedBoard(bool played) { playedBoard = played; }
 	public void levelAddTriesToGenerateLevel(int tries) { triesToGenerateLevel += tries; }
 	public void levelResetTriesToGenerateLevel() { triesToGenerateLevel = 0; }
+	public int levelGetTriesToGenerateLevel() { return triesToGenerateLevel; }
 	public string levelGetAlphabetForLevel(int levelID) { return localization.getAlphabet(); }
 	public List<BoardImage> levelGetAllImagesForArcade() { return boardImageController.getAllImagesForArcade(); }
 	public BoardImage levelGetBoardImageByIDForArcade(string imageID) { return boardImageController.getBoardImageByIDForArcade(imageID); }
