@@ -1263,7 +1263,8 @@ public class BoardCreator
         else
         {
             int initial = UnityEngine.Random.Range(0, fullDictionary.Count);
-            while (listOfUsedStartingIndexes.Contains(initial) && Enumerable.Range(0, fullDictionary.Count).Any(i => !listOfUsedStartingIndexes.Contains(i)))
+            bool unusedStartLeft = Enumerable.Range(0, fullDictionary.Count).Any(i => !listOfUsedStartingIndexes.Contains(i));
+            while (unusedStartLeft && listOfUsedStartingIndexes.Contains(initial))
             {
                 initial = UnityEngine.Random.Range(0, fullDictionary.Count);
             }

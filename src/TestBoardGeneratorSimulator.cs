@@ -1713,7 +1713,8 @@ public class TestBoardGeneratorSimulator
             // words, the reduced size. When the run reaches the end of the list it wraps to the
             // front, so with 10 words, a start of 8 and a size of 4 it takes 8, 9, 0, 1.
             int startPosWords = UnityEngine.Random.Range(0, fullDictionary.Count);
-            while (listOfUsedStartingIndexes.Contains(startPosWords) && Enumerable.Range(0, fullDictionary.Count).Any(i => !listOfUsedStartingIndexes.Contains(i)))
+            bool unusedStartLeft = Enumerable.Range(0, fullDictionary.Count).Any(i => !listOfUsedStartingIndexes.Contains(i));
+            while (unusedStartLeft && listOfUsedStartingIndexes.Contains(startPosWords))
             {
                 startPosWords = UnityEngine.Random.Range(0, fullDictionary.Count);
             }
