@@ -20,7 +20,7 @@ namespace Game.Tests
         static GameManager gm { get { return GameManager.instance; } }
         static string scene { get { return SceneManager.GetActiveScene().name; } }
 
-        static object priv(object o, string name)
+        internal static object priv(object o, string name)
         {
             return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(o);
         }

@@ -98,14 +98,12 @@ namespace Game.Tests
             var sim = Sim("00001000", "");
             Assert.True(Ends(() => Assert.False(sim.resetBoard(new[] { "ABCDEFGH" }, ""))));
             Assert.True(sim.resetBoard(new[] { "ABC", "CDE" }, "CDE"));
-            Assert.NotNull(Field(sim, "hiddenObjectPosition"));
+            Assert.NotNull(BoardTests.priv(sim, "hiddenObjectPosition"));
             // A large dictionary gives its reduced size, and a start is found once all are used.
             var dictionary = Enumerable.Range(0, 20).Select(i => "W" + i).ToList();
             var subset = typeof(TestBoardGeneratorSimulator).GetMethod("getSubsetOfDictionary", BindingFlags.NonPublic | BindingFlags.Instance);
             Assert.True(Ends(() => { for (int i = 0; i < 21; i++) Assert.Equal(13, ((string[])subset.Invoke(sim, new object[] { dictionary, 5 })).Length); }));
         }
-
-        static object Field(object o, string name) { return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o); }
 
         internal static bool Ends(Action a) { return System.Threading.Tasks.Task.Run(a).Wait(20000); }
 
@@ -140,7 +138,7 @@ namespace Game.Tests
             Assert.Equal("01002;999;99999;1;1", ZPlayerPrefs.GetString("progression_en_01002"));
             Assert.True(gm.progressionIsLevelCompleted(2000));
             Assert.False(gm.progressionIsLevelCompleted(2002));
-            var progression = (Progression)typeof(GameManager).GetField("progression", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(gm);
+            var progression = (Progression)BoardTests.priv(gm, "progression");
             Assert.Equal(6, progression.getNumberOfLevels());
         }
 
