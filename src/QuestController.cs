@@ -37,12 +37,12 @@ public class QuestController {
 
 		if(q != null) {
 
-			foreach (Quest serverQ in quests) {
+			foreach (Quest storedQuest in quests) {
 
-                if (serverQ.getQuestID() == q.getQuestID()) {
+                if (storedQuest.getQuestID() == q.getQuestID()) {
 
-					serverQ.setQuest(q.questToString());
-					serverQ.saveQuestToPlayerPrefs();
+					storedQuest.setQuest(q.questToString());
+					storedQuest.saveQuestToPlayerPrefs();
 
 					questIsPresent = true;
 
