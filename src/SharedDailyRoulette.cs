@@ -134,11 +134,11 @@ public class SharedDailyRoulette : MonoBehaviour {
 		}
 
 		/*	Check if the player miss a day, so the picture must rollback */
-		int aux = this.currentDay;
+		int priceDay = this.currentDay;
 		// More than one day since the last claim breaks the streak: the price uses day 0's
 		// multiplier and the pics roll back one by one.
 		if ((DateTime.Today - GameManager.instance.playerGetRouletteDailyLastDay()).TotalDays > 1 && this.currentDay > 0) {
-			aux = 0;
+			priceDay = 0;
 			StartCoroutine(this.resetDailyPicCounter());
 		}
 
@@ -150,7 +150,7 @@ public class SharedDailyRoulette : MonoBehaviour {
 			this.itemNumber = UnityEngine.Random.Range(0,3) * 2;
 			this.winner = "one";
 			// E.g. a low reward of 10 with a day multiplier of 3 gives 30 coins.
-			this.finalPrice = int.Parse(this.configRewards[0]) * int.Parse(this.configMultipliers[aux]);
+			this.finalPrice = int.Parse(this.configRewards[0]) * int.Parse(this.configMultipliers[priceDay]);
 		} else if (rand >= int.Parse(this.configProbabilities[0]) && rand < (int.Parse(this.configProbabilities[0]) + int.Parse(this.configProbabilities[1]))) {
 			if (UnityEngine.Random.Range(0,2) == 0) {
 				this.itemNumber = 1;
@@ -158,11 +158,11 @@ public class SharedDailyRoulette : MonoBehaviour {
 				this.itemNumber = 3;
 			}
 			this.winner = "two";
-			this.finalPrice = int.Parse(this.configRewards[1]) * int.Parse(this.configMultipliers[aux]);
+			this.finalPrice = int.Parse(this.configRewards[1]) * int.Parse(this.configMultipliers[priceDay]);
 		} else {
 			this.itemNumber = this.portions.Length - 1;
 			this.winner = "three";
-			this.finalPrice = int.Parse(this.configRewards[2]) * int.Parse(this.configMultipliers[aux]);
+			this.finalPrice = int.Parse(this.configRewards[2]) * int.Parse(this.configMultipliers[priceDay]);
 		}
 	}
 
