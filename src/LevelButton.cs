@@ -54,9 +54,9 @@ public class LevelButton : MonoBehaviour
 		{
 			level = null;
 
-			Sprite sh = Resources.Load<Sprite>("Sprites/Shapes/img_mainMenu_shape_" + GameManager.instance.packGetPackShapeID(packIDParam));
-			backButtonLevelLetterFilledOverIcon.sprite = sh;
-			backButtonLevelLetterIcon.sprite = sh;
+			Sprite shapeSprite = Resources.Load<Sprite>("Sprites/Shapes/img_mainMenu_shape_" + GameManager.instance.packGetPackShapeID(packIDParam));
+			backButtonLevelLetterFilledOverIcon.sprite = shapeSprite;
+			backButtonLevelLetterIcon.sprite = shapeSprite;
 			backButtonLevelLetterFilledIcon.sprite = Resources.Load<Sprite>("Sprites/Shapes/img_mainMenu_shape_" + GameManager.instance.packGetPackShapeID(packIDParam) + "_filled");
 
 			float currentLetterFillstatus = GameManager.instance.progressionGetFillAmountPerPack(packIDParam);
@@ -209,9 +209,9 @@ public class LevelButton : MonoBehaviour
 
 	void overwriteDebugLevelInMemory()
 	{
-		// Assumes a debug-pack level is a LevelDebug. If it is not, l is null and the getters
-		// below would throw.
-		LevelDebug l = level as LevelDebug;
+		// Assumes a debug-pack level is a LevelDebug. If it is not, debugLevel is null and the
+		// getters below would throw.
+		LevelDebug debugLevel = level as LevelDebug;
 
 		if(ZPlayerPrefs.HasKey("board_current_levelInformation"))
 		{
@@ -230,15 +230,15 @@ public class LevelButton : MonoBehaviour
 		}
 
 		//We need to paste the new information to be able to run and save this current level's progress properly.
-		ZPlayerPrefs.SetString("board_current_levelInformation", l.getLevelID().ToString("00000"));
-		ZPlayerPrefs.SetString("board_current_boardGrid", l.getUsedBoardGrid());
+		ZPlayerPrefs.SetString("board_current_levelInformation", debugLevel.getLevelID().ToString("00000"));
+		ZPlayerPrefs.SetString("board_current_boardGrid", debugLevel.getUsedBoardGrid());
 		ZPlayerPrefs.SetString("board_current_wordsFound", string.Empty);
-		ZPlayerPrefs.SetString("board_current_wordsNotFound", l.getUsedWords());
+		ZPlayerPrefs.SetString("board_current_wordsNotFound", debugLevel.getUsedWords());
 		ZPlayerPrefs.SetString("board_current_wordsWithSelector", string.Empty);
 		ZPlayerPrefs.SetString("board_current_hiddenObjectID", string.Empty);//hiddenObject
 		ZPlayerPrefs.SetString("board_current_hiddenObjectWord", "True");//hiddenObjectWord
 		ZPlayerPrefs.SetString("board_current_hiddenObjectFound", "True");//hiddenObjectFound
 		ZPlayerPrefs.SetString("board_current_timeSpent", "0");
-		ZPlayerPrefs.SetString("board_current_usedImages", l.getUsedImage());
+		ZPlayerPrefs.SetString("board_current_usedImages", debugLevel.getUsedImage());
 	}
 }
