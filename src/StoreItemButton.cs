@@ -62,7 +62,7 @@ public class StoreItemButton : MonoBehaviour {
 
 			this.buttonBackground.color = GameManager.COLOR_SHOP_BACKGROUND_NORMAL;
 			this.buttonOverlayBorders.color = GameManager.COLOR_SHOP_HARD_CURRENCY_NORMAL;
-			this.shopPackImage.sprite = (Sprite) Resources.Load<Sprite> ("Sprites/icon_adsShop");
+			this.shopPackImage.sprite = Resources.Load<Sprite> ("Sprites/icon_adsShop");
 			this.shopPackTitle.text = GameManager.instance.settingGetHardCurrencyAmountPerVideo ().ToString ();
 			this.priceLabel.text = GameManager.instance.localeGetTextByKey ("txt_free_title");
 			// This early return also skips the start animation for the video button.
@@ -81,7 +81,7 @@ public class StoreItemButton : MonoBehaviour {
 					this.buttonBackground.color = GameManager.COLOR_SHOP_BACKGROUND_NORMAL;
 					this.buttonOverlayBorders.color = GameManager.COLOR_SHOP_ADS_NORMAL;
 					Destroy (removeAdsSalePanel);
-					this.shopPackImage.sprite = (Sprite)Resources.Load<Sprite> ("Sprites/Icons/img_shopIcon_noAds");
+					this.shopPackImage.sprite = Resources.Load<Sprite> ("Sprites/Icons/img_shopIcon_noAds");
 					this.shopPackTitle.text = GameManager.instance.localeGetTextByKey ("txt_remove_ads_title");
 					this.priceLabel.text = item.getPrice ();
 
@@ -106,7 +106,7 @@ public class StoreItemButton : MonoBehaviour {
 
 
 					saleShopPackOldPrice.text = GameManager.instance.storeGetPriceBySku (assetName).ToString ();
-					this.shopPackImage.sprite = (Sprite)Resources.Load<Sprite> ("Sprites/Icons/img_shopIcon_noAds");
+					this.shopPackImage.sprite = Resources.Load<Sprite> ("Sprites/Icons/img_shopIcon_noAds");
 					this.shopPackTitle.text = GameManager.instance.localeGetTextByKey ("txt_remove_ads_title");
 					this.priceLabel.text = item.getPrice ();
 				}
@@ -123,18 +123,18 @@ public class StoreItemButton : MonoBehaviour {
 					// The icon name comes from the fifth '_'-separated part of the SKU with the
 					// "worchy_" prefix removed. int.Parse drops leading zeros, so "050" gives
 					// "img_shopIcon_50".
-					this.shopPackImage.sprite = (Sprite)Resources.Load<Sprite> ("Sprites/Icons/img_shopIcon_" + int.Parse(assetName.Split('_')[4]).ToString());
+					this.shopPackImage.sprite = Resources.Load<Sprite> ("Sprites/Icons/img_shopIcon_" + int.Parse(assetName.Split('_')[4]).ToString());
 					this.shopPackTitle.text = item.getHardCurrency ().ToString () + " " + GameManager.instance.localeGetTextByKey ("txt_coins_title");
 					this.priceLabel.text = item.getPrice ();
 				}
 				else{
 					if (singleItemSale == true) {
-						shopPackImage.sprite = (Sprite)Resources.Load<Sprite> ("Sprites/Icons/img_shopIcon_specialSale");
+						shopPackImage.sprite = Resources.Load<Sprite> ("Sprites/Icons/img_shopIcon_specialSale");
 						this.buttonBackground.color = GameManager.COLOR_SHOP_BACKGROUND_SINGLE_ITEM_SALE;
 						this.buttonOverlayBorders.color = GameManager.COLOR_SHOP_SINGLE_ITEM_SALE;
 						this.buttonPrice.color = GameManager.COLOR_SHOP_BUTTON_SINGLE_ITEM_SALE;
 					} else {
-						this.shopPackImage.sprite = (Sprite)Resources.Load<Sprite> ("Sprites/Icons/img_shopIcon_" + int.Parse(assetName.Split('_')[4]).ToString());
+						this.shopPackImage.sprite = Resources.Load<Sprite> ("Sprites/Icons/img_shopIcon_" + int.Parse(assetName.Split('_')[4]).ToString());
 						this.buttonBackground.color = GameManager.COLOR_SHOP_BACKGROUND_NORMAL;
 						this.buttonOverlayBorders.color = GameManager.COLOR_SHOP_HARD_CURRENCY_SALE;
 						this.buttonPrice.color = GameManager.COLOR_SHOP_BUTTON_SALE;
