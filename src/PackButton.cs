@@ -124,7 +124,7 @@ public class PackButton : MonoBehaviour {
 		} else if (packFillAmount > 0.00f && packFillAmount < 0.20f) {
 			packFillAmount = 0.2f;
 		}
-		float shapeFill =  packFillAmount * (ShapesFillLimit.getMaxFill(GameManager.instance.packGetPackShapeID (packID)) - ShapesFillLimit.getMinFill(GameManager.instance.packGetPackShapeID (packID))) + ShapesFillLimit.getMinFill(GameManager.instance.packGetPackShapeID (packID));;
+		float shapeFill =  packFillAmount * (ShapesFillLimit.getMaxFill(GameManager.instance.packGetPackShapeID (packID)) - ShapesFillLimit.getMinFill(GameManager.instance.packGetPackShapeID (packID))) + ShapesFillLimit.getMinFill(GameManager.instance.packGetPackShapeID (packID));
 
 		// A completed shape overrides the computed fill to full.
 		if (GameManager.instance.packIsShapeUnlocked (packID)) {
