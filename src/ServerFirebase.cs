@@ -504,8 +504,8 @@ public class ServerFirebase
     private void remoteConfigNewPlayerConfiguration(Dictionary<string, string> newValues)
     {
         Dictionary<string, string> newValuesSettings = new Dictionary<string, string>();
-        Dictionary<string, string> newValuesStoreItem = new Dictionary<string, string>();
-        Dictionary<string, string> newValuesItem = new Dictionary<string, string>();
+        Dictionary<string, string> newValuesStore = new Dictionary<string, string>();
+        Dictionary<string, string> newValuesStoreItems = new Dictionary<string, string>();
         Dictionary<string, string> newValuesPack = new Dictionary<string, string>();
         Dictionary<string, string> newValuesLevel = new Dictionary<string, string>();
         Dictionary<string, string> newValuesQuest = new Dictionary<string, string>();
@@ -530,7 +530,7 @@ public class ServerFirebase
             // not '_'. The store_ and storeItem_ groups therefore stay separate.
             if (pair[0].StartsWith("store_"))
             {
-                newValuesStoreItem.Add(pair[0], pair[1]);
+                newValuesStore.Add(pair[0], pair[1]);
             }
             if (pair[0].StartsWith("pack_"))
             {
@@ -546,7 +546,7 @@ public class ServerFirebase
             }
             if (pair[0].StartsWith("storeItem_"))
             {
-                newValuesItem.Add(pair[0], pair[1]);
+                newValuesStoreItems.Add(pair[0], pair[1]);
             }
         }
 
@@ -554,9 +554,9 @@ public class ServerFirebase
         {
             GameManager.instance.settingUpdateValuesFromServer(newValuesSettings);
         }
-        if (newValuesStoreItem.Count > 0)
+        if (newValuesStore.Count > 0)
         {
-            GameManager.instance.storeUpdateValuesFromServer(newValuesStoreItem);
+            GameManager.instance.storeUpdateValuesFromServer(newValuesStore);
         }
         if (newValuesPack.Count > 0)
         {
@@ -570,9 +570,9 @@ public class ServerFirebase
         {
             GameManager.instance.questUpdateValuesFromServer(newValuesQuest);
         }
-        if (newValuesItem.Count > 0)
+        if (newValuesStoreItems.Count > 0)
         {
-            GameManager.instance.storeUpdateValuesFromServer(newValuesItem);
+            GameManager.instance.storeUpdateValuesFromServer(newValuesStoreItems);
         }
 
         GameManager.instance.submitGoogleAnalytics(true, "NewPlayer", "Test", "Init", 1);
