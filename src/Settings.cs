@@ -216,10 +216,6 @@ public class Settings
 
 
 
-    private static Dictionary<string, int> xd;
-
-
-
     //HIDDEN OBJECTS
 
     [SerializeField]
