@@ -1624,13 +1624,13 @@ public class Settings
 
         // The value is saved before the balance check, so it is stored even when no currency is
         // added.
-        int temp = initialAmountOfHardCurrency - GameManager.instance.playerGetHardCurrencyBalance();
+        int missingAmount = initialAmountOfHardCurrency - GameManager.instance.playerGetHardCurrencyBalance();
 
-        if (GameManager.instance.playerIsNewPlayer() && temp > 0)
+        if (GameManager.instance.playerIsNewPlayer() && missingAmount > 0)
 
         {
 
-            GameManager.instance.playerAddHardCurrencyBalance(temp);
+            GameManager.instance.playerAddHardCurrencyBalance(missingAmount);
 
         }
 
