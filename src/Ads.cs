@@ -326,7 +326,7 @@ public class Ads : MonoBehaviour {
     }
 
     //Invoked when the RewardedVideo ad view has clicked. 
-    private void RewardedVideoAdClickedEvent(IronSourcePlacement s) {
+    private void RewardedVideoAdClickedEvent(IronSourcePlacement placement) {
         GameManager.instance.debugEvents("Ads: Rewarded clicked");
         GameManager.instance.adsRewardedVideoClicked();
     }
