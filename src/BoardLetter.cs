@@ -18,24 +18,20 @@ public class BoardLetter : MonoBehaviour
 	/// </summary>
 	private void OnEnable()
 	{
-		bool flag = this.isBlinking;
-		if (flag)
+		if (this.isBlinking)
 		{
 			this.letterHintPowerUp();
 		}
-		bool flag2 = this.isHidding;
-		if (flag2)
+		if (this.isHidding)
 		{
 			this.value.CrossFadeAlpha(this.ghostAlpha, 0f, true);
 			this.onTimePowerUpDeactivated();
 		}
-		bool flag3 = this.isHidden;
-		if (flag3)
+		if (this.isHidden)
 		{
 			this.value.CrossFadeAlpha(0f, 0f, true);
 		}
-		bool flag4 = this.isDoubleValueActive;
-		if (flag4)
+		if (this.isDoubleValueActive)
 		{
 			// Subscribes again because OnDisable removed the handler; without this, a re-enabled
 			// alternating tile would stop swapping letters.
@@ -45,8 +41,7 @@ public class BoardLetter : MonoBehaviour
 
 	private void OnDisable()
 	{
-		bool flag = this.isDoubleValueActive;
-		if (flag)
+		if (this.isDoubleValueActive)
 		{
 			BoardLetterDoubleValue.OnChangeLetterValueNow -= this.onChangeLetterValue;
 		}
@@ -54,8 +49,7 @@ public class BoardLetter : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		bool flag = this.isDoubleValueActive;
-		if (flag)
+		if (this.isDoubleValueActive)
 		{
 			BoardLetterDoubleValue.OnChangeLetterValueNow -= this.onChangeLetterValue;
 		}
@@ -63,14 +57,12 @@ public class BoardLetter : MonoBehaviour
 
 	private void Update()
 	{
-		bool flag = this.isHidding;
-		if (flag)
+		if (this.isHidding)
 		{
 			// The fade's current alpha is sampled every frame so OnEnable can resume from this
 			// value; reaching exactly zero marks the tile fully hidden.
 			this.ghostAlpha = this.value.canvasRenderer.GetAlpha();
-			bool flag2 = this.ghostAlpha == 0f;
-			if (flag2)
+			if (this.ghostAlpha == 0f)
 			{
 				this.isHidden = true;
 				this.isHidding = false;
@@ -78,37 +70,31 @@ public class BoardLetter : MonoBehaviour
 		}
 		// A "+" tile shows the shape block and plays a random eye animation every 5 to 29 seconds,
 		// since the integer Random.Range excludes its upper bound.
-		bool flag3 = this.value.text == "+";
-		if (flag3)
+		if (this.value.text == "+")
 		{
 			this.timeForNextShapeAnimation -= Time.deltaTime;
-			bool flag4 = this.timeForNextShapeAnimation < 0f;
-			if (flag4)
+			if (this.timeForNextShapeAnimation < 0f)
 			{
 				this.runShapeAnimation();
-				this.timeForNextShapeAnimation = (float)UnityEngine.Random.Range(5, 30);
+				this.timeForNextShapeAnimation = UnityEngine.Random.Range(5, 30);
 			}
 		}
-		bool flag5 = this.isBlinking;
-		if (flag5)
+		if (this.isBlinking)
 		{
 			// Once the animator leaves the hint and is back in its normal state, the controller is
 			// told to end the hint.
-			bool flag6 = this.letterAnim.GetCurrentAnimatorStateInfo(0).shortNameHash == Animator.StringToHash("LetterNormalState");
-			if (flag6)
+			if (this.letterAnim.GetCurrentAnimatorStateInfo(0).shortNameHash == Animator.StringToHash("LetterNormalState"))
 			{
 				BoardLetter.boardControllerPuzzle.stopLetterHint();
 			}
 		}
-		bool flag7 = this.isDoubleValueActive;
-		if (flag7)
+		if (this.isDoubleValueActive)
 		{
 			this.doubleValueTimer -= Time.deltaTime;
 			// The swap animation waits while the tile is part of the current swipe, so a selected
 			// letter cannot change mid-drag; the timer stays negative and the swap fires as soon
 			// as the tile is released.
-			bool flag8 = this.doubleValueTimer < 0f && !BoardLetter.boardControllerPuzzle.getListOfSwyppedLetters().Contains(this);
-			if (flag8)
+			if (this.doubleValueTimer < 0f && !BoardLetter.boardControllerPuzzle.getListOfSwyppedLetters().Contains(this))
 			{
 				this.animationDoubleValue();
 			}
@@ -145,12 +131,11 @@ public class BoardLetter : MonoBehaviour
 
 	public void setValue(string valueAux)
 	{
-		bool flag = valueAux == "+";
-		if (flag)
+		if (valueAux == "+")
 		{
 			this.shapeBlock.SetActive(true);
 			// The first eye animation comes sooner (5 to 14 seconds) than the later ones.
-			this.timeForNextShapeAnimation = (float)UnityEngine.Random.Range(5, 15);
+			this.timeForNextShapeAnimation = UnityEngine.Random.Range(5, 15);
 		}
 		else
 		{
@@ -187,11 +172,9 @@ public class BoardLetter : MonoBehaviour
 	{
 		// Entering a tile counts as selecting it only while a press is in progress, which turns
 		// pointer-enter into dragging across letters.
-		bool flag = !BoardLetter.activePointer;
-		if (!flag)
+		if (BoardLetter.activePointer)
 		{
-			bool flag2 = BoardLetter.boardControllerPuzzle != null;
-			if (flag2)
+			if (BoardLetter.boardControllerPuzzle != null)
 			{
 				BoardLetter.boardControllerPuzzle.onLetterSelected(this.row, this.col, base.transform.position.x, base.transform.position.y);
 			}
@@ -219,14 +202,12 @@ public class BoardLetter : MonoBehaviour
 
 	private void runLetterHintPowerUp()
 	{
-		bool flag = this.isHidden;
-		if (flag)
+		if (this.isHidden)
 		{
 			this.value.canvasRenderer.SetAlpha(1f);
 			this.value.CrossFadeAlpha(0f, 5f, false);
 		}
-		bool flag2 = this.isHidding;
-		if (flag2)
+		if (this.isHidding)
 		{
 			this.value.canvasRenderer.SetAlpha(1f);
 			this.value.CrossFadeAlpha(0f, 5f + GameManager.instance.levelGetTimeForRush(GameManager.instance.levelGetCurrentLevelID()), false);
@@ -265,12 +246,12 @@ public class BoardLetter : MonoBehaviour
 		this.doubleValueTimer = timer;
 		this.doubleValueTime = timer;
 		this.valueToChange = this.originalValue;
-		string text = GameManager.instance.levelGetAlphabetForLevel(GameManager.instance.levelGetCurrentLevelID());
+		string alphabet = GameManager.instance.levelGetAlphabetForLevel(GameManager.instance.levelGetCurrentLevelID());
 		// Redraws until the second letter differs from the original. If the level alphabet has
 		// only this letter, this loop never ends; if the alphabet is empty, indexing throws.
 		while (this.valueToChange == this.originalValue)
 		{
-			this.valueToChange = text[UnityEngine.Random.Range(0, text.Length)].ToString();
+			this.valueToChange = alphabet[UnityEngine.Random.Range(0, alphabet.Length)].ToString();
 		}
 	}
 
@@ -288,8 +269,7 @@ public class BoardLetter : MonoBehaviour
 
 	public void resetDoubleValue()
 	{
-		bool flag = !this.isDoubleValueActive;
-		if (!flag)
+		if (this.isDoubleValueActive)
 		{
 			BoardLetterDoubleValue.OnChangeLetterValueNow -= this.onChangeLetterValue;
 			this.isDoubleValueActive = false;
@@ -305,17 +285,14 @@ public class BoardLetter : MonoBehaviour
 	/// </summary>
 	public string getDoubleValue()
 	{
-		bool flag = this.originalValue == this.valueToChange;
-		string result;
-		if (flag)
+		if (this.originalValue == this.valueToChange)
 		{
-			result = this.value.text;
+			return this.value.text;
 		}
 		else
 		{
-			result = this.valueToChange;
+			return this.valueToChange;
 		}
-		return result;
 	}
 
 	public int getDoubleValueTimer()
@@ -327,20 +304,18 @@ public class BoardLetter : MonoBehaviour
 	{
 		// Events for other IDs are ignored. An event for this ID while alternation is off restores
 		// the original letter instead of swapping.
-		bool flag = this.ID != identifier || !this.isDoubleValueActive;
-		if (flag)
+		if (this.ID != identifier || !this.isDoubleValueActive)
 		{
-			bool flag2 = this.ID == identifier && this.value.text != this.originalValue;
-			if (flag2)
+			if (this.ID == identifier && this.value.text != this.originalValue)
 			{
 				this.value.text = this.originalValue;
 			}
 		}
 		else
 		{
-			string text = this.value.text;
+			string shownValue = this.value.text;
 			this.value.text = this.valueToChange;
-			this.valueToChange = text;
+			this.valueToChange = shownValue;
 		}
 	}
 
@@ -359,12 +334,12 @@ public class BoardLetter : MonoBehaviour
 	}
 
 	/// <summary>
-	/// ghostTime is the fade duration in seconds, cast to float.
+	/// ghostTime is the fade duration in seconds.
 	/// </summary>
 	public void setGhostActive(int ghostTime)
 	{
 		this.isHidding = true;
-		this.value.CrossFadeAlpha(0f, (float)ghostTime, false);
+		this.value.CrossFadeAlpha(0f, ghostTime, false);
 	}
 
 	public void resetGhost()
@@ -397,8 +372,7 @@ public class BoardLetter : MonoBehaviour
 
 	public void animationLetterFailed()
 	{
-		bool flag = !this.isBlinking;
-		if (flag)
+		if (!this.isBlinking)
 		{
 			this.letterAnim.Play("LetterFailedAnimation", 0, 0f);
 		}
@@ -416,13 +390,11 @@ public class BoardLetter : MonoBehaviour
 		shape.radius = this.GetComponent<RectTransform>().sizeDelta.x / 2f;
 		this.foundUIEffect.Play(true);
 		this.letterAnim.Play("LetterFoundAnimation", 0, 0f);
-		yield break;
 	}
 
 	private void onTimePowerUpActivated()
 	{
-		bool flag = this.isHidding;
-		if (flag)
+		if (this.isHidding)
 		{
 			// Fading to the current alpha in zero time holds the ghost fade at its present
 			// opacity.
@@ -432,13 +404,11 @@ public class BoardLetter : MonoBehaviour
 
 	private void onTimePowerUpDeactivated()
 	{
-		bool flag = this.isHidding;
-		if (flag)
+		if (this.isHidding)
 		{
 			// The result equals ghostAlpha, so the remaining fade lasts as many seconds as the
 			// current alpha; for example, 0.4 gives a 0.4 second fade to zero.
-			float num = 1f - (1f - this.ghostAlpha) * 1f;
-			this.value.CrossFadeAlpha(0f, num, false);
+			this.value.CrossFadeAlpha(0f, 1f - (1f - this.ghostAlpha) * 1f, false);
 		}
 	}
 
