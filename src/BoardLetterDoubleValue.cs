@@ -11,11 +11,10 @@ public class BoardLetterDoubleValue : MonoBehaviour
 	/// </summary>
 	public void onChangeLetterValueNow()
 	{
-		int integer = this.letterAnimation.GetInteger("Identifier");
-		bool flag = BoardLetterDoubleValue.OnChangeLetterValueNow != null;
-		if (flag)
+		int identifier = this.letterAnimation.GetInteger("Identifier");
+		if (BoardLetterDoubleValue.OnChangeLetterValueNow != null)
 		{
-			BoardLetterDoubleValue.OnChangeLetterValueNow(integer);
+			BoardLetterDoubleValue.OnChangeLetterValueNow(identifier);
 		}
 	}
 
