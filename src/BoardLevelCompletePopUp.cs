@@ -101,33 +101,27 @@ public class BoardLevelCompletePopUp : MonoBehaviour
 	/// </summary>
 	public void onPictureAnimationFinished()
 	{
-		float num = GameManager.instance.progressionGetFillAmountPerPack(level.getLevelID() / 1000);
-		bool flag = num < 1f && num > 0.85f;
-		if (flag)
+		float fillPercentage = GameManager.instance.progressionGetFillAmountPerPack(level.getLevelID() / 1000);
+		if (fillPercentage < 1f && fillPercentage > 0.85f)
 		{
-			num = 0.85f;
+			fillPercentage = 0.85f;
 		}
-		else
+		else if (fillPercentage > 0f && fillPercentage < 0.2f)
 		{
-			bool flag2 = num > 0f && num < 0.2f;
-			if (flag2)
-			{
-				num = 0.2f;
-			}
+			fillPercentage = 0.2f;
 		}
 		// Maps progress onto the shape's visible fill band; for example, min 0.1, max 0.9 and
 		// progress 0.5 give 0.5.
-		float num2 = num * (ShapesFillLimit.getMaxFill(GameManager.instance.packGetPackShapeID(level.getLevelID() / 1000)) - ShapesFillLimit.getMinFill(GameManager.instance.packGetPackShapeID(level.getLevelID() / 1000))) + ShapesFillLimit.getMinFill(GameManager.instance.packGetPackShapeID(level.getLevelID() / 1000));
-		bool flag3 = GameManager.instance.packIsShapeUnlocked(level.getLevelID() / 1000);
-		if (flag3)
+		float scrollBarFillPercentage = fillPercentage * (ShapesFillLimit.getMaxFill(GameManager.instance.packGetPackShapeID(level.getLevelID() / 1000)) - ShapesFillLimit.getMinFill(GameManager.instance.packGetPackShapeID(level.getLevelID() / 1000))) + ShapesFillLimit.getMinFill(GameManager.instance.packGetPackShapeID(level.getLevelID() / 1000));
+		if (GameManager.instance.packIsShapeUnlocked(level.getLevelID() / 1000))
 		{
 			// An unlocked shape is always shown completely filled, whatever the progress.
-			num2 = 1f;
+			scrollBarFillPercentage = 1f;
 		}
 		DOTween.To(delegate(float x)
 		{
 			shapeIcon.GetComponent<Scrollbar>().size = x;
-		}, 0f, num2, 1f);
+		}, 0f, scrollBarFillPercentage, 1f);
 		// Confetti appears once the one-second fill tween finishes.
 		StartCoroutine(runConfettiAnimation(1f));
 	}
@@ -136,15 +130,13 @@ public class BoardLevelCompletePopUp : MonoBehaviour
 	{
 		yield return new WaitForSeconds(delay);
 		confettiEffect.SetActive(true);
-		yield break;
 	}
 
 	public void onNextButtonClicked()
 	{
 		// The daily reward opens instead of the next level only when it is ready and exactly five
 		// boards have been played.
-		bool flag = GameManager.instance.playerIsRouletteDailyReady() && GameManager.instance.playerGetNumberOfBoardsPlayed() == 5;
-		if (flag)
+		if (GameManager.instance.playerIsRouletteDailyReady() && GameManager.instance.playerGetNumberOfBoardsPlayed() == 5)
 		{
 			((BoardController)GameObject.FindGameObjectWithTag("Board").GetComponent(typeof(BoardController))).onDailyRewardOpen();
 		}
