@@ -226,10 +226,10 @@ public class BoardTopInfoBar : MonoBehaviour
             fillPercentagePerPack = 0.2f;
         // The fraction is mapped into the shape's own fill range; with limits 0.1 to 0.9, a fill
         // of 0.5 gives 0.5 * 0.8 + 0.1 = 0.5.
-        float actualFillAmount = fillPercentagePerPack * (ShapesFillLimit.getMaxFill(GameManager.instance.packGetPackShapeID((int)(levelAux.getLevelID() / 1000))) - ShapesFillLimit.getMinFill(GameManager.instance.packGetPackShapeID((int)(levelAux.getLevelID() / 1000)))) + ShapesFillLimit.getMinFill(GameManager.instance.packGetPackShapeID((int)(levelAux.getLevelID() / 1000)));
+        float actualFillAmount = fillPercentagePerPack * (ShapesFillLimit.getMaxFill(GameManager.instance.packGetPackShapeID(levelAux.getLevelID() / 1000)) - ShapesFillLimit.getMinFill(GameManager.instance.packGetPackShapeID(levelAux.getLevelID() / 1000))) + ShapesFillLimit.getMinFill(GameManager.instance.packGetPackShapeID(levelAux.getLevelID() / 1000));
 
         //override it in case the pack is completed
-        if (GameManager.instance.packIsShapeUnlocked((int)(levelAux.getLevelID() / 1000)))
+        if (GameManager.instance.packIsShapeUnlocked(levelAux.getLevelID() / 1000))
             actualFillAmount = 1;
         
         // The Scrollbar size on the shape icon is what shows the fill.

@@ -32,12 +32,12 @@ public class BoardUnlockPackPopUp : MonoBehaviour
 	public void setUp(int levelID)
 	{
 		//set title, price and shape letter
-		packTitle.text = GameManager.instance.localeGetTextByKey("txt_shape_box_title_" + GameManager.instance.packGetPackShapeID((int)(levelID / 1000)));
+		packTitle.text = GameManager.instance.localeGetTextByKey("txt_shape_box_title_" + GameManager.instance.packGetPackShapeID(levelID / 1000));
 		// A level ID divided by 1000 gives the pack index, for example level 2015 is in pack 2.
-		packPrice.text = GameManager.instance.packGetPackPrice((int)(levelID / 1000)).ToString();
+		packPrice.text = GameManager.instance.packGetPackPrice(levelID / 1000).ToString();
 		// The sprite is loaded by the pack's shape ID, so each shape needs a matching letter
 		// sprite in Resources.
-		packLetter.sprite = Resources.Load<Sprite>("Sprites/img_mainMenu_letter_" + GameManager.instance.packGetPackShapeID((int)(levelID / 1000)));
+		packLetter.sprite = Resources.Load<Sprite>("Sprites/img_mainMenu_letter_" + GameManager.instance.packGetPackShapeID(levelID / 1000));
 
 		//stop sound is required
 		if(GameManager.instance.settingGetSound())
