@@ -620,19 +620,19 @@ public class BoardControllerPuzzle : MonoBehaviour
             switch (level.getTypeBoard())
             {
                 case Level.LevelType.normal:
-                    encourageText.color = new Color32(173, 227, 84, 255);
+                    encourageText.color = GameManager.COLOR_NORMAL;
                     break;
                 case Level.LevelType.rush:
-                    encourageText.color = new Color32(255, 157, 72, 255);
+                    encourageText.color = GameManager.COLOR_RUSH;
                     break;
                 case Level.LevelType.manyBoards:
-                    encourageText.color = new Color32(254, 124, 219, 255);
+                    encourageText.color = GameManager.COLOR_MANYBOARDS;
                     break;
                 case Level.LevelType.arcade:
-                    encourageText.color = new Color32(154, 115, 202, 255);
+                    encourageText.color = GameManager.COLOR_ARCADE;
                     break;
                 case Level.LevelType.shuffle:
-                    encourageText.color = new Color32(255, 87, 88, 255);
+                    encourageText.color = GameManager.COLOR_SHUFFLE;
                     break;
             }
         }
