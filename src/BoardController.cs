@@ -430,8 +430,8 @@ public class BoardController : MonoBehaviour
 			}
 			shopMenuPanel.GetComponent<BoardShopPopUp>().updateShopList();
 		} else {
-			GameObject uiManGO = GameObject.FindGameObjectWithTag ("BoardTopBar");
-			BoardTopInfoBar topInfoBar = (BoardTopInfoBar)uiManGO.GetComponent (typeof(BoardTopInfoBar));
+			GameObject topBarGO = GameObject.FindGameObjectWithTag ("BoardTopBar");
+			BoardTopInfoBar topInfoBar = (BoardTopInfoBar)topBarGO.GetComponent (typeof(BoardTopInfoBar));
 			// The currency balance is drawn above the shop while it is open; continueShopMenu
 			// restores the normal sorting.
 			topInfoBar.hardCurrencyBalanceOverrideSorting (true);
@@ -453,8 +453,8 @@ public class BoardController : MonoBehaviour
 	//Close shop menu
 	public void continueShopMenu(){
 		boardControllerPuzzle.onAfterLevelPaused ();
-		GameObject uiManGO = GameObject.FindGameObjectWithTag ("BoardTopBar");
-		BoardTopInfoBar topInfoBar = (BoardTopInfoBar)uiManGO.GetComponent (typeof(BoardTopInfoBar));
+		GameObject topBarGO = GameObject.FindGameObjectWithTag ("BoardTopBar");
+		BoardTopInfoBar topInfoBar = (BoardTopInfoBar)topBarGO.GetComponent (typeof(BoardTopInfoBar));
 		topInfoBar.hardCurrencyBalanceOverrideSorting (false); 
 		shopMenuPanel.GetComponent<DoozyUI.UIElement> ().Hide (false);
 	}
