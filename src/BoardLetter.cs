@@ -280,8 +280,8 @@ public class BoardLetter : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Returns whichever of the two letters is not on screen right now. Between swaps valueToChange
-	/// holds the hidden one; when it equals originalValue, the original is the one hidden.
+	/// Returns the second letter, whichever of the two is on screen right now. Between swaps
+	/// valueToChange holds the hidden one; when it equals originalValue, the second letter is shown.
 	/// </summary>
 	public string getDoubleValue()
 	{
