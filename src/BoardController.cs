@@ -97,7 +97,7 @@ public class BoardController : MonoBehaviour
 	{
 		GameManager.instance.submitGoogleAnalyticsScreen ("Board");
 		GameManager.instance.levelSetPlayedBoard (true);
-		GameManager.instance.playerIncremeaseNumberOfBoardsPlayed ();
+		GameManager.instance.playerIncreaseNumberOfBoardsPlayed ();
 
 		//Reset panels
 		startLevelPanel = null;
@@ -811,7 +811,7 @@ public class BoardController : MonoBehaviour
 		singleItemSalePanel.GetComponent<SharedSpecialSalePanel>().setUp();
 		// Marks the sale as shown before it is closed, so it is not offered again even if the
 		// board is left while it is open.
-		GameManager.instance.playerGetSingleItemShown (true);
+		GameManager.instance.playerSetSingleItemShown (true);
 	}
 
 	//Callback from Pop Up, close pop up

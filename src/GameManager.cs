@@ -594,7 +594,7 @@ public class GameManager : MonoBehaviour, IStoreListener {
 	public string playerGetPlayerID() { return player.getPlayerID(); }
 	public int playerGetNumberOfSession() { return player.getNumberOfSession(); }
 	public int playerGetNumberOfBoardsPlayed() { return player.getNumberOfBoardsPlayed(); }
-	public void playerIncremeaseNumberOfBoardsPlayed() {
+	public void playerIncreaseNumberOfBoardsPlayed() {
 		player.incrementNumberOfBoardsPlayed();
 		player.incrementNumberOfBoardsPlayedToday();
 	}
@@ -608,10 +608,10 @@ public class GameManager : MonoBehaviour, IStoreListener {
 		player.addSoftCurrency(amount);
 		softCurrencyBalanceChanged?.Invoke();
 	}
-	public int playerGetNumberOfVideoAdsForPowerUpsShwonToday() { return player.getVideoAdsPowerUpShownToday(); }
+	public int playerGetNumberOfVideoAdsForPowerUpsShownToday() { return player.getVideoAdsPowerUpShownToday(); }
 	public bool playerIsStaticAdsEnabled() { return player.getStaticAds(); }
 	public bool playerGetSingleItemShown() { return player.getSingleItemSaleShown(); }
-	public void playerGetSingleItemShown(bool shown) { player.setSingleItemSaleShown(shown); }
+	public void playerSetSingleItemShown(bool shown) { player.setSingleItemSaleShown(shown); }
 	public int playerGetHiddenObjectCurrentProgress() { return player.getHiddenObjectCurrentProgress(); }
 	public int playerGetHiddenObjectAmountRequiredForReward() { return player.getHiddenObjectAmountRequiredForReward(); }
 	public int playerGetHiddenObjectRewardAmount() { return player.getHiddenObjectRewardAmount(); }
@@ -705,7 +705,7 @@ public class GameManager : MonoBehaviour, IStoreListener {
 	public List<Quest> questGetListUnlockedQuests() { return questController.getListOfUnlockedQuests(); }
 	public List<Quest> questGetListCompletedQuests() { return questController.getListOfCompletedQuests(); }
 	public void questOnLevelComplete(Level.LevelType type, bool completed, bool hiddenObjectFound, int wordsFound, int softCurrencyAwarded) { questController.processLevelResult(type, completed, hiddenObjectFound, wordsFound, softCurrencyAwarded); }
-	public void questOnShareOnSocialNetoworks() { questController.processShareOnSocialNetworks(); }
+	public void questOnShareOnSocialNetworks() { questController.processShareOnSocialNetworks(); }
 	public void questOnVisitFacebookPage() { questController.processVisitFacebookPage(); }
 	public void questOnVisitTwitterPage() { questController.processVisitTwitterPage(); }
 	public void questOnVisitHelp() { questController.processVisitToHelp(); }

@@ -1035,7 +1035,7 @@ public class MainMenuController : MonoBehaviour {
 
                     // Marks the sale as shown so Start does not queue it again on a later visit to
                     // the menu.
-                    GameManager.instance.playerGetSingleItemShown(true);
+                    GameManager.instance.playerSetSingleItemShown(true);
                     break;
             }
 

@@ -162,11 +162,11 @@ public class ServerFirebase
 
         System.Threading.Tasks.Task FetchTask =
             FirebaseRemoteConfig.FetchAsync(System.TimeSpan.Zero);
-        FetchTask.ContinueWithOnMainThread(remoteCongigFetchComplete);
+        FetchTask.ContinueWithOnMainThread(remoteConfigFetchComplete);
     }
 
     // This will be invoked when the FetchAsync has completed
-    public void remoteCongigFetchComplete(Task fetchTask)
+    public void remoteConfigFetchComplete(Task fetchTask)
     {
         // Set first, before any early return, so the init coroutine stops waiting whatever the
         // fetch outcome.

@@ -36,7 +36,7 @@ public class Timer : MonoBehaviour {
 
 		// The ad reward stays available while today's count of shown ad rewards is below the
 		// daily maximum; once the count reaches it, no offer is made this level.
-		if(GameManager.instance.settingGetMaxVideoAdsPowerUpDay() > GameManager.instance.playerGetNumberOfVideoAdsForPowerUpsShwonToday()){
+		if(GameManager.instance.settingGetMaxVideoAdsPowerUpDay() > GameManager.instance.playerGetNumberOfVideoAdsForPowerUpsShownToday()){
 			freePowerUpCheck = true;
 		} else {
 			freePowerUpCheck = false;

@@ -1150,7 +1150,7 @@ public class UIManager : MonoBehaviour
 		if(socialSharing == null)
 			socialSharing = new SocialSharing ();
 		socialSharing.FacebookShareLevelScore ();
-        GameManager.instance.questOnShareOnSocialNetoworks();
+        GameManager.instance.questOnShareOnSocialNetworks();
     }
 
     public void onTapOnFacebookShareOnShapeUnlocked()
@@ -1158,7 +1158,7 @@ public class UIManager : MonoBehaviour
         if (socialSharing == null)
             socialSharing = new SocialSharing();
         socialSharing.FacebookShareShapeUnlocked();
-        GameManager.instance.questOnShareOnSocialNetoworks();
+        GameManager.instance.questOnShareOnSocialNetworks();
     }
 
     public void onTapOnFacebookShareOnQuestCompleted()
@@ -1183,7 +1183,7 @@ public class UIManager : MonoBehaviour
 			}
 			socialSharing.FacebookShareQuestCompleted (boardController.getQuestShared());
 		}
-        GameManager.instance.questOnShareOnSocialNetoworks();
+        GameManager.instance.questOnShareOnSocialNetworks();
     }
 
 	public void onTapOnTwitterShareOnLevelComplete()
@@ -1191,7 +1191,7 @@ public class UIManager : MonoBehaviour
 		if(socialSharing == null)
 			socialSharing = new SocialSharing ();
 		socialSharing.TwitterShareLevelScore ();
-        GameManager.instance.questOnShareOnSocialNetoworks();
+        GameManager.instance.questOnShareOnSocialNetworks();
     }
 
     public void onTapOnTwitterShareOnShapeUnlocked()
@@ -1199,7 +1199,7 @@ public class UIManager : MonoBehaviour
         if (socialSharing == null)
             socialSharing = new SocialSharing();
         socialSharing.TwitterShareShapeUnlocked();
-        GameManager.instance.questOnShareOnSocialNetoworks();
+        GameManager.instance.questOnShareOnSocialNetworks();
     }
 
     public void onTapOnTwitterShareOnQuestCompleted()
@@ -1222,7 +1222,7 @@ public class UIManager : MonoBehaviour
 			}
 			socialSharing.TwitterShareQuestCompleted (boardController.getQuestShared());
 		}
-        GameManager.instance.questOnShareOnSocialNetoworks();
+        GameManager.instance.questOnShareOnSocialNetworks();
     }
 
 	public void onTapOnYesOnExitPopUp()
