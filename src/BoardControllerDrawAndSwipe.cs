@@ -1051,7 +1051,7 @@ public class BoardControllerDrawAndSwipe {
     }
     // The top bar is looked up by tag on every call. An object tagged "BoardTopBar" must exist in
     // the scene.
-    GameObject boardTopBarGo = (GameObject) GameObject.FindGameObjectWithTag("BoardTopBar");
+    GameObject boardTopBarGo = GameObject.FindGameObjectWithTag("BoardTopBar");
     BoardTopInfoBar boardTopBar = (BoardTopInfoBar) boardTopBarGo.GetComponent(typeof(BoardTopInfoBar));
     boardTopBar.wordsToBeFoundUpdate();
     bool found = false;
@@ -1805,7 +1805,7 @@ public class BoardControllerDrawAndSwipe {
       }
     }
 
-    GameObject boardTopBarGo = (GameObject) GameObject.FindGameObjectWithTag("BoardTopBar");
+    GameObject boardTopBarGo = GameObject.FindGameObjectWithTag("BoardTopBar");
     BoardTopInfoBar boardTopBar = (BoardTopInfoBar) boardTopBarGo.GetComponent(typeof(BoardTopInfoBar));
     // The bar is updated with the words left, counted against the level total.
     boardTopBar.wordsToBeFoundUpdate(level.getNumberOfWordsToFind() - wordsFound.Count);
