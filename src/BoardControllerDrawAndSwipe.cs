@@ -1545,9 +1545,9 @@ public class BoardControllerDrawAndSwipe {
   private void saveHiddenObject() {
     // The saved ID comes from the current candidate. If no candidate matches, the previous ID key
     // is left as it is.
-    foreach (BoardImageHiddenObject bihb in candidate.hiddenObjectCandidateList) {
-      if (bihb.getWord() == hiddenObjectWord) {
-        ZPlayerPrefs.SetString("board_current_hiddenObjectID", bihb.getHiddenObjectID());
+    foreach (BoardImageHiddenObject hiddenObjectCandidate in candidate.hiddenObjectCandidateList) {
+      if (hiddenObjectCandidate.getWord() == hiddenObjectWord) {
+        ZPlayerPrefs.SetString("board_current_hiddenObjectID", hiddenObjectCandidate.getHiddenObjectID());
         break;
       }
     }
@@ -1591,13 +1591,13 @@ public class BoardControllerDrawAndSwipe {
       return false;
     }
     string[] boardStringGrid = ZPlayerPrefs.GetString("board_current_boardGrid").Split(';');
-    int aux = 0;
+    int cellIndex = 0;
     for (int i = 0; i < level.getPX(); i++) {
       for (int j = 0; j < level.getPY(); j++) {
         // Reads cells in the same column-major order saveBoardGrid writes.
-        board[i, j].setValue(boardStringGrid[aux]);
-        aux ++;
-        if (aux >= boardStringGrid.Length) {
+        board[i, j].setValue(boardStringGrid[cellIndex]);
+        cellIndex ++;
+        if (cellIndex >= boardStringGrid.Length) {
           Fabric.Crashlytics.Crashlytics.RecordCustomException("BoardControllerDrawAndSwipe", "readErrorInLoadLevelBoardGridElements", "errorBoardGridElements");
           return false;
         }
@@ -1693,15 +1693,15 @@ public class BoardControllerDrawAndSwipe {
     }
 
     candidate = null;
-    foreach (BoardImageController.ImageAndHiddenObjectCandidates bihoc in candidateList) {
-      if (bihoc == null) {
+    foreach (BoardImageController.ImageAndHiddenObjectCandidates imageCandidate in candidateList) {
+      if (imageCandidate == null) {
         GameManager.instance.submitGoogleAnalytics(false, "error", "BoardControllerDrawAndSwipe", "Load level information in candidateList at " + level.getLevelID().ToString("00000"), 1);
         deleteSavedLevel();
         return false;
       }
       // Matches the on-screen image by the last used image ID.
-      if (bihoc.boardImageCandidate.getImageID() == imagesUsedInThisLevel[imagesUsedInThisLevel.Count - 1]) {
-        candidate = bihoc;
+      if (imageCandidate.boardImageCandidate.getImageID() == imagesUsedInThisLevel[imagesUsedInThisLevel.Count - 1]) {
+        candidate = imageCandidate;
         break;
       }
     }
@@ -1728,14 +1728,14 @@ public class BoardControllerDrawAndSwipe {
         deleteSavedLevel();
         return false;
       }
-      BoardWordToFind bwtf = new BoardWordToFind();
+      BoardWordToFind wordToFind = new BoardWordToFind();
       BoardCreator.WordPosition wordPosition = boardCreator.getWordPositionOfAWord(s);
       if (wordPosition == null) {
         Fabric.Crashlytics.Crashlytics.RecordCustomException("BoardControllerDrawAndSwipe", "readErrorInLoadLevelFindingWordInBoardNotFound", "errorFindingWordInBoard");
         return false;
       }
-      bwtf.initialSetupFromFile(wordPosition);
-      words.Add(bwtf);
+      wordToFind.initialSetupFromFile(wordPosition);
+      words.Add(wordToFind);
     }
 
     List<string> selectorWords = new List<string>(ZPlayerPrefs.GetString("board_current_wordsWithSelector").Split(';'));
@@ -1746,7 +1746,7 @@ public class BoardControllerDrawAndSwipe {
         deleteSavedLevel();
         return false;
       }
-      BoardWordToFind bwtf = new BoardWordToFind();
+      BoardWordToFind wordToFind = new BoardWordToFind();
       // Only words that still have a selector get their path looked up and redrawn. Others get an
       // empty position so they still count as found.
       if (selectorWords.Contains(s)) {
@@ -1755,14 +1755,14 @@ public class BoardControllerDrawAndSwipe {
           Fabric.Crashlytics.Crashlytics.RecordCustomException("BoardControllerDrawAndSwipe", "readErrorInLoadLevelFindingWordInBoardFound", "errorFindingWordInBoard");
           return false;
         }
-        bwtf.initialSetup(wordPosition);
-        loadLevelSetSelector(s, bwtf.getInitialPositionRow(), bwtf.getInitialPositionCol(), bwtf.getFinalPositionRow(), bwtf.getFinalPositionCol());
+        wordToFind.initialSetup(wordPosition);
+        loadLevelSetSelector(s, wordToFind.getInitialPositionRow(), wordToFind.getInitialPositionCol(), wordToFind.getFinalPositionRow(), wordToFind.getFinalPositionCol());
       } else {
         BoardCreator.WordPosition wordPosition = new BoardCreator.WordPosition(s, false, 0, 0);
-        bwtf.initialSetup(wordPosition);
+        wordToFind.initialSetup(wordPosition);
       }
-      bwtf.setFound();
-      words.Add(bwtf);
+      wordToFind.setFound();
+      words.Add(wordToFind);
     }
 
     // With hiddenObjectFound true from loadFromMemory, this branch runs only if the word is in the
