@@ -544,39 +544,39 @@ public class BoardControllerDrawAndSwipe {
     // The walk stops before the final cell, so only the start and the cells between are checked.
     // The final cell is checked by letterSelected.
     if (initialRow == finalRow) {
-      int rngIndex = 1;
+      int step = 1;
       if (initialCol > finalCol) {
-        rngIndex = -1;
+        step = -1;
       }
-      for (int i = 0; initialCol + (i * rngIndex) != finalCol; i++) {
+      for (int i = 0; initialCol + (i * step) != finalCol; i++) {
         // The board is indexed [column, row], unlike this method's parameter order.
-        if (board[initialCol + (i * rngIndex), initialRow].getValue() == "+" || board[initialCol + (i * rngIndex), initialRow].isJumpingRockInThisLetter()) {
+        if (board[initialCol + (i * step), initialRow].getValue() == "+" || board[initialCol + (i * step), initialRow].isJumpingRockInThisLetter()) {
           return false;
         }
       }
       return true;
     } else if (initialCol == finalCol) {
-      int rngIndex = 1;
+      int step = 1;
       if (initialRow > finalRow) {
-        rngIndex = -1;
+        step = -1;
       }
-      for (int i = 0; initialRow + (i * rngIndex) != finalRow; i++) {
-        if (board[initialCol, initialRow + (i * rngIndex)].getValue() == "+" || board[initialCol, initialRow + (i * rngIndex)].isJumpingRockInThisLetter()) {
+      for (int i = 0; initialRow + (i * step) != finalRow; i++) {
+        if (board[initialCol, initialRow + (i * step)].getValue() == "+" || board[initialCol, initialRow + (i * step)].isJumpingRockInThisLetter()) {
           return false;
         }
       }
       return true;
     } else if (finalRow - initialRow == finalCol - initialCol || finalRow - initialRow == -(finalCol - initialCol)) {
-      int rngIndex1 = 1;
+      int rowStep = 1;
       if (initialRow > finalRow) {
-        rngIndex1 = -1;
+        rowStep = -1;
       }
-      int rngIndex2 = 1;
+      int colStep = 1;
       if (initialCol > finalCol) {
-        rngIndex2 = -1;
+        colStep = -1;
       }
-      for (int i = 0; initialRow + (i * rngIndex1) != finalRow; i++) {
-        if (board[initialCol + (i * rngIndex2), initialRow + (i * rngIndex1)].getValue() == "+" || board[initialCol + (i * rngIndex2), initialRow + (i * rngIndex1)].isJumpingRockInThisLetter()) {
+      for (int i = 0; initialRow + (i * rowStep) != finalRow; i++) {
+        if (board[initialCol + (i * colStep), initialRow + (i * rowStep)].getValue() == "+" || board[initialCol + (i * colStep), initialRow + (i * rowStep)].isJumpingRockInThisLetter()) {
           return false;
         }
       }
