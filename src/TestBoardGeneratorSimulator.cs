@@ -542,7 +542,7 @@ public class TestBoardGeneratorSimulator
             float scoreToPass = 0;
 
             /*Porcentaje al que hay que llegar con la puntuación maxima que se puede obtener haciendo el boardGenerator*/
-            scoreToPass = (float)(words.Length * 1 * factor);
+            scoreToPass = words.Length * factor;
             boardFilled = boardGenerator(0, boardAux, words);
             if (globalScore >= scoreToPass && boardFilled)
             {
@@ -681,7 +681,7 @@ public class TestBoardGeneratorSimulator
             float scoreToPass = 0;
 
             /*Porcentaje al que hay que llegar con la puntuación maxima que se puede obtener haciendo el boardGenerator*/
-            scoreToPass = (float)(words.Length * 1 * factor);
+            scoreToPass = words.Length * factor;
             boardFilled = boardGenerator(0, boardAux, words);
             // The placement tries every spot, and these words are never redrawn, so a list that
             // does not fit now never will.
@@ -958,7 +958,7 @@ public class TestBoardGeneratorSimulator
 
                 // globalScore adds up the crossings of every placed word; createBoard compares it
                 // with words.Length * factor.
-                globalScore += (float)crossing;
+                globalScore += crossing;
                 return true;//RETORNAMOS BOARDFILLED=TRUE
             }
             // The recursion places the remaining words on top of this placement. If it fails, the
@@ -1100,7 +1100,7 @@ public class TestBoardGeneratorSimulator
                         posWord++;
                     }
                 }
-                globalScore += (float)crossing;
+                globalScore += crossing;
                 return true;
             }
             Array.Copy(boardAuxBefore, boardAux, boardAux.Length);
