@@ -588,17 +588,17 @@ public class TestBoardGeneratorSimulator
                 // most five more times.
                 while (countValidator < 5)
                 {
-                    bool isWordValid = false;
+                    bool wordRepeated = false;
                     for (int index = 0; index < words.Length; index++)
                     {
-                        // isWordValid becomes true when some word is found more than once, which
+                        // wordRepeated becomes true when some word is found more than once, which
                         // means the fill has to be redone.
                         if (words[index] != string.Empty && !checkIfValid(newBoard, words[index]))
                         {
-                            isWordValid = true;
+                            wordRepeated = true;
                         }
                     }
-                    if (!isWordValid)
+                    if (!wordRepeated)
                     {
                         isValidBoard = true;
                         countValidator = 5;
@@ -705,15 +705,15 @@ public class TestBoardGeneratorSimulator
                 int countValidator = 0;
                 while (countValidator < 5)
                 {
-                    bool isWordValid = false;
+                    bool wordRepeated = false;
                     for (int index = 0; index < words.Length; index++)
                     {
                         if (words[index] != string.Empty && !checkIfValid(newBoard, words[index]))
                         {
-                            isWordValid = true;
+                            wordRepeated = true;
                         }
                     }
-                    if (!isWordValid)
+                    if (!wordRepeated)
                     {
                         isValidBoard = true;
                         countValidator = 5;
