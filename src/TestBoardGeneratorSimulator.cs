@@ -1621,17 +1621,17 @@ public class TestBoardGeneratorSimulator
     /// </summary>
     private void boardFill(string[,] boardAux)
     {
-        int disabler;
-        string ascii = GameManager.instance.levelGetAlphabetForLevel(level.getLevelID());
+        int letterIndex;
+        string alphabet = GameManager.instance.levelGetAlphabetForLevel(level.getLevelID());
 
         for (int px = 0; px < level.getPX(); px++)
         {
             for (int py = 0; py < level.getPY(); py++)
             {
-                disabler = UnityEngine.Random.Range(0, ascii.Length);
+                letterIndex = UnityEngine.Random.Range(0, alphabet.Length);
                 if (boardAux[px, py] == "_" && boardAux[px, py] != "+")
                 {
-                    boardAux[px, py] = ascii[disabler].ToString();
+                    boardAux[px, py] = alphabet[letterIndex].ToString();
                 }
             }
         }
