@@ -1190,17 +1190,17 @@ public class TestBoardGeneratorSimulator
         // All eight orientations are checked even when the level allows fewer, because a player
         // can read a duplicate in any direction. Steps 0 to 3 match the word as written and steps
         // 4 to 7 match it reversed.
-        for (int disabler = 0; disabler < 8; disabler++)
+        for (int dir = 0; dir < 8; dir++)
         {
 
-            if (disabler == 0 || disabler == 4)/*horizontal*/
+            if (dir == 0 || dir == 4)/*horizontal*/
             {
                 for (int px = 0; px <= PXForTheLevel - word.Length; px++)
                 {
                     for (int py = 0; py < PYForTheLevel; py++)
                     {
                         int j = 0;
-                        if (disabler == 0)
+                        if (dir == 0)
                         {
 
                             while (j < word.Length)
@@ -1245,14 +1245,14 @@ public class TestBoardGeneratorSimulator
                 }
 
             }
-            if (disabler == 1 || disabler == 5)/*vertical*/
+            if (dir == 1 || dir == 5)/*vertical*/
             {
                 for (int px = 0; px < PXForTheLevel; px++)
                 {
                     for (int py = 0; py <= PYForTheLevel - word.Length; py++)
                     {
                         int j = 0;
-                        if (disabler == 1)
+                        if (dir == 1)
                         {
                             while (j < word.Length)
                             {
@@ -1293,14 +1293,14 @@ public class TestBoardGeneratorSimulator
                     }
                 }
             }
-            if (disabler == 2 || disabler == 6)/*diagonal down*/
+            if (dir == 2 || dir == 6)/*diagonal down*/
             {
                 for (int px = 0; px <= PXForTheLevel - word.Length; px++)
                 {
                     for (int py = 0; py <= PYForTheLevel - word.Length; py++)
                     {
                         int j = 0;
-                        if (disabler == 2)
+                        if (dir == 2)
                         {
                             while (j < word.Length)
                             {
@@ -1341,7 +1341,7 @@ public class TestBoardGeneratorSimulator
                     }
                 }
             }
-            if (disabler == 3 || disabler == 7)/*diagonal up*/
+            if (dir == 3 || dir == 7)/*diagonal up*/
             {
                 // This scan goes one cell left and one cell down per letter. That is the dir-3
                 // line read from its other end, so together with the reversed form it covers every
@@ -1351,7 +1351,7 @@ public class TestBoardGeneratorSimulator
                     for (int py = 0; py <= PYForTheLevel - word.Length; py++)
                     {
                         int j = 0;
-                        if (disabler == 3)
+                        if (dir == 3)
                         {
                             while (j < word.Length)
                             {
@@ -1410,19 +1410,19 @@ public class TestBoardGeneratorSimulator
 
         // level.getDirections() is a string of flags where position i enables direction i; any
         // character other than '1' disables it. Positions 4 to 7 are the reversed forms of 0 to 3.
-        for (int disabler = 0; disabler < activedDir.Length; disabler++)
+        for (int dir = 0; dir < activedDir.Length; dir++)
         {
 
-            if (activedDir[disabler] == '1')
+            if (activedDir[dir] == '1')
             {
                 // From here on the reversed word is used. Only indexes 4 to 7 reach this, so the
                 // forward directions 0 to 3 are always scanned with the word as given.
-                if (disabler > 3)
+                if (dir > 3)
                 {
                     word = newWord;
                 }
 
-                if (disabler == 0 || disabler == 4)/*HORIZONTAL RIGHT*/
+                if (dir == 0 || dir == 4)/*HORIZONTAL RIGHT*/
                 {
                     for (int px = 0; px <= PXForTheLevel - word.Length; px++)
                     {
@@ -1450,7 +1450,7 @@ public class TestBoardGeneratorSimulator
                             }
                             if (valid)
                             {
-                                solutionList.Add(new Solution(disabler, px, py, crossword));
+                                solutionList.Add(new Solution(dir, px, py, crossword));
                             }
                         }
                     }
@@ -1458,7 +1458,7 @@ public class TestBoardGeneratorSimulator
 
                 }
 
-                if (disabler == 1 || disabler == 5)/*VERTICAL DOWN*/
+                if (dir == 1 || dir == 5)/*VERTICAL DOWN*/
                 {
                     for (int px = 0; px < PXForTheLevel; px++)
                     {
@@ -1482,14 +1482,14 @@ public class TestBoardGeneratorSimulator
                             }
                             if (valid)
                             {
-                                solutionList.Add(new Solution(disabler, px, py, crossword));
+                                solutionList.Add(new Solution(dir, px, py, crossword));
                             }
                         }
                     }
 
                 }
 
-                if (disabler == 2 || disabler == 6)/*DIAGONAL DOWN*/
+                if (dir == 2 || dir == 6)/*DIAGONAL DOWN*/
                 {
                     for (int px = 0; px <= PXForTheLevel - word.Length; px++)
                     {
@@ -1516,13 +1516,13 @@ public class TestBoardGeneratorSimulator
                             }
                             if (valid)
                             {
-                                solutionList.Add(new Solution(disabler, px, py, crossword));
+                                solutionList.Add(new Solution(dir, px, py, crossword));
                             }
 
                         }
                     }
                 }
-                if (disabler == 3 || disabler == 7)/*DIAGONAL UP*/
+                if (dir == 3 || dir == 7)/*DIAGONAL UP*/
                 {
                     // The start cell must be at least word.Length - 1 rows from the top so the
                     // upward run, which decreases py, stays inside the grid. For example, with a
@@ -1550,7 +1550,7 @@ public class TestBoardGeneratorSimulator
                             }
                             if (valid)
                             {
-                                solutionList.Add(new Solution(disabler, px, py, crossword));
+                                solutionList.Add(new Solution(dir, px, py, crossword));
                             }
                         }
                     }
