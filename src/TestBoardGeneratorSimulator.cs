@@ -755,10 +755,10 @@ public class TestBoardGeneratorSimulator
         int crossing = 0;
         bool invertedWord = false;
 
-        string newWord = string.Empty;
+        string reversedWord = string.Empty;
         for (int x = wordInBoard.Length - 1; x >= 0; x--)
         {
-            newWord += wordInBoard[x];
+            reversedWord += wordInBoard[x];
         }
 
         List<Solution> solutions = findSolutions(boardAux, wordInBoard);
@@ -813,7 +813,7 @@ public class TestBoardGeneratorSimulator
             if (dir > 3)
             {
                 dir -= 4;
-                wordInBoard = newWord;
+                wordInBoard = reversedWord;
                 invertedWord = true;
             }
             else
@@ -1174,15 +1174,15 @@ public class TestBoardGeneratorSimulator
         //es valida, pondremos la posición a verdadero y después minimizaremos el tablero. 
 
         int countValidations = 0;
-        string newWord = string.Empty;
+        string reversedWord = string.Empty;
         for (int i = word.Length - 1; i >= 0; i--)
         {
-            newWord += word[i];
+            reversedWord += word[i];
         }
 
         // A palindrome matches both forward and reversed at its own position. Starting its count
         // at -1 lets that double hit count as one occurrence.
-        if (word == newWord)
+        if (word == reversedWord)
         {
             countValidations--;
         }
@@ -1226,7 +1226,7 @@ public class TestBoardGeneratorSimulator
                         {
                             while (j < word.Length)
                             {
-                                if (newWord[j].ToString() == boardAux[px + j, py])
+                                if (reversedWord[j].ToString() == boardAux[px + j, py])
                                 {
                                     j++;
                                 }
@@ -1275,7 +1275,7 @@ public class TestBoardGeneratorSimulator
                         {
                             while (j < word.Length)
                             {
-                                if (newWord[j].ToString() == boardAux[px, py + j])
+                                if (reversedWord[j].ToString() == boardAux[px, py + j])
                                 {
                                     j++;
                                 }
@@ -1323,7 +1323,7 @@ public class TestBoardGeneratorSimulator
                         {
                             while (j < word.Length)
                             {
-                                if (newWord[j].ToString() == boardAux[px + j, py + j])
+                                if (reversedWord[j].ToString() == boardAux[px + j, py + j])
                                 {
                                     j++;
                                 }
@@ -1374,7 +1374,7 @@ public class TestBoardGeneratorSimulator
                         {
                             while (j < word.Length)
                             {
-                                if (newWord[j].ToString() == boardAux[px - j, py + j])
+                                if (reversedWord[j].ToString() == boardAux[px - j, py + j])
                                 {
                                     j++;
                                 }
@@ -1402,10 +1402,10 @@ public class TestBoardGeneratorSimulator
         List<Solution> solutionList = new List<Solution>();
         bool valid = true;
         string activedDir = level.getDirections();
-        string newWord = string.Empty;
+        string reversedWord = string.Empty;
         for (int x = word.Length - 1; x >= 0; x--)
         {
-            newWord += word[x];
+            reversedWord += word[x];
         }
 
         // level.getDirections() is a string of flags where position i enables direction i; any
@@ -1419,7 +1419,7 @@ public class TestBoardGeneratorSimulator
                 // forward directions 0 to 3 are always scanned with the word as given.
                 if (dir > 3)
                 {
-                    word = newWord;
+                    word = reversedWord;
                 }
 
                 if (dir == 0 || dir == 4)/*HORIZONTAL RIGHT*/
