@@ -470,13 +470,13 @@ public class BoardCreator
             }
             // Picks randomly inside the current limit, so two runs with the same words can give
             // different grids.
-            int index2 = UnityEngine.Random.Range(0, limit);
-            solutionAux = solutions[index2];
+            int solutionIndex = UnityEngine.Random.Range(0, limit);
+            solutionAux = solutions[solutionIndex];
             dir = solutionAux.getDir();
             x = solutionAux.getPx();
             y = solutionAux.getPy();
             crossing = solutionAux.getCrossing();
-            solutions.RemoveAt(index2);
+            solutions.RemoveAt(solutionIndex);
             // Direction codes 4 to 7 are 0 to 3 with the word reversed. They are folded back here
             // so one writer covers all eight.
             if (dir > 3)
