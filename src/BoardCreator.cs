@@ -202,7 +202,7 @@ public class BoardCreator
     {
         string[,] boardToCreateBoard = new string[PXForTheLevel, PYForTheLevel];
         bool optimizedBoard = false;
-        float ratioOfWordsInBoard = 0.6f; ;
+        float ratioOfWordsInBoard = 0.6f;
         while (!boardFilled || !optimizedBoard)
         {
             wordPositions.Clear();
@@ -321,7 +321,7 @@ public class BoardCreator
     {
         string[,] boardAux = new string[PXForTheLevel, PYForTheLevel];
         bool optimizedBoard = false;
-        float crossingRatio = 0.6f; ;
+        float crossingRatio = 0.6f;
 
         words = newWordsForGenerateBoard;
         if (words.Length == 0)
