@@ -48,13 +48,13 @@ public class BoardImageController
 
     public void loadHiddenObjectsAndBoardImages(string fileRoute, string language)
     {
-        BoardImage[] arr;
+        BoardImage[] boardImages;
         // Resources.Load returns null for a missing asset, so json.text throws if the file for
         // this language is absent.
         TextAsset json = Resources.Load<TextAsset>(fileRoute + "BoardImages_" + language);
-        arr = JsonHelper.FromJson<BoardImage>(json.text);
+        boardImages = JsonHelper.FromJson<BoardImage>(json.text);
 
-        foreach (BoardImage bi in arr)
+        foreach (BoardImage bi in boardImages)
         {
             //call method to split wordDifficulty categories (same things with "categories")
             bi.processWordDifficultyListsAfterLoading();
@@ -74,9 +74,9 @@ public class BoardImageController
 
         //same for hidden Objects
         json = Resources.Load<TextAsset>(fileRoute + "HiddenObjects_" + language);
-        BoardImageHiddenObject[] hol = JsonHelper.FromJson<BoardImageHiddenObject>(json.text);
+        BoardImageHiddenObject[] hiddenObjects = JsonHelper.FromJson<BoardImageHiddenObject>(json.text);
 
-        foreach (BoardImageHiddenObject ho in hol)
+        foreach (BoardImageHiddenObject ho in hiddenObjects)
         {
             ho.processImageBoardIDsListAfterLoading();
             addHiddenObject(ho);
