@@ -544,39 +544,39 @@ public class BoardControllerDrawAndSwipe {
     // The walk stops before the final cell, so only the start and the cells between are checked.
     // The final cell is checked by letterSelected.
     if (initialRow == finalRow) {
-      int rngIndex = 1;
+      int step = 1;
       if (initialCol > finalCol) {
-        rngIndex = -1;
+        step = -1;
       }
-      for (int i = 0; initialCol + (i * rngIndex) != finalCol; i++) {
+      for (int i = 0; initialCol + (i * step) != finalCol; i++) {
         // The board is indexed [column, row], unlike this method's parameter order.
-        if (board[initialCol + (i * rngIndex), initialRow].getValue() == "+" || board[initialCol + (i * rngIndex), initialRow].isJumpingRockInThisLetter()) {
+        if (board[initialCol + (i * step), initialRow].getValue() == "+" || board[initialCol + (i * step), initialRow].isJumpingRockInThisLetter()) {
           return false;
         }
       }
       return true;
     } else if (initialCol == finalCol) {
-      int rngIndex = 1;
+      int step = 1;
       if (initialRow > finalRow) {
-        rngIndex = -1;
+        step = -1;
       }
-      for (int i = 0; initialRow + (i * rngIndex) != finalRow; i++) {
-        if (board[initialCol, initialRow + (i * rngIndex)].getValue() == "+" || board[initialCol, initialRow + (i * rngIndex)].isJumpingRockInThisLetter()) {
+      for (int i = 0; initialRow + (i * step) != finalRow; i++) {
+        if (board[initialCol, initialRow + (i * step)].getValue() == "+" || board[initialCol, initialRow + (i * step)].isJumpingRockInThisLetter()) {
           return false;
         }
       }
       return true;
     } else if (finalRow - initialRow == finalCol - initialCol || finalRow - initialRow == -(finalCol - initialCol)) {
-      int rngIndex1 = 1;
+      int rowStep = 1;
       if (initialRow > finalRow) {
-        rngIndex1 = -1;
+        rowStep = -1;
       }
-      int rngIndex2 = 1;
+      int colStep = 1;
       if (initialCol > finalCol) {
-        rngIndex2 = -1;
+        colStep = -1;
       }
-      for (int i = 0; initialRow + (i * rngIndex1) != finalRow; i++) {
-        if (board[initialCol + (i * rngIndex2), initialRow + (i * rngIndex1)].getValue() == "+" || board[initialCol + (i * rngIndex2), initialRow + (i * rngIndex1)].isJumpingRockInThisLetter()) {
+      for (int i = 0; initialRow + (i * rowStep) != finalRow; i++) {
+        if (board[initialCol + (i * colStep), initialRow + (i * rowStep)].getValue() == "+" || board[initialCol + (i * colStep), initialRow + (i * rowStep)].isJumpingRockInThisLetter()) {
           return false;
         }
       }
@@ -1051,7 +1051,7 @@ public class BoardControllerDrawAndSwipe {
     }
     // The top bar is looked up by tag on every call. An object tagged "BoardTopBar" must exist in
     // the scene.
-    GameObject boardTopBarGo = (GameObject) GameObject.FindGameObjectWithTag("BoardTopBar");
+    GameObject boardTopBarGo = GameObject.FindGameObjectWithTag("BoardTopBar");
     BoardTopInfoBar boardTopBar = (BoardTopInfoBar) boardTopBarGo.GetComponent(typeof(BoardTopInfoBar));
     boardTopBar.wordsToBeFoundUpdate();
     bool found = false;
@@ -1545,9 +1545,9 @@ public class BoardControllerDrawAndSwipe {
   private void saveHiddenObject() {
     // The saved ID comes from the current candidate. If no candidate matches, the previous ID key
     // is left as it is.
-    foreach (BoardImageHiddenObject bihb in candidate.hiddenObjectCandidateList) {
-      if (bihb.getWord() == hiddenObjectWord) {
-        ZPlayerPrefs.SetString("board_current_hiddenObjectID", bihb.getHiddenObjectID());
+    foreach (BoardImageHiddenObject hiddenObjectCandidate in candidate.hiddenObjectCandidateList) {
+      if (hiddenObjectCandidate.getWord() == hiddenObjectWord) {
+        ZPlayerPrefs.SetString("board_current_hiddenObjectID", hiddenObjectCandidate.getHiddenObjectID());
         break;
       }
     }
@@ -1591,13 +1591,13 @@ public class BoardControllerDrawAndSwipe {
       return false;
     }
     string[] boardStringGrid = ZPlayerPrefs.GetString("board_current_boardGrid").Split(';');
-    int aux = 0;
+    int cellIndex = 0;
     for (int i = 0; i < level.getPX(); i++) {
       for (int j = 0; j < level.getPY(); j++) {
         // Reads cells in the same column-major order saveBoardGrid writes.
-        board[i, j].setValue(boardStringGrid[aux]);
-        aux ++;
-        if (aux >= boardStringGrid.Length) {
+        board[i, j].setValue(boardStringGrid[cellIndex]);
+        cellIndex ++;
+        if (cellIndex >= boardStringGrid.Length) {
           Fabric.Crashlytics.Crashlytics.RecordCustomException("BoardControllerDrawAndSwipe", "readErrorInLoadLevelBoardGridElements", "errorBoardGridElements");
           return false;
         }
@@ -1693,15 +1693,15 @@ public class BoardControllerDrawAndSwipe {
     }
 
     candidate = null;
-    foreach (BoardImageController.ImageAndHiddenObjectCandidates bihoc in candidateList) {
-      if (bihoc == null) {
+    foreach (BoardImageController.ImageAndHiddenObjectCandidates imageCandidate in candidateList) {
+      if (imageCandidate == null) {
         GameManager.instance.submitGoogleAnalytics(false, "error", "BoardControllerDrawAndSwipe", "Load level information in candidateList at " + level.getLevelID().ToString("00000"), 1);
         deleteSavedLevel();
         return false;
       }
       // Matches the on-screen image by the last used image ID.
-      if (bihoc.boardImageCandidate.getImageID() == imagesUsedInThisLevel[imagesUsedInThisLevel.Count - 1]) {
-        candidate = bihoc;
+      if (imageCandidate.boardImageCandidate.getImageID() == imagesUsedInThisLevel[imagesUsedInThisLevel.Count - 1]) {
+        candidate = imageCandidate;
         break;
       }
     }
@@ -1728,14 +1728,14 @@ public class BoardControllerDrawAndSwipe {
         deleteSavedLevel();
         return false;
       }
-      BoardWordToFind bwtf = new BoardWordToFind();
+      BoardWordToFind wordToFind = new BoardWordToFind();
       BoardCreator.WordPosition wordPosition = boardCreator.getWordPositionOfAWord(s);
       if (wordPosition == null) {
         Fabric.Crashlytics.Crashlytics.RecordCustomException("BoardControllerDrawAndSwipe", "readErrorInLoadLevelFindingWordInBoardNotFound", "errorFindingWordInBoard");
         return false;
       }
-      bwtf.initialSetupFromFile(wordPosition);
-      words.Add(bwtf);
+      wordToFind.initialSetupFromFile(wordPosition);
+      words.Add(wordToFind);
     }
 
     List<string> selectorWords = new List<string>(ZPlayerPrefs.GetString("board_current_wordsWithSelector").Split(';'));
@@ -1746,7 +1746,7 @@ public class BoardControllerDrawAndSwipe {
         deleteSavedLevel();
         return false;
       }
-      BoardWordToFind bwtf = new BoardWordToFind();
+      BoardWordToFind wordToFind = new BoardWordToFind();
       // Only words that still have a selector get their path looked up and redrawn. Others get an
       // empty position so they still count as found.
       if (selectorWords.Contains(s)) {
@@ -1755,14 +1755,14 @@ public class BoardControllerDrawAndSwipe {
           Fabric.Crashlytics.Crashlytics.RecordCustomException("BoardControllerDrawAndSwipe", "readErrorInLoadLevelFindingWordInBoardFound", "errorFindingWordInBoard");
           return false;
         }
-        bwtf.initialSetup(wordPosition);
-        loadLevelSetSelector(s, bwtf.getInitialPositionRow(), bwtf.getInitialPositionCol(), bwtf.getFinalPositionRow(), bwtf.getFinalPositionCol());
+        wordToFind.initialSetup(wordPosition);
+        loadLevelSetSelector(s, wordToFind.getInitialPositionRow(), wordToFind.getInitialPositionCol(), wordToFind.getFinalPositionRow(), wordToFind.getFinalPositionCol());
       } else {
         BoardCreator.WordPosition wordPosition = new BoardCreator.WordPosition(s, false, 0, 0);
-        bwtf.initialSetup(wordPosition);
+        wordToFind.initialSetup(wordPosition);
       }
-      bwtf.setFound();
-      words.Add(bwtf);
+      wordToFind.setFound();
+      words.Add(wordToFind);
     }
 
     // With hiddenObjectFound true from loadFromMemory, this branch runs only if the word is in the
@@ -1805,7 +1805,7 @@ public class BoardControllerDrawAndSwipe {
       }
     }
 
-    GameObject boardTopBarGo = (GameObject) GameObject.FindGameObjectWithTag("BoardTopBar");
+    GameObject boardTopBarGo = GameObject.FindGameObjectWithTag("BoardTopBar");
     BoardTopInfoBar boardTopBar = (BoardTopInfoBar) boardTopBarGo.GetComponent(typeof(BoardTopInfoBar));
     // The bar is updated with the words left, counted against the level total.
     boardTopBar.wordsToBeFoundUpdate(level.getNumberOfWordsToFind() - wordsFound.Count);

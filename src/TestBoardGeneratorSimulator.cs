@@ -542,7 +542,7 @@ public class TestBoardGeneratorSimulator
             float scoreToPass = 0;
 
             /*Porcentaje al que hay que llegar con la puntuación maxima que se puede obtener haciendo el boardGenerator*/
-            scoreToPass = (float)(words.Length * 1 * factor);
+            scoreToPass = words.Length * factor;
             boardFilled = boardGenerator(0, boardAux, words);
             if (globalScore >= scoreToPass && boardFilled)
             {
@@ -588,17 +588,17 @@ public class TestBoardGeneratorSimulator
                 // most five more times.
                 while (countValidator < 5)
                 {
-                    bool isWordValid = false;
+                    bool wordRepeated = false;
                     for (int index = 0; index < words.Length; index++)
                     {
-                        // isWordValid becomes true when some word is found more than once, which
+                        // wordRepeated becomes true when some word is found more than once, which
                         // means the fill has to be redone.
                         if (words[index] != string.Empty && !checkIfValid(newBoard, words[index]))
                         {
-                            isWordValid = true;
+                            wordRepeated = true;
                         }
                     }
-                    if (!isWordValid)
+                    if (!wordRepeated)
                     {
                         isValidBoard = true;
                         countValidator = 5;
@@ -681,7 +681,7 @@ public class TestBoardGeneratorSimulator
             float scoreToPass = 0;
 
             /*Porcentaje al que hay que llegar con la puntuación maxima que se puede obtener haciendo el boardGenerator*/
-            scoreToPass = (float)(words.Length * 1 * factor);
+            scoreToPass = words.Length * factor;
             boardFilled = boardGenerator(0, boardAux, words);
             // The placement tries every spot, and these words are never redrawn, so a list that
             // does not fit now never will.
@@ -705,15 +705,15 @@ public class TestBoardGeneratorSimulator
                 int countValidator = 0;
                 while (countValidator < 5)
                 {
-                    bool isWordValid = false;
+                    bool wordRepeated = false;
                     for (int index = 0; index < words.Length; index++)
                     {
                         if (words[index] != string.Empty && !checkIfValid(newBoard, words[index]))
                         {
-                            isWordValid = true;
+                            wordRepeated = true;
                         }
                     }
-                    if (!isWordValid)
+                    if (!wordRepeated)
                     {
                         isValidBoard = true;
                         countValidator = 5;
@@ -755,10 +755,10 @@ public class TestBoardGeneratorSimulator
         int crossing = 0;
         bool invertedWord = false;
 
-        string newWord = string.Empty;
+        string reversedWord = string.Empty;
         for (int x = wordInBoard.Length - 1; x >= 0; x--)
         {
-            newWord += wordInBoard[x];
+            reversedWord += wordInBoard[x];
         }
 
         List<Solution> solutions = findSolutions(boardAux, wordInBoard);
@@ -813,7 +813,7 @@ public class TestBoardGeneratorSimulator
             if (dir > 3)
             {
                 dir -= 4;
-                wordInBoard = newWord;
+                wordInBoard = reversedWord;
                 invertedWord = true;
             }
             else
@@ -958,7 +958,7 @@ public class TestBoardGeneratorSimulator
 
                 // globalScore adds up the crossings of every placed word; createBoard compares it
                 // with words.Length * factor.
-                globalScore += (float)crossing;
+                globalScore += crossing;
                 return true;//RETORNAMOS BOARDFILLED=TRUE
             }
             // The recursion places the remaining words on top of this placement. If it fails, the
@@ -1100,7 +1100,7 @@ public class TestBoardGeneratorSimulator
                         posWord++;
                     }
                 }
-                globalScore += (float)crossing;
+                globalScore += crossing;
                 return true;
             }
             Array.Copy(boardAuxBefore, boardAux, boardAux.Length);
@@ -1174,15 +1174,15 @@ public class TestBoardGeneratorSimulator
         //es valida, pondremos la posición a verdadero y después minimizaremos el tablero. 
 
         int countValidations = 0;
-        string newWord = string.Empty;
+        string reversedWord = string.Empty;
         for (int i = word.Length - 1; i >= 0; i--)
         {
-            newWord += word[i];
+            reversedWord += word[i];
         }
 
         // A palindrome matches both forward and reversed at its own position. Starting its count
         // at -1 lets that double hit count as one occurrence.
-        if (word == newWord)
+        if (word == reversedWord)
         {
             countValidations--;
         }
@@ -1190,17 +1190,17 @@ public class TestBoardGeneratorSimulator
         // All eight orientations are checked even when the level allows fewer, because a player
         // can read a duplicate in any direction. Steps 0 to 3 match the word as written and steps
         // 4 to 7 match it reversed.
-        for (int disabler = 0; disabler < 8; disabler++)
+        for (int dir = 0; dir < 8; dir++)
         {
 
-            if (disabler == 0 || disabler == 4)/*horizontal*/
+            if (dir == 0 || dir == 4)/*horizontal*/
             {
                 for (int px = 0; px <= PXForTheLevel - word.Length; px++)
                 {
                     for (int py = 0; py < PYForTheLevel; py++)
                     {
                         int j = 0;
-                        if (disabler == 0)
+                        if (dir == 0)
                         {
 
                             while (j < word.Length)
@@ -1226,7 +1226,7 @@ public class TestBoardGeneratorSimulator
                         {
                             while (j < word.Length)
                             {
-                                if (newWord[j].ToString() == boardAux[px + j, py])
+                                if (reversedWord[j].ToString() == boardAux[px + j, py])
                                 {
                                     j++;
                                 }
@@ -1245,14 +1245,14 @@ public class TestBoardGeneratorSimulator
                 }
 
             }
-            if (disabler == 1 || disabler == 5)/*vertical*/
+            if (dir == 1 || dir == 5)/*vertical*/
             {
                 for (int px = 0; px < PXForTheLevel; px++)
                 {
                     for (int py = 0; py <= PYForTheLevel - word.Length; py++)
                     {
                         int j = 0;
-                        if (disabler == 1)
+                        if (dir == 1)
                         {
                             while (j < word.Length)
                             {
@@ -1275,7 +1275,7 @@ public class TestBoardGeneratorSimulator
                         {
                             while (j < word.Length)
                             {
-                                if (newWord[j].ToString() == boardAux[px, py + j])
+                                if (reversedWord[j].ToString() == boardAux[px, py + j])
                                 {
                                     j++;
                                 }
@@ -1293,14 +1293,14 @@ public class TestBoardGeneratorSimulator
                     }
                 }
             }
-            if (disabler == 2 || disabler == 6)/*diagonal down*/
+            if (dir == 2 || dir == 6)/*diagonal down*/
             {
                 for (int px = 0; px <= PXForTheLevel - word.Length; px++)
                 {
                     for (int py = 0; py <= PYForTheLevel - word.Length; py++)
                     {
                         int j = 0;
-                        if (disabler == 2)
+                        if (dir == 2)
                         {
                             while (j < word.Length)
                             {
@@ -1323,7 +1323,7 @@ public class TestBoardGeneratorSimulator
                         {
                             while (j < word.Length)
                             {
-                                if (newWord[j].ToString() == boardAux[px + j, py + j])
+                                if (reversedWord[j].ToString() == boardAux[px + j, py + j])
                                 {
                                     j++;
                                 }
@@ -1341,7 +1341,7 @@ public class TestBoardGeneratorSimulator
                     }
                 }
             }
-            if (disabler == 3 || disabler == 7)/*diagonal up*/
+            if (dir == 3 || dir == 7)/*diagonal up*/
             {
                 // This scan goes one cell left and one cell down per letter. That is the dir-3
                 // line read from its other end, so together with the reversed form it covers every
@@ -1351,7 +1351,7 @@ public class TestBoardGeneratorSimulator
                     for (int py = 0; py <= PYForTheLevel - word.Length; py++)
                     {
                         int j = 0;
-                        if (disabler == 3)
+                        if (dir == 3)
                         {
                             while (j < word.Length)
                             {
@@ -1374,7 +1374,7 @@ public class TestBoardGeneratorSimulator
                         {
                             while (j < word.Length)
                             {
-                                if (newWord[j].ToString() == boardAux[px - j, py + j])
+                                if (reversedWord[j].ToString() == boardAux[px - j, py + j])
                                 {
                                     j++;
                                 }
@@ -1402,27 +1402,27 @@ public class TestBoardGeneratorSimulator
         List<Solution> solutionList = new List<Solution>();
         bool valid = true;
         string activedDir = level.getDirections();
-        string newWord = string.Empty;
+        string reversedWord = string.Empty;
         for (int x = word.Length - 1; x >= 0; x--)
         {
-            newWord += word[x];
+            reversedWord += word[x];
         }
 
         // level.getDirections() is a string of flags where position i enables direction i; any
         // character other than '1' disables it. Positions 4 to 7 are the reversed forms of 0 to 3.
-        for (int disabler = 0; disabler < activedDir.Length; disabler++)
+        for (int dir = 0; dir < activedDir.Length; dir++)
         {
 
-            if (activedDir[disabler] == '1')
+            if (activedDir[dir] == '1')
             {
                 // From here on the reversed word is used. Only indexes 4 to 7 reach this, so the
                 // forward directions 0 to 3 are always scanned with the word as given.
-                if (disabler > 3)
+                if (dir > 3)
                 {
-                    word = newWord;
+                    word = reversedWord;
                 }
 
-                if (disabler == 0 || disabler == 4)/*HORIZONTAL RIGHT*/
+                if (dir == 0 || dir == 4)/*HORIZONTAL RIGHT*/
                 {
                     for (int px = 0; px <= PXForTheLevel - word.Length; px++)
                     {
@@ -1450,7 +1450,7 @@ public class TestBoardGeneratorSimulator
                             }
                             if (valid)
                             {
-                                solutionList.Add(new Solution(disabler, px, py, crossword));
+                                solutionList.Add(new Solution(dir, px, py, crossword));
                             }
                         }
                     }
@@ -1458,7 +1458,7 @@ public class TestBoardGeneratorSimulator
 
                 }
 
-                if (disabler == 1 || disabler == 5)/*VERTICAL DOWN*/
+                if (dir == 1 || dir == 5)/*VERTICAL DOWN*/
                 {
                     for (int px = 0; px < PXForTheLevel; px++)
                     {
@@ -1482,14 +1482,14 @@ public class TestBoardGeneratorSimulator
                             }
                             if (valid)
                             {
-                                solutionList.Add(new Solution(disabler, px, py, crossword));
+                                solutionList.Add(new Solution(dir, px, py, crossword));
                             }
                         }
                     }
 
                 }
 
-                if (disabler == 2 || disabler == 6)/*DIAGONAL DOWN*/
+                if (dir == 2 || dir == 6)/*DIAGONAL DOWN*/
                 {
                     for (int px = 0; px <= PXForTheLevel - word.Length; px++)
                     {
@@ -1516,13 +1516,13 @@ public class TestBoardGeneratorSimulator
                             }
                             if (valid)
                             {
-                                solutionList.Add(new Solution(disabler, px, py, crossword));
+                                solutionList.Add(new Solution(dir, px, py, crossword));
                             }
 
                         }
                     }
                 }
-                if (disabler == 3 || disabler == 7)/*DIAGONAL UP*/
+                if (dir == 3 || dir == 7)/*DIAGONAL UP*/
                 {
                     // The start cell must be at least word.Length - 1 rows from the top so the
                     // upward run, which decreases py, stays inside the grid. For example, with a
@@ -1550,7 +1550,7 @@ public class TestBoardGeneratorSimulator
                             }
                             if (valid)
                             {
-                                solutionList.Add(new Solution(disabler, px, py, crossword));
+                                solutionList.Add(new Solution(dir, px, py, crossword));
                             }
                         }
                     }
@@ -1621,17 +1621,17 @@ public class TestBoardGeneratorSimulator
     /// </summary>
     private void boardFill(string[,] boardAux)
     {
-        int disabler;
-        string ascii = GameManager.instance.levelGetAlphabetForLevel(level.getLevelID());
+        int letterIndex;
+        string alphabet = GameManager.instance.levelGetAlphabetForLevel(level.getLevelID());
 
         for (int px = 0; px < level.getPX(); px++)
         {
             for (int py = 0; py < level.getPY(); py++)
             {
-                disabler = UnityEngine.Random.Range(0, ascii.Length);
+                letterIndex = UnityEngine.Random.Range(0, alphabet.Length);
                 if (boardAux[px, py] == "_" && boardAux[px, py] != "+")
                 {
-                    boardAux[px, py] = ascii[disabler].ToString();
+                    boardAux[px, py] = alphabet[letterIndex].ToString();
                 }
             }
         }
