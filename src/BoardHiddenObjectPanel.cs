@@ -58,12 +58,12 @@ public class BoardHiddenObjectPanel : MonoBehaviour
 
     public void onClaimButtonPressed()
     {
-        // Progress and reward values are reset after the reward amount is read, so the read on the
-        // next line must stay before the reward reset.
+        // The reward amount is read before it is raised for the next reward, so the read must stay
+        // before playerRaiseHiddenObjectRewardAmount.
         GameManager.instance.playerResetHiddenObjectCurrentProgress();
-        GameManager.instance.playerResetHiddenObjectAmountRequiredForReward();
+        GameManager.instance.playerRaiseHiddenObjectAmountRequiredForReward();
         GameManager.instance.playerAddHardCurrencyBalance(GameManager.instance.playerGetHiddenObjectRewardAmount());
-        GameManager.instance.playerResetHiddenObjectRewardAmount();
+        GameManager.instance.playerRaiseHiddenObjectRewardAmount();
         barFill.size = 0;
         claimAnimation.SetActive(true);
         // The 2 second wait lets the claim animation play before the UIManager is told.

@@ -418,14 +418,14 @@ public class GameManager : MonoBehaviour, IStoreListener {
 	// no longer than maxSize; arcade levels take only arcade pictures.
 	public List<BoardImageController.ImageAndHiddenObjectCandidates> levelGetImagesForALevelFromDictionary(int levelID, int maxSize, int numWords) {
 		Level level = levelGet(levelID);
-		bool[] d = new bool[5];
+		bool[] difficulties = new bool[5];
 		for (int i = 0; i < 5; i++)
-			d[i] = level.getWordDifficultyByIndex(i);
+			difficulties[i] = level.getWordDifficultyByIndex(i);
 		List<BoardImageController.ImageAndHiddenObjectCandidates> list = new List<BoardImageController.ImageAndHiddenObjectCandidates>();
 		foreach (string category in entries(packGet(levelID / 1000).getImageCategories(), ';')) {
 			List<BoardImageController.ImageAndHiddenObjectCandidates> found = level.getTypeBoard() == Level.LevelType.arcade
-				? boardImageController.getBoardImageListByCategoryAndMaxLengthForArcade(category, numWords, d[0], d[1], d[2], d[3], d[4], false, maxSize)
-				: boardImageController.getBoardImageListByCategoryAndMaxLength(category, numWords, d[0], d[1], d[2], d[3], d[4], false, maxSize);
+				? boardImageController.getBoardImageListByCategoryAndMaxLengthForArcade(category, numWords, difficulties[0], difficulties[1], difficulties[2], difficulties[3], difficulties[4], false, maxSize)
+				: boardImageController.getBoardImageListByCategoryAndMaxLength(category, numWords, difficulties[0], difficulties[1], difficulties[2], difficulties[3], difficulties[4], false, maxSize);
 			foreach (BoardImageController.ImageAndHiddenObjectCandidates c in found)
 				if (!list.Exists(x => x.boardImageCandidate.getImageID() == c.boardImageCandidate.getImageID()))
 					list.Add(c);
@@ -616,8 +616,8 @@ public class GameManager : MonoBehaviour, IStoreListener {
 	public int playerGetHiddenObjectAmountRequiredForReward() { return player.getHiddenObjectAmountRequiredForReward(); }
 	public int playerGetHiddenObjectRewardAmount() { return player.getHiddenObjectRewardAmount(); }
 	public void playerResetHiddenObjectCurrentProgress() { player.resetHiddenObjectCurrentProgress(); }
-	public void playerResetHiddenObjectAmountRequiredForReward() { player.resetHiddenObjectAmountRequiredForReward(); }
-	public void playerResetHiddenObjectRewardAmount() { player.resetHiddenObjectRewardAmount(); }
+	public void playerRaiseHiddenObjectAmountRequiredForReward() { player.raiseHiddenObjectAmountRequiredForReward(); }
+	public void playerRaiseHiddenObjectRewardAmount() { player.raiseHiddenObjectRewardAmount(); }
 	public int playerGetRouletteDailyDay() { return player.getRouletteDailyDay(); }
 	public void playerSetRouletteDailyDay(int day) { player.setRouletteDailyDay(day); }
 	public DateTime playerGetRouletteDailyLastDay() { return player.getRouletteDailyLastDay(); }
@@ -721,11 +721,11 @@ public class GameManager : MonoBehaviour, IStoreListener {
 	// Credits the reward "kind_amount;kind_amount" (softCurrency / hardCurrency).
 	public void questsOnQuestClaimed(int questID) {
 		foreach (string reward in entries(questController.onRewardClaimed(questID), ';')) {
-			string[] r = reward.Split('_');
-			if (r[0] == "hardCurrency")
-				playerAddHardCurrencyBalance(int.Parse(r[1]));
-			else if (r[0] == "softCurrency")
-				playerAddSoftCurrencyBalance(int.Parse(r[1]));
+			string[] kindAndAmount = reward.Split('_');
+			if (kindAndAmount[0] == "hardCurrency")
+				playerAddHardCurrencyBalance(int.Parse(kindAndAmount[1]));
+			else if (kindAndAmount[0] == "softCurrency")
+				playerAddSoftCurrencyBalance(int.Parse(kindAndAmount[1]));
 		}
 		MainMenuController mmc = sceneObject<MainMenuController>("MainMenuController");
 		if (mmc != null)

@@ -1145,7 +1145,7 @@ public class Player
     /// <summary>
     /// Keeps the overflow beyond one reward rather than dropping it. For example, progress 23 with
     /// 20 required leaves 3. The modulo uses the current required amount, so this has to run before
-    /// resetHiddenObjectAmountRequiredForReward raises it: with the threshold already raised to 25,
+    /// raiseHiddenObjectAmountRequiredForReward raises it: with the threshold already raised to 25,
     /// 23 would stay 23. The required amount has to be nonzero here.
     /// </summary>
     public void resetHiddenObjectCurrentProgress()
@@ -1161,11 +1161,10 @@ public class Player
     }
 
     /// <summary>
-    /// Despite the name, this raises the threshold by the configured increment rather than
-    /// restoring the start value. For example, 20 plus an increment of 5 gives 25 for the next
-    /// reward.
+    /// Raises the threshold by the configured increment. For example, 20 plus an increment of 5
+    /// gives 25 for the next reward.
     /// </summary>
-    public void resetHiddenObjectAmountRequiredForReward()
+    public void raiseHiddenObjectAmountRequiredForReward()
     {
         hiddenObjectAmountRequiredForReward += GameManager.instance.settingGetHiddenObjectIncrementAmount();
         ZPlayerPrefs.SetInt("player_hiddenObjectAmountRequiredForReward", hiddenObjectAmountRequiredForReward);
@@ -1181,7 +1180,7 @@ public class Player
     /// Like the threshold, the reward grows by the configured increment each time this is called,
     /// rather than going back to its start amount.
     /// </summary>
-    public void resetHiddenObjectRewardAmount()
+    public void raiseHiddenObjectRewardAmount()
     {
         hiddenObjectRewardAmount += GameManager.instance.settingGetHiddenObjectIncrementHardCurrencyAmount();
         ZPlayerPrefs.SetInt("player_hiddenObjectRewardAmount", hiddenObjectRewardAmount);
@@ -1346,11 +1345,11 @@ public class Player
     /// </summary>
     public void setLastConnectionDate(DateTime currentConnection)
     {
-        DateTime startOfLastConnectionDay = new DateTime(lastConnectionDate.Year, lastConnectionDate.Month, lastConnectionDate.Day, 23, 59, 59);
+        DateTime endOfLastConnectionDay = new DateTime(lastConnectionDate.Year, lastConnectionDate.Month, lastConnectionDate.Day, 23, 59, 59);
         // A zero or negative difference means the same calendar day, so the daily counters stay as
         // they are. While lastConnectionDate is still MinValue, the comparison is against 23:59:59
         // of its first day, and any real current time triggers the reset.
-        if ((currentConnection - startOfLastConnectionDay).TotalDays > 0)
+        if ((currentConnection - endOfLastConnectionDay).TotalDays > 0)
         {
             // New day
             videoAdsHardCurrencyShownToday = 0;

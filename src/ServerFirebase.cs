@@ -160,9 +160,7 @@ public class ServerFirebase
     {
         GameManager.instance.debugEvents("Server: Fetching data...");
 
-        System.Threading.Tasks.Task FetchTask =
-            FirebaseRemoteConfig.FetchAsync(System.TimeSpan.Zero);
-        FetchTask.ContinueWithOnMainThread(remoteConfigFetchComplete);
+        FirebaseRemoteConfig.FetchAsync(System.TimeSpan.Zero).ContinueWithOnMainThread(remoteConfigFetchComplete);
     }
 
     // This will be invoked when the FetchAsync has completed
@@ -510,11 +508,11 @@ public class ServerFirebase
         Dictionary<string, string> newValuesLevel = new Dictionary<string, string>();
         Dictionary<string, string> newValuesQuest = new Dictionary<string, string>();
 
-        foreach (string payload in newValues.Keys)
+        foreach (string configKey in newValues.Keys)
         {
             // Only the first two parts are used, so "a=b=c" yields key "a" and value "b". Values
             // without '=' are skipped.
-            string[] pair = newValues[payload].Split('=');
+            string[] pair = newValues[configKey].Split('=');
             if (pair.Length < 2)
             {
                 continue;
