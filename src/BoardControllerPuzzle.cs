@@ -242,7 +242,7 @@ public class BoardControllerPuzzle : MonoBehaviour
         
         // Called before progressionAddLevelResult, presumably so the comparison sees the previous
         // stored result.
-        int tmpRushPointsGiven = GameManager.instance.progressionCompareSoftCurrencyGivenInProgressionWithLevelResultOfLevel(  level.getLevelID(),
+        int softCurrencyGiven = GameManager.instance.progressionCompareSoftCurrencyGivenInProgressionWithLevelResultOfLevel(  level.getLevelID(),
                                                                                                                 true , 
                                                                                                           boardControllerDrawAndSwype.isHiddenObjectFound());
 
@@ -257,7 +257,7 @@ public class BoardControllerPuzzle : MonoBehaviour
                                          true,  
                                          boardControllerDrawAndSwype.isHiddenObjectFound(),
                                          boardControllerDrawAndSwype.getNumberOfFoundWords()	,
-                                         tmpRushPointsGiven
+                                         softCurrencyGiven
                                         );
 
         // Update Achievements for the player
@@ -287,7 +287,7 @@ public class BoardControllerPuzzle : MonoBehaviour
         // Level IDs are zero-padded to five digits in analytics; ID 42 is sent as "00042".
         GameManager.instance.submitFirebaseLevelEvent( level.getLevelID().ToString("00000"), level.getTypeBoard(), true, 
                                                 boardControllerDrawAndSwype.isHiddenObjectFound(),
-                                                boardControllerDrawAndSwype.getNumberOfFoundWords(), tmpRushPointsGiven,
+                                                boardControllerDrawAndSwype.getNumberOfFoundWords(), softCurrencyGiven,
                                                 (int) timer.timeSpentForLevel(), letterHintPowerUpsUsed, 
                                                 wordHintPowerUpsUsed, shufflePowerUpsUsed
                                             );

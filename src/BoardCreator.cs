@@ -274,18 +274,18 @@ public class BoardCreator
                 boardFill(copyBoard);
                 for (int retry = 0; retry < 5; retry++)
                 {
-                    bool found = false;
+                    bool wordRepeated = false;
                     for (int i = 0; i < words.Length; i++)
                     {
                         if (words[i] != string.Empty)
                         {
                             if (!checkIfValid(copyBoard, words[i]))
                             {
-                                found = true;
+                                wordRepeated = true;
                             }
                         }
                     }
-                    if (!found)
+                    if (!wordRepeated)
                     {
                         optimizedBoard = true;
                         retry = 5;
@@ -371,18 +371,18 @@ public class BoardCreator
                 boardFill(copyBoard);
                 for (int retry = 0; retry < 5; retry++)
                 {
-                    bool found = false;
+                    bool wordRepeated = false;
                     for (int i = 0; i < words.Length; i++)
                     {
                         if (words[i] != string.Empty)
                         {
                             if (!checkIfValid(copyBoard, words[i]))
                             {
-                                found = true;
+                                wordRepeated = true;
                             }
                         }
                     }
-                    if (!found)
+                    if (!wordRepeated)
                     {
                         optimizedBoard = true;
                         retry = 5;
@@ -762,16 +762,16 @@ public class BoardCreator
         {
             numSolutions--;
         }
-        for (int tt = 0; tt < 8; tt++)
+        for (int dir = 0; dir < 8; dir++)
         {
-            if (tt == 0 || tt == 4)
+            if (dir == 0 || dir == 4)
             {
                 for (int i = 0; i <= PXForTheLevel - word.Length; i++)
                 {
                     for (int j = 0; j < PYForTheLevel; j++)
                     {
                         int inc = 0;
-                        if (tt == 0)
+                        if (dir == 0)
                         {
                             while (inc < word.Length)
                             {
@@ -812,14 +812,14 @@ public class BoardCreator
                     }
                 }
             }
-            if (tt == 1 || tt == 5)
+            if (dir == 1 || dir == 5)
             {
                 for (int i = 0; i < PXForTheLevel; i++)
                 {
                     for (int j = 0; j <= PYForTheLevel - word.Length; j++)
                     {
                         int inc = 0;
-                        if (tt == 1)
+                        if (dir == 1)
                         {
                             while (inc < word.Length)
                             {
@@ -860,14 +860,14 @@ public class BoardCreator
                     }
                 }
             }
-            if (tt == 2 || tt == 6)
+            if (dir == 2 || dir == 6)
             {
                 for (int i = 0; i <= PXForTheLevel - word.Length; i++)
                 {
                     for (int j = 0; j <= PYForTheLevel - word.Length; j++)
                     {
                         int inc = 0;
-                        if (tt == 2)
+                        if (dir == 2)
                         {
                             while (inc < word.Length)
                             {
@@ -908,7 +908,7 @@ public class BoardCreator
                     }
                 }
             }
-            if (tt == 3 || tt == 7)
+            if (dir == 3 || dir == 7)
             {
                 // The anti-diagonal scan starts x at length - 1 and steps x down, so it covers the
                 // same lines as placement direction 3, read from the other end.
@@ -917,7 +917,7 @@ public class BoardCreator
                     for (int j = 0; j <= PYForTheLevel - word.Length; j++)
                     {
                         int inc = 0;
-                        if (tt == 3)
+                        if (dir == 3)
                         {
                             while (inc < word.Length)
                             {
@@ -1315,9 +1315,9 @@ public class BoardCreator
             {
                 // result is reused by every branch, so its words are copied into a new list.
                 partialSolutionForCombinations.Add(new List<string>());
-                foreach (string strin in result)
+                foreach (string word in result)
                 {
-                    partialSolutionForCombinations[partialSolutionForCombinations.Count - 1].Add(strin);
+                    partialSolutionForCombinations[partialSolutionForCombinations.Count - 1].Add(word);
                 }
             }
             return;
@@ -1364,9 +1364,9 @@ public class BoardCreator
             if (crossingsFoundInMatrix >= result.Length / 2)
             {
                 partialSolutionForCombinations.Add(new List<string>());
-                foreach (string strin in result)
+                foreach (string word in result)
                 {
-                    partialSolutionForCombinations[partialSolutionForCombinations.Count - 1].Add(strin);
+                    partialSolutionForCombinations[partialSolutionForCombinations.Count - 1].Add(word);
                 }
 
             }

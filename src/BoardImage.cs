@@ -200,15 +200,15 @@ public class BoardImage
     {
         if (wordsDifficulties.ContainsKey(difficultyIndex))
         {
-            List<string> worldList = new List<string>();
+            List<string> wordList = new List<string>();
 
             foreach(string word in wordsDifficulties[difficultyIndex])
             {
                 if(word.Length <= maxSize)
-                    worldList.Add(word);
+                    wordList.Add(word);
             }
 
-            return worldList;
+            return wordList;
         }
         return new List<string>();
     }

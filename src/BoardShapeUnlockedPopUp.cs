@@ -36,13 +36,13 @@ public class BoardShapeUnlockedPopUp : MonoBehaviour
         claimEffect.gameObject.SetActive(false);
 
         bottomPanelBeforeClaim.SetActive(true);
-        setUpShape();
         setUpTextFields();
+        setUpShape();
 
         bottomPanelAfterClaim.SetActive(false);
     }
 
-    private void setUpShape()
+    private void setUpTextFields()
     {
 
         shapeName.text = GameManager.instance.localeGetTextByKey("txt_shape_name_" + GameManager.instance.packGetPackShapeID(level.getLevelID() / 1000));
@@ -53,7 +53,7 @@ public class BoardShapeUnlockedPopUp : MonoBehaviour
 
     }
 
-    private void setUpTextFields()
+    private void setUpShape()
     {
         shapeFilledOverIcon.sprite = shapeIcon.sprite = Resources.Load<Sprite>("Sprites/Shapes/img_mainMenu_shape_big_" + GameManager.instance.packGetPackShapeID(level.getLevelID() / 1000));
         shapeFilledIcon.sprite = Resources.Load<Sprite>("Sprites/Shapes/img_mainMenu_shape_big_" + GameManager.instance.packGetPackShapeID(level.getLevelID() / 1000) + "_filled");

@@ -73,9 +73,9 @@ public class BoardWordToFind {
 		{
 			// Here the text is reversed instead of the positions, which is the opposite of
 			// initialSetup.
-			char[] array = configValues.getValue().ToCharArray();
-			System.Array.Reverse(array);
-			value = new string(array);
+			char[] letters = configValues.getValue().ToCharArray();
+			System.Array.Reverse(letters);
+			value = new string(letters);
 		}
 		else 
 		{

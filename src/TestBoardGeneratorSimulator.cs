@@ -165,17 +165,16 @@ public class TestBoardGeneratorSimulator
         // Images are recorded even when a board failed, so partial results still count toward
         // repetition history.
         addUsedImagesToLastLevelsUsedImages();
-        string scoreToReturn = string.Empty;
-        scoreToReturn = returnCreateBoard.ToString() + "," + level.getLevelID().ToString("00000") + ",";
+        string result = returnCreateBoard.ToString() + "," + level.getLevelID().ToString("00000") + ",";
 
         foreach (string img in imagesUsedInThisLevel)
         {
             if (img != string.Empty)
             {
-                scoreToReturn += img + ";";
+                result += img + ";";
             }
         }
-        return scoreToReturn;
+        return result;
     }
 
     /*==================================*/
@@ -470,14 +469,14 @@ public class TestBoardGeneratorSimulator
         return createBoard();
     }
 
-    public bool boardGeneratorInit(int wordDifficultiesToOverwrite)
+    public bool boardGeneratorInit(int numWords)
     {
         finalSolutionForCombinations.Clear();
         partialSolutionForCombinations.Clear();
         combinationsUsedPerImage.Clear();
         wordPositions.Clear();
 
-        multiBoardConfig.Add(wordDifficultiesToOverwrite);
+        multiBoardConfig.Add(numWords);
 
         findWordsForAnImage();
         if (totalCombinationsForAnImage == 0)
