@@ -143,11 +143,11 @@ public class MainMenuController : MonoBehaviour {
         questNotificationIcon.SetActive(false);
         if (GameManager.instance.playerIsTutorialMainMenuCompleted())
         {
-            int questsCompleted = GameManager.instance.questGetListUnlockedQuests().Count;
-            if (questsCompleted > 0)
+            int unlockedQuestCount = GameManager.instance.questGetListUnlockedQuests().Count;
+            if (unlockedQuestCount > 0)
             {
                 questNotificationIcon.SetActive(true);
-                questNotificationAmount.text = questsCompleted.ToString();
+                questNotificationAmount.text = unlockedQuestCount.ToString();
             }
         }
 
@@ -1095,11 +1095,11 @@ public class MainMenuController : MonoBehaviour {
 
     public void questOnRewardClaimed()
     {
-        int questsCompleted = GameManager.instance.questGetListUnlockedQuests().Count;
-        if (questsCompleted > 0)
+        int unlockedQuestCount = GameManager.instance.questGetListUnlockedQuests().Count;
+        if (unlockedQuestCount > 0)
         {
             questNotificationIcon.SetActive(true);
-            questNotificationAmount.text = questsCompleted.ToString();
+            questNotificationAmount.text = unlockedQuestCount.ToString();
         }
         else
         {
