@@ -456,11 +456,7 @@ public class TestBoardGeneratorSimulator
         {
             return false;
         }
-        words = getWordsForAnImage();
-        while (!isWordListValid() && words != null)
-        {
-            words = getWordsForAnImage();
-        }
+        drawValidWords();
 
         if (words == null)
         {
@@ -483,11 +479,7 @@ public class TestBoardGeneratorSimulator
         {
             return false;
         }
-        words = getWordsForAnImage();
-        while (!isWordListValid() && words != null)
-        {
-            words = getWordsForAnImage();
-        }
+        drawValidWords();
         if (words == null)
         {
             return false;
@@ -558,11 +550,7 @@ public class TestBoardGeneratorSimulator
             if (!boardFilled)
             {
                 factor = 0.6f;
-                words = getWordsForAnImage();
-                while (!isWordListValid() && words != null)
-                {
-                    words = getWordsForAnImage();
-                }
+                drawValidWords();
 
                 if (words == null)
                 {
@@ -619,11 +607,7 @@ public class TestBoardGeneratorSimulator
                 if (!isValidBoard)
                 {
                     factor = 0.6f;
-                    words = getWordsForAnImage();
-                    while (!isWordListValid() && words != null)
-                    {
-                        words = getWordsForAnImage();
-                    }
+                    drawValidWords();
                     if (words == null)
                     {
                         return false;
@@ -1594,6 +1578,18 @@ public class TestBoardGeneratorSimulator
 
         finalSolutionForCombinations.AddRange(partialSolutionForCombinations);
         totalCombinationsForAnImage = finalSolutionForCombinations.Count;
+    }
+
+    /// <summary>
+    /// Draws combinations until one passes isWordListValid; words is null once none are left.
+    /// </summary>
+    private void drawValidWords()
+    {
+        words = getWordsForAnImage();
+        while (!isWordListValid() && words != null)
+        {
+            words = getWordsForAnImage();
+        }
     }
 
     /// <summary>
